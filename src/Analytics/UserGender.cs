@@ -1,0 +1,9 @@
+namespace Analytics
+{
+    public enum UserGender
+    {
+        None = 0,
+        Male = 1,
+        Female = 2
+    }
+}

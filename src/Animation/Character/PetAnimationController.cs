@@ -1,0 +1,10 @@
+using DRARITEC.Animation;
+using UnityEngine;
+
+namespace Animation.Character
+{
+    public class PetAnimationController : BaseAnimationController
+    {
+        
+    }
+}

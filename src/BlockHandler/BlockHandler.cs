@@ -1,0 +1,7 @@
+namespace BlockHandler
+{
+    public class BlockHandler
+    {
+        
+    }
+}

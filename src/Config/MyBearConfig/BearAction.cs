@@ -1,0 +1,36 @@
+/*
+ * Describes a pet action whose name can be checked.
+ */
+using System;
+using System.Text.RegularExpressions;
+
+namespace Config.MyBearConfig
+{
+    [Serializable]
+    public class BearAction
+    {
+        private const string ActionRegex = @"^[A-z]+$";
+
+        public string Description;
+        public string ActionName;
+        /// <summary>
+        /// Returns false for null, then accepts only non-empty names made solely of characters in
+        /// the ASCII range A through z; spaces and digits fail.
+        /// </summary>
+        public bool IsValid() 
+        {
+        	if (ActionName == null)
+        		return false;
+
+            var regex = new Regex(ActionRegex);
+            if (!regex.IsMatch(ActionName))
+                return false;
+            return true;
+        }
+
+        public override string ToString()
+        {
+            return string.Format("ActionName = {0}, Description = {1}", ActionName, Description);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using MyBear.Base;
+
+namespace Config.MyBearConfig.Enviroment
+{
+	public interface IDrawer
+	{
+		void Draw(object data);
+	}
+}

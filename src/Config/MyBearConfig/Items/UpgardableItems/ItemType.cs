@@ -1,0 +1,8 @@
+namespace Config.MyBearConfig.Items.UpgardableItems
+{
+	public enum ItemType
+	{
+		Upg,
+		Cst
+	}
+}

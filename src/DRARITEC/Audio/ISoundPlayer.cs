@@ -1,0 +1,7 @@
+namespace DRARITEC.Audio
+{
+	public interface ISoundPlayer
+	{
+		void PlaySound(Sound sound);
+	}
+}

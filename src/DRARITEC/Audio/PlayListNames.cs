@@ -1,0 +1,12 @@
+using System;
+
+namespace DRARITEC.Audio
+{
+	public enum PlayListNames
+	{
+		Default,
+		Memory,
+		Moles,
+		Labyrinth
+	}
+}

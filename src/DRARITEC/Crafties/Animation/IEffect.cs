@@ -1,0 +1,9 @@
+using System;
+
+namespace DRARITEC.Crafties.Animation
+{
+	public interface IEffect
+	{
+		void Play(Action onAnimationEnd);
+	}
+}

@@ -1,0 +1,7 @@
+namespace DRARITEC.Generic.Config
+{
+	public interface IConfigurable
+	{
+		void Configure(params IConfigTable[] configTables);
+	}
+}

@@ -1,0 +1,7 @@
+namespace DRARITEC.Generic.Config
+{
+	public interface INamedConfigTable : IConfigTable
+	{
+		string Name { get; }
+	}
+}

@@ -1,0 +1,11 @@
+using System.Collections;
+
+namespace DRARITEC.Generic.Routines
+{
+	public interface IRoutineExecutor
+	{
+		IRoutine StartRoutine(IEnumerator routine);
+		IRoutine StartRoutine(IRoutine cr);
+		void StopRoutine(IRoutine cr);
+	}
+}

@@ -1,0 +1,4 @@
+namespace DRARITEC.Generic.Routines
+{
+	public delegate bool Predicate();
+}

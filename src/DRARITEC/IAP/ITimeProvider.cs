@@ -1,0 +1,9 @@
+using System;
+
+namespace DRARITEC.IAP
+{
+	public interface ITimeProvider
+	{
+		DateTime GetUtcNow();
+	}
+}

@@ -1,0 +1,4 @@
+namespace DRARITEC.IAP
+{
+	internal delegate void QueuedPaymentsCallback();
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace DRARITEC.Market
+{
+	public interface IOpenUrl
+	{
+		event Action<string> OpenUrlCallback;
+	}
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace DRARITEC.TimeManagement
+{
+	public interface ICurrentTimeProvider
+	{
+		DateTime CurrentTimeUtc
+		{
+			get;
+		}
+	}
+}

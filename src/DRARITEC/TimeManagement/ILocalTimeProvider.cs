@@ -1,0 +1,9 @@
+using System;
+
+namespace DRARITEC.TimeManagement
+{
+	public interface ILocalTimeProvider
+	{
+		DateTime GetLocalTime();
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace DRARITEC.TimeManagement
+{
+	public interface IRuntimeTimer
+	{
+		void Cancel(Action action);
+		void Invoke(Action action, float delay);
+		void Update();
+	}
+}

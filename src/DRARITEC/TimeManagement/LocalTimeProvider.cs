@@ -1,0 +1,13 @@
+using System;
+
+namespace DRARITEC.TimeManagement {
+    public interface ILocalTimeProvider {
+        DateTime GetLocalTime();
+    }
+    
+    public class LocalTimeProvider : ILocalTimeProvider {
+        public DateTime GetLocalTime() {
+            return DateTime.Now;
+        }
+    }
+}

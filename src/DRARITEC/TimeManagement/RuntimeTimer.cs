@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using DRARITEC.TimeManagement;
+using MyBear.Game;
+using UnityDI;
+using UnityEngine;
+using UnityEngine.Networking;
+using SceneObject = UnityDI.SceneObjectBinding.SceneObject;
+
+namespace DRARITEC.TimeManagement
+{
+    public interface IRuntimeTimer
+    {
+        void Invoke(Action action, float delay);
+        void Invoke(Action action, DateTime enDateTime);
+        void Cancel(Action action);
+    }
+
+    public class RuntimeTimer : DependencyObject, IRuntimeTimer
+    {
+        [Dependency] public CurrentTimeProvider CurrentTimeProvider { get; set; }
+
+        private readonly Dictionary<Action, DateTime> _runtimeTimersDic = new Dictionary<Action, DateTime>();
+
+        public void Invoke(Action action, float delay)
+        {
+            _runtimeTimersDic[action] = CurrentTimeProvider.CurrentTimeUtc.AddSeconds(delay);
+        }
+
+        public void Invoke(Action action, DateTime enDateTime)
+        {
+            _runtimeTimersDic[action] = enDateTime;
+        }
+
+        public void Cancel(Action action)
+        {
+            if (_runtimeTimersDic.ContainsKey(action))
+            {
+                _runtimeTimersDic.Remove(action);
+            }
+        }
+
+        public void Update()
+        {
+            ProcessRuntimeTimers();
+        }
+
+        private void ProcessRuntimeTimers()
+        {
+            DateTime currentTime = CurrentTimeProvider.CurrentTimeUtc;
+            var timeToRemove = new List<Action>();
+            foreach (KeyValuePair<Action, DateTime> action in _runtimeTimersDic)
+            {
+                if (action.Value < currentTime)
+                {
+                    timeToRemove.Add(action.Key);
+                }
+            }
+            foreach (Action action in timeToRemove)
+            {
+                if (_runtimeTimersDic.ContainsKey(action))
+                {
+                    _runtimeTimersDic.Remove(action);
+                }
+                action.Invoke();
+            }
+        }
+    }
+}

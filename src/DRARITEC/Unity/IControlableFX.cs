@@ -1,0 +1,9 @@
+namespace DRARITEC.Unity
+{
+	public interface IControlableFX
+	{
+		bool IsPlaying { get; }
+		void Play();
+		void Stop(bool clear = false);
+	}
+}

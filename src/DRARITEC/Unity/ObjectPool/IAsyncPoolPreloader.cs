@@ -1,0 +1,9 @@
+using System.Collections;
+
+namespace DRARITEC.Unity.ObjectPool
+{
+	public interface IAsyncPoolPreloader
+	{
+		IEnumerator Preload();
+	}
+}

@@ -1,0 +1,7 @@
+namespace DRARITEC.Unity.ObjectPool
+{
+	public interface IPoolPreloader
+	{
+		void Preload();
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace DRARITEC.Unity.Platform
+{
+	public enum OperatingSystem
+	{
+		iOS,
+		Android,
+		Unknown
+	}
+}

@@ -1,0 +1,9 @@
+namespace DRARITEC.Unity.Platform
+{
+	public enum ScreenResolution
+	{
+		SD,
+		HD,
+		SHD
+	}
+}

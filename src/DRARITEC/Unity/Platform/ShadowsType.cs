@@ -1,0 +1,8 @@
+namespace DRARITEC.Unity.Platform
+{
+	public enum ShadowsType
+	{
+		MultiBlob,
+		Rendered
+	}
+}

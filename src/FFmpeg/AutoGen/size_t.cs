@@ -1,0 +1,7 @@
+namespace FFmpeg.AutoGen
+{
+    public struct size_t
+    {
+        public uint value;
+    }
+}

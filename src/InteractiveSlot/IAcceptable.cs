@@ -1,0 +1,8 @@
+namespace InteractiveSlot
+{
+	public interface IAcceptable
+	{
+		string Id { get; }
+		void Accept();
+	}
+}

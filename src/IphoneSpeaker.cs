@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class IphoneSpeaker : MonoBehaviour
+{
+	public static void ForceToSpeaker()
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace JalraTia.Minigames.Memory
+{
+	public class MemoryParams
+	{
+		public bool IsTutorialCompleted;
+
+		public int MaxScore;
+	}
+}

@@ -1,0 +1,15 @@
+/*
+ * Adds nothing to BaseStore and only passes the config provider and game state to its constructor.
+ */
+using JalraTia.ScriptableObjects;
+
+namespace JalraTia.Store
+{
+    public class DefaultStore : BaseStore
+    {
+        public DefaultStore(ConfigProvider configProvider, GameState.GameState gameState) : base(configProvider, gameState)
+        {
+
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace MyBear.Ads
+{
+	public interface IBaner : IAds
+	{
+		void ShowBanner();
+	}
+}

@@ -1,0 +1,7 @@
+namespace MyBear.Ads
+{
+	public interface IVideo : IAds
+	{
+		void ShowVideo();
+	}
+}

@@ -1,0 +1,8 @@
+namespace MyBear.Character
+{
+    [ConfigParametr]
+    public class Age
+    {
+        
+    }
+}

@@ -1,0 +1,10 @@
+namespace MyBear.Character.Customization
+{
+	public enum Categories
+	{
+		Hat,
+		Face,
+		Body,
+		Skin
+	}
+}

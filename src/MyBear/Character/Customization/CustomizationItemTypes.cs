@@ -1,0 +1,9 @@
+namespace MyBear.Character.Customization
+{
+	public enum CustomizationItemTypes
+	{
+		Free,
+		Hard,
+		Soft
+	}
+}

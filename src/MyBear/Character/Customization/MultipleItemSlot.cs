@@ -1,0 +1,12 @@
+using System;
+using MyBear.Store;
+
+namespace MyBear.Character.Customization
+{
+    [Serializable]
+    public class MultipleItemSlot
+    {
+        public bool Changeable;
+        public string Id;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace MyBear.Character
+{
+    public class DirtyBody : MonoBehaviour
+    {
+        public Renderer Renderer;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace MyBear.Character
+{
+    public class DirtyHead : MonoBehaviour
+    {
+        public Renderer Renderer;
+    }
+}

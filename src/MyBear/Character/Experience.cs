@@ -1,0 +1,65 @@
+using System.Collections.Generic;
+using Newtonsoft.Json;
+using UniRx;
+
+namespace MyBear.Character
+{
+    
+    [ConfigParametr]
+    public class Experience : Parametr
+    {
+        
+        
+        public float Bonus;
+        public int Level;
+        public bool IsLastLevel;
+        public bool IncreasedAge;
+        public int Age;
+        public ISubject<float> BonuSubject;
+        
+        private readonly List<int> _rewardLevels = new List<int>();
+
+        public Experience()
+        {
+            Level = 1;
+            Value = 0;
+            Age = 1;
+            BonuSubject = new Subject<float>();
+        }
+        
+        [JsonIgnore]
+        public int RewardCount => _rewardLevels.Count;
+        
+        public void RemoveRewardAtPos(int i)
+        {
+            _rewardLevels.RemoveAt(i);
+        }
+
+        public void RewardAdd(int lvl)
+        {
+            _rewardLevels.Add(lvl);
+        }
+        
+        public int CurrentReward()
+        {
+            return _rewardLevels[0];
+        }
+
+        protected override void OnNext(float f)
+        {
+            if (!IsLastLevel)
+            {
+                Value += f + Bonus / 100f * f; 
+            }
+        }
+        
+        
+        public void AddBonus(float bonus)
+        {
+            Bonus += bonus;
+            BonuSubject.OnNext(Bonus);
+        }
+
+        
+    }
+}

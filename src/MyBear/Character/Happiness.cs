@@ -1,0 +1,10 @@
+using UniRx;
+
+namespace MyBear.Character
+{
+    [ConfigParametr]
+    public class Happiness : Parametr
+    {
+        
+    }
+}

@@ -1,0 +1,12 @@
+using UniRx;
+
+namespace MyBear.Character
+{
+    [ConfigParametr]
+    public class Hunger : Parametr
+    {
+       
+        
+        
+    }
+}

@@ -1,0 +1,22 @@
+namespace MyBear.Character
+{
+    using Common.Attributes;
+    using Enums;
+    using Newtonsoft.Json;
+    using UnityDI;
+
+    [ConfigParametr]
+    public class Purity : Parametr
+    {
+        [Dependency, JsonIgnore]
+        public EnvironmentStateController EnvironmentStateController { get; set; }
+
+        protected override void OnNext(float f)
+        {
+            if (EnvironmentStateController.CurrentState == EnviromentEnum.Bath && f < 0)
+                return;
+
+            base.OnNext(f);
+        }
+    }
+}

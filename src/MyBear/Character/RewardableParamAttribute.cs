@@ -1,0 +1,10 @@
+using System;
+
+namespace MyBear.Character
+{
+    
+    public class RewardableParamAttribute : Attribute
+    {
+        
+    }
+}

@@ -1,0 +1,9 @@
+namespace MyBear.Config.Album
+{
+	public enum Rarity
+	{
+		Common,
+		Uncommon,
+		Rare
+	}
+}

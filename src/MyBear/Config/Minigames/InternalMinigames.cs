@@ -1,0 +1,10 @@
+namespace MyBear.Config.Minigames
+{
+	public enum InternalMinigames
+	{
+		Memory,
+		Birds,
+		Runner,
+		Labyrinth
+	}
+}

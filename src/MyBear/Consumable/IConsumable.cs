@@ -1,0 +1,10 @@
+using MyBear.Enums;
+
+namespace MyBear.Consumable
+{
+	public interface IConsumable
+	{
+		object Item { get; }
+		ConsumeEnum ConsumeEnum { get; }
+	}
+}

@@ -1,0 +1,14 @@
+using MyBear.Base;
+using MyBear.Store;
+using MyBear.TimeUtils;
+using DRARITEC.IAP;
+
+namespace MyBear.DefferedOffer
+{
+	public enum State
+	{
+		Common,
+		AbTest,
+		AfterAbTest
+	}
+}

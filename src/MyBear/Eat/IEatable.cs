@@ -1,0 +1,13 @@
+using MyBear.Enums;
+using UnityEngine;
+
+namespace MyBear.Eat
+{
+    public interface IEatable
+    {
+        string Name { get; }
+        Sprite Sprite { get; }
+        int Price { get; }
+        string Id { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+namespace MyBear.Enums
+{
+	public enum ActionEnum
+	{
+		BearSwipe,
+		ChestUnpack,
+		MinigameEnd,
+		AlbumPageFinished,
+		StickersUnpack,
+		BearSwipeTutor,
+		UpgradeFinish
+	}
+}

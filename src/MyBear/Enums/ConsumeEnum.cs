@@ -1,0 +1,8 @@
+namespace MyBear.Enums
+{
+	public enum ConsumeEnum
+	{
+		Add,
+		Remove	
+	}
+}

@@ -1,0 +1,12 @@
+namespace MyBear.Enums
+{
+	public enum PotionEnum
+	{
+		None,
+		EnergyPotion,
+		MegaPotion,
+		HungerPotion,
+		YouthPotion,
+		GrowthPotion
+	}
+}

@@ -1,0 +1,9 @@
+namespace MyBear.Enums
+{
+	public enum UpgradeStateEnum
+	{
+		Available,
+		NotAvailable,
+		InProgress
+	}
+}

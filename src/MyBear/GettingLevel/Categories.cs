@@ -1,0 +1,11 @@
+namespace MyBear.GettingLevel
+{
+	public enum Categories
+	{
+		StickerBoosters,
+		Food,
+		CustomizationItems,
+		EnvironmentItems,
+		AgeIncrease
+	}
+}

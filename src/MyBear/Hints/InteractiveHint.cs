@@ -1,0 +1,24 @@
+using UnityDI;
+using UnityDI.SceneObjectBinding;
+using UnityEngine;
+using UnityEngine.UI;
+using MyBear.Character;
+using MyBear.Character.Desires;
+using MyBear.Character.Items;
+using MyBear.Config;
+using MyBear.Enums;
+using MyBear.GameState;
+using MyBear.Fades;
+using MyBear.Stat;
+using MyBear.UI;
+using System;
+using Tutorial;
+using UniRx;
+
+namespace MyBear.Hints
+{
+    public abstract class InteractiveHint : SceneObject
+    {
+        public abstract UniRx.IObservable<Unit> ShowHint(float duration);
+    }
+}

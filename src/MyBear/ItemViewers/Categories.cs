@@ -1,0 +1,16 @@
+namespace MyBear.ItemViewers
+{
+	public enum Categories
+	{
+		Wallpaper,
+		Floor,
+		Tablecloth,
+		Linen,
+		Window,
+		Hat,
+		Face,
+		Body,
+		Costume,
+		Skin
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace MyBear.ItemViewers
+{
+    public class CustomizationIconConfig : ScriptableObject
+    {
+        public Sprite[] Icons;
+    }
+}

@@ -1,0 +1,7 @@
+namespace MyBear.LocalizationHelpers
+{
+	public interface ILocalized
+	{
+		string Localize(string key);
+	}
+}

@@ -1,0 +1,9 @@
+namespace MyBear.Map
+{
+	public enum MapState
+	{
+		None,
+		Options,
+		Info
+	}
+}

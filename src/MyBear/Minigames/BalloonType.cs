@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace MyBear.Minigames
+{
+	public enum BalloonType
+	{
+		Red, 
+		Green,
+		Bomb
+	}
+}

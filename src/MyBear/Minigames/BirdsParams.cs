@@ -1,0 +1,8 @@
+namespace MyBear.Minigames
+{
+    public class BirdsParams
+    {
+        public int MaxScore;
+        public bool IsTutorialCompleted;
+    }
+}

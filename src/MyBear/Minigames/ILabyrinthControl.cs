@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace MyBear.Minigames
+{
+	public interface ILabyrinthControl
+	{
+		Vector2 JoystickVector { get; }
+	}
+}

@@ -1,0 +1,8 @@
+namespace MyBear.Minigames
+{
+    public class LabyrinthParams
+    {
+        public bool IsTutorialCompleted;
+        public int MaxScore;
+    }
+}

@@ -1,0 +1,10 @@
+namespace MyBear.Minigames.Memory
+{
+	public enum TutorialStates
+	{
+		FirstClick,
+		Idle,
+		Completed,
+		Failed
+	}
+}

@@ -1,0 +1,13 @@
+namespace MyBear.NewItems
+{
+	public enum Categories
+	{
+		Album,
+		CustomizationItems,
+		PlayRoom,
+		Kitchen,
+		Bathroom,
+		Bedroom,
+		FoodStores
+	}
+}

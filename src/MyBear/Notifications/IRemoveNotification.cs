@@ -1,0 +1,7 @@
+namespace MyBear.Notifications
+{
+	public interface IRemoveNotification
+	{
+		void RemoveNotification();
+	}
+}

@@ -1,0 +1,7 @@
+namespace MyBear.Purchases
+{
+	public interface ISuccedResultShower
+	{
+		void ShowPurchaseResultSucceeded();
+	}
+}

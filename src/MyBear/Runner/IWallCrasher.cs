@@ -1,0 +1,7 @@
+namespace MyBear.Runner
+{
+	public interface IWallCrasher
+	{
+		WallCrasher WallCrasher { get; }
+	}
+}

@@ -1,0 +1,9 @@
+namespace MyBear.Runner.Minigames
+{
+	public enum ZCollisionType
+	{
+		Ahead,
+		Normal,
+		Behind
+	}
+}

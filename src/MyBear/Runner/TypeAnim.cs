@@ -1,0 +1,14 @@
+namespace MyBear.Runner
+{
+	public enum TypeAnim : byte
+	{
+		IsIdle,
+		IsRun,
+		IsJump,
+		IsFall,
+		IsRight,
+		IsLeft,
+		IsHill,
+		IsCrash
+	}
+}

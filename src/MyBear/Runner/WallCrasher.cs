@@ -1,0 +1,9 @@
+namespace MyBear.Runner
+{
+	public enum WallCrasher
+	{
+		Small,
+		Big,
+		All
+	}
+}

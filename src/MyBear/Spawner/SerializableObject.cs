@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace MyBear.Spawner
+{
+	public class SerializableObject : MonoBehaviour
+	{
+		public string Id;
+	};
+}

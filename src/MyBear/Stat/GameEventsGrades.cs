@@ -1,0 +1,9 @@
+namespace MyBear.Stat
+{
+	public enum GameEventsGrades
+	{
+		Simple,
+		End,
+		Time
+	}
+}

@@ -1,0 +1,9 @@
+namespace MyBear.Store
+{
+	public enum Currencies
+	{
+		Hard,
+		Soft,
+		Video
+	}
+}

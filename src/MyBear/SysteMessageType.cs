@@ -1,0 +1,13 @@
+namespace MyBear
+{
+	public enum SysteMessageType
+	{
+		None,
+		BuyError,
+		InternetProblem,
+		RestoreSucced,
+		RestoreFailed,
+		Error,
+		PermissionRequest
+	}
+}

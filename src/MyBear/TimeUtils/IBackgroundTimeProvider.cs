@@ -1,0 +1,9 @@
+using System;
+
+namespace MyBear.TimeUtils
+{
+	public interface IBackgroundTimeProvider
+	{
+		long GetTime(DateTime timeNow, DateTime timeWas);
+	}
+}

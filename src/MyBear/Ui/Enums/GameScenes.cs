@@ -1,0 +1,8 @@
+namespace MyBear.UI.Enums
+{
+	public enum GameScenes
+	{
+		GameScene,
+		Runner
+	}
+}

@@ -1,0 +1,7 @@
+namespace MyBear.Ui
+{
+	public interface IEscButtonHandler
+	{
+		void OnEscButtonClick();		
+	}
+}

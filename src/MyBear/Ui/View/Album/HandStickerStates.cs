@@ -1,0 +1,10 @@
+namespace MyBear.UI.View.Album
+{
+	public enum HandStickerStates
+	{
+		Idle,
+		InDrag,
+		Dropped,
+		Returning
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace MyBear.UI.View
+{
+    public class BonusView : MonoBehaviour
+    {
+        public Text Text;
+        public Button Button;
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace MyBear.UI.View.Currency
+{
+    public class CurrencyView :MonoBehaviour
+    {
+        public Text Soft;
+        public Text Hard;
+    }
+}

@@ -1,0 +1,9 @@
+namespace MyBear.UI.View.Customization
+{
+	public enum ItemBlockStatus
+	{
+		NonPurchasable,
+		Blocked,
+		Available
+	}
+}

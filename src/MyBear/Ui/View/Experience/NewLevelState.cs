@@ -1,0 +1,9 @@
+namespace MyBear.UI.View.Experience
+{
+	enum NewLevelState
+	{
+		None,
+		NewLevel,
+		Received
+	}
+}

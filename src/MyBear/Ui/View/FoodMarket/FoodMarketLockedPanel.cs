@@ -1,0 +1,11 @@
+namespace MyBear.UI.View.FoodMarket {
+    using UnityDI.SceneObjectBinding;
+    using UnityUi.Actions;
+    using UnityEngine;
+    using UnityEngine.UI;
+    using UnityUi.Localization;
+
+    public class FoodMarketLockedPanel : MonoBehaviour {
+        public UiTextCodeLocalizer Loc;
+    }
+}

@@ -1,0 +1,6 @@
+namespace MyBear.UI.View.Map
+{
+	public class MapOptionView
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace MyBear.UI.View
+{
+	public class PermissionWindowView :  MonoBehaviour
+	{
+		public Button Button;
+		public Text Text;
+	}
+}

@@ -1,0 +1,12 @@
+using UnityDI.SceneObjectBinding;
+using UnityEngine.UI;
+
+namespace MyBear.UI.View
+{
+    public class StartLogoView : SceneObject
+    {
+        public Image Image;
+        public Text Hint;
+        public Slider Slider;
+    }
+}

@@ -1,0 +1,4 @@
+namespace MyBear.Upgrades {
+    public class DerivedCstSlot : CustomizationItemSlot {
+    }
+}

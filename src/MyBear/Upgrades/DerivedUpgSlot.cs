@@ -1,0 +1,11 @@
+using Config.MyBearConfig.Items.UpgardableItems;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace MyBear.Upgrades
+{
+    public class DerivedUpgSlot : UpgradableItemSlot
+    {
+
+    }
+}

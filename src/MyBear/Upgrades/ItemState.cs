@@ -1,0 +1,11 @@
+using MyBear.Enums;
+using System;
+
+namespace MyBear.Upgrades
+{
+    public class ItemState
+    {
+        public UpgradeStateEnum State;
+        public Type SlotType;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace MyBear.Upgrades
+{
+    public class UpgradeFader : MonoBehaviour
+    {
+        public GameObject Fader;
+    }
+}

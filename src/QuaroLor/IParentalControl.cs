@@ -1,0 +1,10 @@
+using System;
+
+namespace QuaroLor
+{
+	public interface IParentalControl
+	{
+		void ShowParentalControl();
+		event Action AgeConfirmed;
+	}
+}

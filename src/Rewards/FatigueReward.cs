@@ -1,0 +1,12 @@
+using UnityDI.SceneObjectBinding;
+
+namespace Rewards
+{
+	public class FatigueReward : ParametreReward
+	{
+		public override void ApplyRewar(float reward)
+		{
+			GameStateProvider.Fatigue.Subject.OnNext(reward);
+		}
+	}
+}

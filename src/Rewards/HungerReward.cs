@@ -1,0 +1,13 @@
+using MyBear.GameState;
+using UnityDI.SceneObjectBinding;
+
+namespace Rewards
+{
+	public class HungerReward : ParametreReward
+	{
+		public override void ApplyRewar(float reward)
+		{
+			GameStateProvider.Hunger.Subject.OnNext(reward);
+		}
+	}
+}

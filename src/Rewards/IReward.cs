@@ -1,0 +1,7 @@
+namespace Rewards
+{
+	public interface IReward
+	{
+		Reward GetRewardType();
+	}
+}

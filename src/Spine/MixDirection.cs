@@ -1,0 +1,5 @@
+namespace Spine {
+	public enum MixDirection {
+		In, Out
+	}
+}

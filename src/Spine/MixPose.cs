@@ -1,0 +1,5 @@
+namespace Spine {
+	public enum MixPose {
+		Setup, Current, CurrentLayered
+	}
+}

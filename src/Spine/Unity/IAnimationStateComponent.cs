@@ -1,0 +1,5 @@
+namespace Spine.Unity {
+	public interface IAnimationStateComponent {
+		AnimationState AnimationState { get; }
+	}
+}

@@ -1,0 +1,54 @@
+using System.Linq;
+using Config.MyBearConfig.Items;
+using DRARITEC.Unity.Extensions;
+using MyBear.Upgrades;
+using MyBear.UI.View;
+using MyBear.UI.View.Tutorial;
+using UniRx;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Tutorial
+{
+	public class ClickToLampTutor : TutorialStep
+	{
+		private float _bubleHardCodePos = 200;
+		
+		public ClickToLampTutor(GameObject skipButton, GameObject buble, GameObject tutorObject, int id) : base(skipButton, buble,
+			tutorObject, id)
+		{
+		}
+		public override IObservable<Unit> PlayTutorialStep()
+		{
+			return Observable.Create<Unit>(
+				observer =>
+				{
+					var sWindows = ShowSkipButton();
+					GameTutorialView tWindow = sWindows.Item1;
+					StandartWindow sWindow = sWindows.Item2;
+					tWindow.ButtonNext.GetComponent<Image>().enabled = false;
+					GameObject tutorBuble = ShowTutorBuble();
+					tutorBuble.transform.SetLocalY(_bubleHardCodePos);
+					tWindow.ButtonSkip.gameObject.SetActive(false);
+					
+					GameObject tutorObject = ShowTutorObject();
+
+					TutorView.PurityButton.SetActive(true);
+					
+					Observable.ReturnUnit()
+						.DelayFrameSubscription(1)
+						.Subscribe(
+							unit =>
+							{
+								UpgradableItemSlot item = Object.FindObjectsOfType<UpgradableItemSlot>().First(x => x.Category == UpgardableItems.Categories.Lamp_Bedroom);
+								item.OnPointerClick(null);
+							});
+					
+					return Disposable.Create(() =>
+					{
+						Dispose(tutorBuble, tutorObject, sWindow);
+					});
+				});
+		}
+	}
+}
