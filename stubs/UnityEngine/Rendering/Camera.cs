@@ -1,0 +1,5 @@
+// Stand-in for UnityEngine.Camera (Unity engine): nothing is rendered.
+namespace UnityEngine
+{
+    public class Camera : Behaviour { }
+}
