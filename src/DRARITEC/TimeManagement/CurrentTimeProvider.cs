@@ -7,12 +7,6 @@ using UnityEngine.Networking;
 
 namespace DRARITEC.TimeManagement
 {
-    public interface ICurrentTimeProvider
-    {
-        DateTime CurrentTimeUtc { get; }
-        event Action<long> OnOffsetChange;
-    }
-
     public class CurrentTimeProvider : ICurrentTimeProvider
     {
         public event Action<long> OnOffsetChange = x => { };

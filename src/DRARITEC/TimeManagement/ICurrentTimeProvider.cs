@@ -8,5 +8,7 @@ namespace DRARITEC.TimeManagement
 		{
 			get;
 		}
+
+		event Action<long> OnOffsetChange;
 	}
 }

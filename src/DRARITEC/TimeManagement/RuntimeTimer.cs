@@ -9,13 +9,6 @@ using SceneObject = UnityDI.SceneObjectBinding.SceneObject;
 
 namespace DRARITEC.TimeManagement
 {
-    public interface IRuntimeTimer
-    {
-        void Invoke(Action action, float delay);
-        void Invoke(Action action, DateTime enDateTime);
-        void Cancel(Action action);
-    }
-
     public class RuntimeTimer : DependencyObject, IRuntimeTimer
     {
         [Dependency] public CurrentTimeProvider CurrentTimeProvider { get; set; }
