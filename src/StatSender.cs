@@ -55,7 +55,7 @@ public class StatSender
 			return;
 		}
 
-		var eventType = purchaseable.Currency == Currencies.Soft ? GameEvents.SoftPurchase : GameEvents.HardPurchase;
+		var eventType = purchaseable.Currency == Currencies.Soft ? GameEvents.Soft_Spend : GameEvents.Hard_Spend;
 		SendEvents(statEvent, eventType);
 	}
 
@@ -76,7 +76,7 @@ public class StatSender
 		}
 
 		var append = grade == GameEventsGrades.None ? string.Empty : grade.ToString();
-		var eventType = currency == Currencies.Soft ? GameEvents.SoftPurchase : GameEvents.HardPurchase;
+		var eventType = currency == Currencies.Soft ? GameEvents.Soft_Spend : GameEvents.Hard_Spend;
 		SendEvents(statEvent, eventType, append);
 	}
 

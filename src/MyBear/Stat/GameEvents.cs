@@ -14,6 +14,8 @@ namespace MyBear.Stat
 		IAP_First,
 		IAP_Level,
 		ALBUM_End_Block,
-		ALBUM_End_Block_Level
+		ALBUM_End_Block_Level,
+		Resource_Minus,
+		Resource_Plus
 	}
 }

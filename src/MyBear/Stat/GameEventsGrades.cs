@@ -4,6 +4,7 @@ namespace MyBear.Stat
 	{
 		Simple,
 		End,
-		Time
+		Time,
+		None
 	}
 }
