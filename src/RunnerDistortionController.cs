@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using JalraTia.Runner;
+using MyBear.Runner;
 
 public class RunnerDistortionController : MonoBehaviour
 {

@@ -1,8 +1,8 @@
-using JalraTia;
-using JalraTia.Audio;
-using JalraTia.Ui;
-using JalraTia.UI;
-using JalraTia.UI.View;
+using MyBear;
+using MyBear.Audio;
+using MyBear.Ui;
+using MyBear.UI;
+using MyBear.UI.View;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityDI.SceneObjectBinding;

@@ -1,10 +1,10 @@
 using System;
 using System.Collections;
-using JalraTia;
-using JalraTia.Audio;
-using JalraTia.Ui;
-using JalraTia.UI;
-using JalraTia.UI.View;
+using MyBear;
+using MyBear.Audio;
+using MyBear.Ui;
+using MyBear.UI;
+using MyBear.UI.View;
 using UnityEngine;
 using UnityDI;
 using UnityDI.SceneObjectBinding;

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace JalraTia.Audio
+namespace MyBear.Audio
 {
     [RequireComponent(typeof(AudioSource))]
     public class AudioFader : MonoBehaviour

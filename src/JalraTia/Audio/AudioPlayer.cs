@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace JalraTia.Audio
+namespace MyBear.Audio
 {
     public class AudioPlayer : MonoBehaviour
     {

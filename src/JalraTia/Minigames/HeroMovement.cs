@@ -3,13 +3,13 @@ using System.Collections;
 using DG.Tweening;
 using DRARITEC.Audio;
 using DRARITEC.DormeNo;
-using JalraTia;
-using JalraTia.Extension;
+using MyBear;
+using MyBear.Extension;
 using UnityDI.SceneObjectBinding;
 using UnityEngine;
 
 
-namespace JalraTia.Minigames
+namespace MyBear.Minigames
 {
     public class HeroMovement : SceneObject
     {

@@ -1,10 +1,10 @@
 using DG.Tweening;
 using DRARITEC.DormeNo;
-using JalraTia.Minigames;
+using MyBear.Minigames;
 using UnityDI.SceneObjectBinding;
 using UnityEngine;
 
-namespace JalraTia.Minigames
+namespace MyBear.Minigames
 {
     public class Key: SceneObject
     {

@@ -1,17 +1,17 @@
 using System;
-using JalraTia.Extension;
+using MyBear.Extension;
 using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
 using DRARITEC.Audio;
-using JalraTia.Minigames;
+using MyBear.Minigames;
 using Newtonsoft.Json;
 using UnityDI.SceneObjectBinding;
 using UnityEngine;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;
 
-namespace JalraTia.Minigames
+namespace MyBear.Minigames
 {
     public class Labyrinth : SceneObject
     {

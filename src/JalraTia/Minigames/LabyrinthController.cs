@@ -1,19 +1,19 @@
 using Config.Minigames.Labyrinth;
-using JalraTia.Constants;
-using JalraTia.Ui.Shop.Views;
-using JalraTia.UI;
-using JalraTia.UI.View;
+using MyBear.Constants;
+using MyBear.Ui.Shop.Views;
+using MyBear.UI;
+using MyBear.UI.View;
 using UnityDI;
 using UnityDI.SceneObjectBinding;
 using UnityEngine;
-using JalraTia.UI.Shop;
+using MyBear.UI.Shop;
 using DRARITEC.DormeNo;
-using JalraTia.Minigames;
-using JalraTia.Ui.Common;
+using MyBear.Minigames;
+using MyBear.Ui.Common;
 using UnityUi.Localization;
 using UnityEngine.UI;
 
-namespace JalraTia.Minigames
+namespace MyBear.Minigames
 {
     public class LabyrinthController : MinigameBase
     {

@@ -1,9 +1,9 @@
 /*
  * Adds nothing to BaseStore and only passes the config provider and game state to its constructor.
  */
-using JalraTia.ScriptableObjects;
+using MyBear.ScriptableObjects;
 
-namespace JalraTia.Store
+namespace MyBear.Store
 {
     public class DefaultStore : BaseStore
     {

@@ -3,11 +3,11 @@
  * purchase succeeds, then reports the outcome as a new result.
  */
 using Assets.Scripts.Store;
-using JalraTia.Extension;
-using JalraTia.ScriptableObjects;
+using MyBear.Extension;
+using MyBear.ScriptableObjects;
 using System;
 
-namespace JalraTia.Store
+namespace MyBear.Store
 {
     public class NotEnoughCurrencyStore : BaseStore
     {

@@ -4,15 +4,15 @@ using System.Linq;
 using DG.Tweening;
 using DRARITEC.Audio;
 using DRARITEC.Generic.Extensions;
-using JalraTia.Config.Memory;
-using JalraTia.Ui.Common;
+using MyBear.Config.Memory;
+using MyBear.Ui.Common;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityUi.Localization;
 using Random = System.Random;
 
-namespace JalraTia.Minigames.Memory
+namespace MyBear.Minigames.Memory
 {
 	public class MemoryController : MinigameBase
 	{
@@ -256,7 +256,7 @@ namespace JalraTia.Minigames.Memory
 		protected override void CloseGame()
 		{
 			base.CloseGame();
-			GetComponent<JalraTia.UI.View.Window>().Hide();
+			GetComponent<MyBear.UI.View.Window>().Hide();
 		}
 		
 		protected override void Restart()

@@ -1,4 +1,4 @@
-namespace JalraTia.Minigames.Memory
+namespace MyBear.Minigames.Memory
 {
 	public class MemoryParams
 	{
