@@ -163,7 +163,7 @@ namespace Animation.Character
 			SetHandlerSafe(FinishAgeAnimator, finishAge);
 		}
 
-		private UniRx.IObservable<UniRx.Unit> GrowApTimer()
+		private IObservable<UniRx.Unit> GrowApTimer()
 		{
 			return UniRx.Observable.Delay(UniRx.Observable.ReturnUnit(), TimeSpan.FromSeconds(10));
 		}

@@ -271,7 +271,7 @@ namespace MyBear.Audio
             }
         }
 
-        private UniRx.IObservable<Unit> FragmentTimer()
+        private IObservable<Unit> FragmentTimer()
         {
             return Observable.ReturnUnit().Delay(TimeSpan.FromSeconds(_minVoiceTime));
         }

@@ -19,6 +19,6 @@ namespace MyBear.Hints
 {
     public abstract class InteractiveHint : SceneObject
     {
-        public abstract UniRx.IObservable<Unit> ShowHint(float duration);
+        public abstract IObservable<Unit> ShowHint(float duration);
     }
 }

@@ -85,7 +85,7 @@ namespace MyBear.Minigames.Memory
             IsRevealed = false;
         }
 
-        public UniRx.IObservable<Unit> FadeIn (float secs) 
+        public IObservable<Unit> FadeIn (float secs) 
         {
             return Observable.Create<Unit>(obs => {
                 Image backImage = _back.GetComponent <Image> ();

@@ -58,7 +58,7 @@ namespace MyBear.UI.View
             _timeText.text = $"{delta.Hours}:{delta.Minutes}:{delta.Seconds}";
         }
 
-        private UniRx.IObservable<long> StatrTimer()
+        private IObservable<long> StatrTimer()
         {
             return Observable.Timer(TimeSpan.FromSeconds(1)).Repeat();
         }
