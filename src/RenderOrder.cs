@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Rendering;
 
 // Sets the renderqueue of the material when loading in game
 public class RenderOrder : MonoBehaviour

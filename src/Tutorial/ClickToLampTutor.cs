@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Config.MyBearConfig.Items;
 using DRARITEC.Unity.Extensions;

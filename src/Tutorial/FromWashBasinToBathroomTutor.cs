@@ -1,3 +1,4 @@
+using System;
 using MyBear.UI.View;
 using MyBear.UI.View.Tutorial;
 using UniRx;

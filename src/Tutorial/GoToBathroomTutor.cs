@@ -1,3 +1,4 @@
+using System;
 using DRARITEC.Unity.Extensions;
 using MyBear;
 using MyBear.Upgrades;

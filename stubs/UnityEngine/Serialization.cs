@@ -19,15 +19,24 @@ namespace UnityEngine
             for (var t = type; t != null && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     if ((f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsInitOnly && !f.IsNotSerialized
-                        && !f.Name.Contains("k__BackingField"))
+                        && !f.Name.Contains("k__BackingField") && IsSerializable(f.FieldType))
                         list.Add(f);
             return _fields[type] = list.ToArray();
         }
 
+        // Types Unity serializes: primitives, strings, enums, engine objects, [Serializable] types, and arrays or lists of them.
+        private static bool IsSerializable(Type t)
+        {
+            if (t.IsArray) return t.GetArrayRank() == 1 && IsSerializable(t.GetElementType());
+            if (IsList(t)) return IsSerializable(t.GetGenericArguments()[0]);
+            return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)
+                || (t.IsDefined(typeof(SerializableAttribute), false) && !t.IsGenericTypeDefinition && !typeof(Delegate).IsAssignableFrom(t)
+                    && !(t.Namespace ?? "").StartsWith("System"));
+        }
+
         private static bool IsSerializableClass(Type t)
         {
-            return t.IsClass && !t.IsAbstract && !typeof(Object).IsAssignableFrom(t) && t != typeof(string)
-                && t.IsDefined(typeof(SerializableAttribute), false) && !t.IsGenericTypeDefinition
+            return t.IsClass && !t.IsAbstract && !typeof(Object).IsAssignableFrom(t) && IsSerializable(t) && !t.IsArray && !IsList(t)
                 && !typeof(Delegate).IsAssignableFrom(t) && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
         }
 

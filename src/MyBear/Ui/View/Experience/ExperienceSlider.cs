@@ -1,4 +1,5 @@
 namespace MyBear.UI.View.Experience {
+    using System;
     using System.Collections.Generic;
     using DG.Tweening;
     using UniRx;
