@@ -88,6 +88,7 @@ namespace DG.Tweening
     public class Tweener : Tween
     {
         internal Func<Action<float>> setup;
+        internal AnimationCurve curve;
         internal float distance;
         private Action<float> _apply;
 
@@ -100,7 +101,7 @@ namespace DG.Tweening
         internal override void Set(float local)
         {
             var p = duration > 0 ? local / duration : 1f;
-            _apply(DOTween.Eased(ease, p));
+            _apply(curve != null ? curve.Evaluate(p) : DOTween.Eased(ease, p));
         }
     }
 
@@ -312,6 +313,13 @@ namespace DG.Tweening
         public static T SetEase<T>(this T t, Ease ease) where T : Tween
         {
             t.ease = ease;
+            return t;
+        }
+
+        // The curve maps the time fraction to the eased position.
+        public static Tweener SetEase(this Tweener t, AnimationCurve curve)
+        {
+            t.curve = curve;
             return t;
         }
 
