@@ -4,7 +4,6 @@
  */
 using DRARITEC.NotificationAndroid;
 using MyBear.Enums;
-using MyBear.Ui.Configs;
 using UnityEngine;
 using Notification = DRARITEC.NotificationAndroid.Notification;
 
