@@ -82,6 +82,15 @@ namespace QuaroLor
         [SerializeField]
         private bool _disableExternalAdOnPurchase = true;
 
+        /// <summary>
+        /// Address of the ad server that answers the frequency settings and the banner list.
+        /// Empty means no server: no settings arrive and ads stay off.
+        /// </summary>
+        [SerializeField]
+        private string _serverUrl;
+
+        public string ServerUrl => _serverUrl;
+
         public static QuaroLorMain Instance => _instance;
         
         #region Public

@@ -1,6 +1,5 @@
 using DRARITEC.Animation;
 using UnityEngine;
-using DRARITEC.Generic.Enums;
 
 namespace DRARITEC.Audio
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using DRARITEC.Generic;
-using DRARITEC.Generic.Core;
 using DRARITEC.Generic.Extensions;
 using MyBear.Game;
 using UnityEngine;

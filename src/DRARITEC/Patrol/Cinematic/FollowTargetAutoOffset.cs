@@ -1,6 +1,5 @@
 using System;
 using DRARITEC.Generic;
-using DRARITEC.NavigationSystem;
 using UnityEngine;
 
 namespace DRARITEC.Patrol.Cinematic
