@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using DRARITEC.Teamnity.BuildNumbers;
 using MyBear.Config;
 using MyBear.Enums;
 using MyBear.Extension;

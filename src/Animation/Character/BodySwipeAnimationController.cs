@@ -155,8 +155,8 @@ namespace Animation.Character
                 if (Happiness.Value < 100)
                 {
                     ActionEnum action = GameStateProvider.GameState.TuttorialComplete
-                        ? ActionEnum.Loving
-                        : ActionEnum.TutorialLove;
+                        ? ActionEnum.BearSwipe
+                        : ActionEnum.BearSwipeTutor;
                     ActionsHandler.Subject.OnNext(action);
                     if (!GameStateProvider.GameState.TuttorialComplete && Happiness.Value == 100)
                     {

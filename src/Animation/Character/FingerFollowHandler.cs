@@ -2,7 +2,6 @@ using System.Linq;
 using DRARITEC.Puzzle.UserInput.Eng;
 using MyBear;
 using MyBear.Animation.Character;
-using MyBear.Effects;
 using MyBear.Enums;
 using MyBear.GameState;
 using UnityDI;
@@ -10,7 +9,6 @@ using UnityDI.SceneObjectBinding;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Experimental.PlayerLoop;
-using UnityEngine.MyBearComponents;
 using UnityEngine.UI;
 
 namespace Animation.Character

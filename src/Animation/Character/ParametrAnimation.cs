@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MyBear.Character;
-using SafetyCollections;
 using UnityEngine;
 using BaseAnimationController = DRARITEC.Animation.BaseAnimationController;
 

@@ -17,6 +17,7 @@ namespace MyBear.Character
         public int Age;
         public ISubject<float> BonuSubject;
         
+        [JsonProperty]
         private readonly List<int> _rewardLevels = new List<int>();
 
         public Experience()

@@ -1,6 +1,5 @@
 namespace MyBear.Character
 {
-    using Common.Attributes;
     using Newtonsoft.Json;
     using UniRx;
 

@@ -1,7 +1,6 @@
 using MyBear.Character;
 using MyBear.Config;
 using MyBear.Consumable;
-using MyBear.Environment.Controllers;
 using MyBear.Enums;
 using MyBear.Eat;
 using MyBear.GameState;
@@ -11,7 +10,6 @@ using MyBear.TimeUtils;
 using MyBear.UI;
 using MyBear.UI.View;
 using MyBear.Ui;
-using DRARITEC.Core;
 using UniRx;
 using UnityEngine.UI;
 using Rewards;
@@ -110,7 +108,7 @@ namespace MyBear.FastUsage
 
         public void ShowWithEnergyPoition()
         {
-            _fastUsageGo = UiController.ShowWindow(PrefabProvider.FastUsageButton, new ShowParams()
+            _fastUsageGo = UiController.ShowWindow(PrefabProvider.PrefabProvider.FastUsageButton, new ShowParams()
             {
                 PutInStack = false,
                 DownLayer = true,
@@ -210,7 +208,7 @@ namespace MyBear.FastUsage
 
         public void ShowWithMegaPotion()
         {
-            _fastUsageGo = UiController.ShowWindow(PrefabProvider.FastUsageButton, new ShowParams()
+            _fastUsageGo = UiController.ShowWindow(PrefabProvider.PrefabProvider.FastUsageButton, new ShowParams()
             {
                 DownLayer = true,
                 BlockNewLevelShow = false,

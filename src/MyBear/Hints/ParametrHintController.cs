@@ -146,7 +146,7 @@ namespace MyBear.Hints
                 RestartTimer();
                 return;
             }
-            Window window = UiController.ShowWindow<Window>(PrefabProvider.ParametrHint,
+            Window window = UiController.ShowWindow<Window>(PrefabProvider.PrefabProvider.ParametrHint,
                 new ShowParams()
                 {
                     PutInStack = false,

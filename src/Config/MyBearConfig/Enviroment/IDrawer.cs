@@ -1,5 +1,3 @@
-using MyBear.Base;
-
 namespace Config.MyBearConfig.Enviroment
 {
 	public interface IDrawer

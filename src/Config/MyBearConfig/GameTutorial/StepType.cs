@@ -1,5 +1,4 @@
 using DRARITEC.Generic.Config;
-using DRARITEC.Generic.Config.Utils;
 using UnityEngine;
 
 namespace Config.MyBearConfig.GameTutorial

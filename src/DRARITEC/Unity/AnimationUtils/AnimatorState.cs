@@ -20,7 +20,7 @@ namespace DRARITEC.Unity.AnimationUtils {
         /// Hashes the path the way Animator does, so this state can be matched against runtime
         /// state info. No tag is given here, so TagHash is set to -1.
         /// </summary>
-        public AnimatorState(string fullPath, AnimationCurve curve) {
+        public AnimatorState(string fullPath, AnimationCurve curve = null) {
             FullPath = fullPath;
             SpeedCurve = curve;
             FullPathHash = Animator.StringToHash(fullPath);
@@ -74,7 +74,7 @@ namespace DRARITEC.Unity.AnimationUtils {
         }
 
         public bool HasHandler(Action handler) {
-            return _entries.Exists(e => e.Handler == handler);
+            return _entries.Exists(e => e.Handler == handler) || _enterHandlers.Contains(handler) || _leaveHandlers.Contains(handler);
         }
 
         public void RemoveHandler(Action handler) {

@@ -117,7 +117,7 @@ namespace DRARITEC.Unity.AnimationUtils
 			_states[hash].AddLeaveHandler(handler);
 		}
 
-		public void AddHandler(string fullPath, Action handler, float normalizedTime)
+		public void AddHandler(string fullPath, Action handler, float normalizedTime = 1f)
 		{
 			int hash = Animator.StringToHash(fullPath);
 			if (!_states.ContainsKey(hash))

@@ -73,10 +73,10 @@ namespace MyBear.Animation.Character
 		}
 
 
-		public void BlockDrag(bool isBlockOn)
+		public void BlockDrag(bool block)
 		{
-			_isDragBlocked = isBlockOn;
-			SetHandlerSafe(Follow, !isBlockOn);
+			_isDragBlocked = block;
+			SetHandlerSafe(Follow, !block);
 		}
 
 	}

@@ -14,7 +14,7 @@ namespace MyBear.Character.Customization
 
         public Item GetItem(string id)
         {
-            var item = GetSingleItem(id);
+            Item item = GetSingleItem(id);
             if (item != null)
             {
                 return item;
