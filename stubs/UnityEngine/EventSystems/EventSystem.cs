@@ -66,6 +66,12 @@ namespace UnityEngine.EventSystems
                 .Where(g => g.isActiveAndEnabled && g.raycastTarget && g.Contains(eventData.position)).ToList();
             raycastResults.AddRange(hits.Select((g, i) => new { g, i }).OrderByDescending(h => Canvas.OrderOf(h.g.transform))
                 .ThenByDescending(h => h.i).Select(h => new RaycastResult { gameObject = h.g.gameObject }));
+            // Behind the UI, the 3D colliders the main camera sees, nearest first (a physics raycaster on the main camera).
+            var camera = Camera.main;
+            if (camera != null)
+                raycastResults.AddRange(Physics.RaycastAll(camera.ScreenPointToRay(eventData.position), Mathf.Infinity)
+                    .Where(h => (camera.cullingMask & (1 << h.collider.gameObject.layer)) != 0)
+                    .Select(h => new RaycastResult { gameObject = h.collider.gameObject }));
         }
     }
 }
