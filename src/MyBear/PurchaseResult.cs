@@ -1,0 +1,12 @@
+/*
+ * How an in-app purchase ended.
+ */
+namespace MyBear
+{
+	public enum PurchaseResult
+	{
+		Succeeded,
+		Failed,
+		Canceled
+	}
+}
