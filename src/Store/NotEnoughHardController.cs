@@ -11,6 +11,7 @@ namespace Store
     using System;
     using System.Linq;
     using MyBear.Extension;
+    using MyBear.Game;
     using MyBear.GameState;
     using MyBear.Store;
     using MyBear.Purchases;
@@ -61,12 +62,7 @@ namespace Store
             // store.
             if (_active)
                 return true;
-            _active = true;
-            _money = money;
 
-            PurchasesSucceedController.PurchaseProcessCompleted += PurchaseProcessCompleted;
-            _view = UiController.ShowWindow<OfferView>(PrefabProviderProxy.PrefabProvider.HardNotEnoughOffer, new ShowParams { ChangeStateToEmpty = false, HidePreviousWindows = false });
-            _view.GetComponent<StandartWindow>().Close += OnClose;
             // Example: cost 150 and balance 40 give a shortfall of 110. With packs of 50, 100 and
             // 250 sorted ascending, the first with Money of at least 110 is 250.
             int notEnoughCount = money - GameStateProvider.GameState.Money.GetMoneyVal(Currencies.Hard);
@@ -74,6 +70,13 @@ namespace Store
             var purchase = StoreConfig.PurchaseSettings.Concat(StoreConfig.SituationInvisibleInStore).OrderBy(x => x.Purchase.Money).FirstOrDefault(x => x.Purchase.Money >= notEnoughCount);
             if (purchase == null)
                 return false;
+
+            _active = true;
+            _money = money;
+
+            PurchasesSucceedController.PurchaseProcessCompleted += PurchaseProcessCompleted;
+            _view = UiController.ShowWindow<OfferView>(PrefabProviderProxy.PrefabProvider.HardNotEnoughOffer, new ShowParams { ChangeStateToEmpty = false, HidePreviousWindows = false });
+            _view.GetComponent<StandartWindow>().Close += OnClose;
 
             _currentId = purchase.Purchase.Id;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using Config.MyBearConfig.Chest;
 using DRARITEC.Audio;
 using DRARITEC.Generic.Extensions;
-using DRARITEC.UI;
 using MyBear.Ads;
 using MyBear.Album;
 using MyBear.Controllers.Advertisement;
@@ -24,7 +23,6 @@ using MyBear.GameState;
 using MyBear.Hints;
 using MyBear.Stat;
 using MyBear.Storer;
-using MyBear.SubscribeSaveExt;
 using UniRx;
 using UnityDI;
 using UnityDI.SceneObjectBinding;
@@ -178,7 +176,7 @@ namespace MyBear.Chests
                 _currentLevelChest = _configChests.Chests.FirstOrDefault(x => x.Id == chest.Id);
                 ShowChest();
             }
-            else
+            else if (_chestGo == null)
             {
                 _curentRandomCHest = AvailableTimeChest.Any() ? TimeChest : NonConsumableChest;
                 ShowRandomChest();
@@ -462,7 +460,7 @@ namespace MyBear.Chests
                 },
                 StickerPacks = new List<StickerPackItem>
                 {
-                    new StickerPackItem()
+                    stickerPackItem
                 }
             };
             currItem.GameObject = _currentLevelChest.GameObject;
@@ -508,7 +506,7 @@ namespace MyBear.Chests
                 .SelectMany(x => x.StoreProducts);
 
             var eat = eatablesList.Where(x => !x.IsStoreButton 
-                                              && x.Potion == Potions.None
+                                              && x.Potion == PotionEnum.None
                                               && !x.TutorItem)
                 .RandomElement();
             return eat;

@@ -98,7 +98,7 @@ namespace MyBear.DefferedOffer
 
         private void InappControllerOnPurchaseProcessCompleted(PurchaseResult purchaseResult, string s)
         {
-            if (purchaseResult == PurchaseResult.Success)
+            if (purchaseResult == PurchaseResult.Succeeded)
             {
                 UpdateStateFromPurchase(s);
 
@@ -245,13 +245,14 @@ namespace MyBear.DefferedOffer
 
             this.DebugLog("Seconds", seconds);
 
-            if (seconds >= Config.First(x => x.Purchase.Id == offer.Settings.Purchase.Id).DelayTime)
+            var delayTime = Config.First(x => x.Purchase.Id == offer.Settings.Purchase.Id).DelayTime;
+            if (seconds >= delayTime)
             {
                 secondsShow = 0;
                 return true;
             }
 
-            secondsShow = (int) seconds;
+            secondsShow = delayTime - (int) seconds;
             return false;
         }
     }

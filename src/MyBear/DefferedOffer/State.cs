@@ -1,4 +1,3 @@
-using MyBear.Base;
 using MyBear.Store;
 using MyBear.TimeUtils;
 using DRARITEC.IAP;

@@ -47,7 +47,7 @@ namespace MyBear.Store
 
         protected override void OnPurchaseSuccess(IPurchaseable purchaseable)
         {
-            Eatable eatable = (Eatable)purchaseable;
+            Eatable eatable = purchaseable as Eatable;
             if (eatable == null)
             {
                 Debug.LogError("[FoodStore::OnPurchaseSuccess] Purchaseable is not an eatable. Ignoring.");

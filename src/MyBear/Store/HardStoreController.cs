@@ -9,10 +9,10 @@
 namespace MyBear.Store
 {
     using System;
-    using ObsoleteConfig.ConfigLoader;
     using global::Config.MyBearConfig.HardStore;
     using System.Linq;
     using Extension;
+    using Game;
     using GameState;
     using LocalizationHelpers;
     using Purchases;
@@ -195,7 +195,7 @@ namespace MyBear.Store
             // the title.
             HideSpecialOffer();
 
-            if (purchaseResult == PurchaseResult.Suceeded)
+            if (purchaseResult == PurchaseResult.Succeeded)
             {
                 _currentViewer.ShowPurchaseResultSucceeded();
                 _hardStoreView.AdsOffTitle.SetActive(false);

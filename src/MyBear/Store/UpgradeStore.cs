@@ -7,7 +7,6 @@ using DRARITEC;
 using MyBear.Extension;
 using MyBear.GameState;
 using MyBear.ScriptableObjects;
-using MyBear.ScriptableObjects.Configs;
 using MyBear.Stat;
 using MyBear.TimeUtils;
 using MyBear.Upgrades;

@@ -1,4 +1,3 @@
-using MyBear.UI.View.NewView;
 using UnityEngine;
 using UnityEngine.UI;
 

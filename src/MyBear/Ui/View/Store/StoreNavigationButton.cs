@@ -1,4 +1,5 @@
 using MyBear.Store;
+using UnityDI;
 using UnityDI.SceneObjectBinding;
 using UnityEngine.UI;
 
