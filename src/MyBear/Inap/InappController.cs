@@ -160,7 +160,7 @@ namespace MyBear.Inap
 			IDisposable watch = null;
 			watch = Observable.EveryUpdate().Subscribe(l =>
 			{
-				if (window && window.gameObject.activeInHierarchy)
+				if (window)
 					return;
 				watch.Dispose();
 				if (confirmed)
