@@ -5,6 +5,6 @@ namespace MyBear.Config.Purchases
 {
 	public class PurchaseMinigamesSoftMultiplier : Purchase
 	{
-		public int SoftMultiplier;
+		public float SoftMultiplier;
 	}
 }
