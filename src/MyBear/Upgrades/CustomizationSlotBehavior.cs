@@ -7,7 +7,7 @@ namespace MyBear.Upgrades
         public override GameObject ChangeItem(global::Config.MyBearConfig.UpgardableItems.EnvironmentItem item)
         {
             var go = Slot.ItemInSlot;
-            Destroy(go.gameObject);
+            Object.Destroy(go.gameObject);
             var newPanel = ObjectSpawner.SpawnItem(item.Id, Slot.transform);
             Slot.ItemInSlot = newPanel;
             return newPanel;
@@ -17,7 +17,7 @@ namespace MyBear.Upgrades
         {
             if (Slot.ItemInSlot != null)
             {
-                Destroy(Slot.ItemInSlot.gameObject);
+                Object.Destroy(Slot.ItemInSlot.gameObject);
             }
             var go = ObjectSpawner.SpawnItem(startItem.Id, Slot.transform);
             Slot.ItemInSlot = go;
