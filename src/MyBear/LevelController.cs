@@ -5,7 +5,6 @@ using MyBear.Character;
 using MyBear.Config;
 using MyBear.Eat;
 using MyBear.GameState;
-using MyBear.Music;
 using MyBear.Stat;
 using MyBear.Ui;
 using MyBear.UI;

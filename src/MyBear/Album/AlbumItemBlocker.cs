@@ -9,7 +9,7 @@ using MyBear.UI.View.Album;
 using UnityDI;
 using MyBear.Game;
 using UnityEngine;
-using DatabaseConfig;
+using MyBear.UI.View;
 using MyBear.Ads;
 
 namespace MyBear.Album

@@ -11,7 +11,6 @@ using UnityDI.SceneObjectBinding;
 using System;
 using System.Linq;
 using MyBear.Extension;
-using MyBear.Fades;
 using UniRx;
 using UnityEngine;
 
@@ -68,7 +67,7 @@ namespace MyBear.GettingLevel
 
         public GetLevelView ShowRewardWindow(int lvl)
         {
-            GameObject rewardGo = UiController.ShowWindow(PrefabProvider.GetLevelWindow, new ShowParams()
+            GameObject rewardGo = UiController.ShowWindow(PrefabProvider.PrefabProvider.GetLevelWindow, new ShowParams()
             {
                 AllowReplayKit = true,
                 ShowReplayKitButton = true,

@@ -6,7 +6,6 @@ using MyBear.Album;
 using MyBear.Config.Album;
 using MyBear.GameState;
 using UnityDI;
-using UnityDI.Scene;
 using UnityDI.SceneObjectBinding;
 using UnityEngine;
 using UnityEngine.UI;

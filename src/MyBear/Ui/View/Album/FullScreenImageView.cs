@@ -5,7 +5,6 @@ using DRARITEC.Unity.Extensions;
 using MyBear.Config.Album;
 using MyBear.Ui;
 using UnityDI;
-using UnityDI.Scene;
 using UnityDI.SceneObjectBinding;
 using UnityEngine;
 using UnityEngine.UI;

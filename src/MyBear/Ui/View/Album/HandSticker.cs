@@ -138,11 +138,11 @@ namespace MyBear.UI.View.Album
 
         public void FadeNumber(bool fadeIn)
         {
-            foreach (var tweener in _tweenersFading)
+            foreach (var fading in _tweenersFading)
             {
-                if (tweener.IsPlaying())
+                if (fading.IsPlaying())
                 {
-                    tweener.Kill();
+                    fading.Kill();
                 }
             }
             _tweenersFading.Clear();

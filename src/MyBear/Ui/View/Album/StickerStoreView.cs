@@ -154,7 +154,7 @@ namespace MyBear.UI.View.Album
 
         private void OnButtonStickerClick()
         {
-            if(AlbumParams.IsSingleStickerAvailable && StoreController.DefaultStore.Buy(new Purchase(_singleStickerSlot.Price, Store.Currencies.Hard), OnSingleStickerBought).Succed)
+            if(AlbumParams.IsSingleStickerAvailable && StoreController.DefaultStore.Buy(new Purchase(_singleStickerSlot.Price, Currencies.Hard), OnSingleStickerBought).Succed)
             {
                 OnSingleStickerBought();
             }
@@ -162,7 +162,7 @@ namespace MyBear.UI.View.Album
 
         private void OnButtonStickerPackClick(int index)
         {
-            if (StoreController.DefaultStore.Buy(new Purchase(_packSlots[index].Price, Store.Currencies.Hard), () => OnStickerPacksBought(index)).Succed)
+            if (StoreController.DefaultStore.Buy(new Purchase(_packSlots[index].Price, Currencies.Hard), () => OnStickerPacksBought(index)).Succed)
             {
                 OnStickerPacksBought(index);
             }

@@ -1,28 +1,23 @@
 namespace MyBear.UI.View.Customization
 {
-    using Album;
+    using MyBear.Album;
     using global::Animation.Character;
     using Character;
     using Character.Customization;
-    using CharacterDynamicData.Experience;
     using Config.Album;
-    using Config.Exceptions;
     using Config.Purchases;
-    using Currency;
+    using MyBear.Currency;
     using DRARITEC.Audio;
-    using Enums;
+    using MyBear.Enums;
     using GameState;
     using Inap;
     using LocalizationHelpers;
-    using MyBear.Achievements.Leveling;
     using MyBear.Ads;
-    using MyBear.LocalSaves;
-    using MyBear.MyBearGames.Ads;
     using MyBear.Stat;
     using MyBear.Storer;
     using MyBear.Ui;
     using Purchases;
-    using Store;
+    using MyBear.Store;
     using System;
     using System.Collections.Generic;
     using System.Globalization;
@@ -502,7 +497,7 @@ namespace MyBear.UI.View.Customization
             view.BuyButton.onClick.AddListener(() =>
             {
                 view.GetComponent<Window>().Hide();
-                BuyItem(new Store.Purchase(price, Store.Currencies.Hard), _selectedItem.StatEventOvercomeLevel);
+                BuyItem(new MyBear.Store.Purchase(price, Currencies.Hard), _selectedItem.StatEventOvercomeLevel);
             });
         }
 
@@ -544,7 +539,7 @@ namespace MyBear.UI.View.Customization
             }
 
             BuyItem(
-                new Store.Purchase((int)_selectedItem.Price, _selectedItem.Type == CustomizationItemTypes.Hard ? Currencies.Hard : Currencies.Soft),
+                new MyBear.Store.Purchase((int)_selectedItem.Price, _selectedItem.Type == CustomizationItemTypes.Hard ? Currencies.Hard : Currencies.Soft),
                 _selectedItem.StatEvent);
         }
 
