@@ -1,12 +1,9 @@
 using Config.Minigames.Labyrinth;
-using MyBear.Constants;
-using MyBear.Ui.Shop.Views;
 using MyBear.UI;
 using MyBear.UI.View;
 using UnityDI;
 using UnityDI.SceneObjectBinding;
 using UnityEngine;
-using MyBear.UI.Shop;
 using DRARITEC.DormeNo;
 using MyBear.Minigames;
 using MyBear.Ui.Common;
@@ -181,6 +178,9 @@ namespace MyBear.Minigames
 
         protected override void Restart()
         {
+            Score = 0;
+            Money = 0;
+            _newMaxScore.SetActive(false);
             _labyrinth.Restart();
             Rounds = 1;
         }

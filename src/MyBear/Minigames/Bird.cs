@@ -71,8 +71,8 @@ namespace MyBear.Minigames
             _button = transform.GetChild(0).gameObject;
             _order = GetComponent<MeshRenderer>().sortingOrder;
 
-            _handler.AddHandler(Down, OnDownFinish);
-            _handler.AddHandler(SadDown, OnSadDownFinish);
+            _handler.AddHandler(Down, OnDownFinish, 1.0f);
+            _handler.AddHandler(SadDown, OnSadDownFinish, 1.0f);
 
             _handler.AddEnterHandler(Down, OnDownStart);
             _handler.AddEnterHandler(SadDown, OnSadDownStart);

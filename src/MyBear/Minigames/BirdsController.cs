@@ -1,6 +1,7 @@
 using System;
 using Config.Minigames.Birds;
 using DG.Tweening;
+using DRARITEC.Audio;
 using MyBear.Hints;
 using MyBear.Ui.Common;
 using MyBear.UI.View;
