@@ -3,8 +3,6 @@ using System.Collections;
 using DG.Tweening;
 using DRARITEC.Audio;
 using DRARITEC.UserInput;
-using Modules.LoadableContent;
-using MyBear.Data;
 using MyBear.Extension;
 using MyBear.Runner;
 using MyBear.Runner.Minigames;
@@ -92,6 +90,9 @@ namespace MyBear.Runner
         public Vector2 SizeCell { get { return _sizeCell; } }
 
         public event Action GameOverEv;
+        public event Action<int> CoinCollected;
+
+        public int Score { get; private set; }
 
         void Start()
         {
@@ -136,6 +137,7 @@ namespace MyBear.Runner
         private void OnCoinCollision(Coin coin)
         {
             coin.OnPlayerCollision();
+            CoinCollected.SafeInvoke(_CoinPrice);
         }
 
         private IEnumerator LoadUserInput()
@@ -198,7 +200,7 @@ namespace MyBear.Runner
 
         private void UpdateGame()
         {
-            int score = (int)((_charGO.transform.position.x - _startPosition) / (_cellsForOneScore * 3));                                  
+            Score = (int)((_charGO.transform.position.x - _startPosition) / (_cellsForOneScore * 3));                                  
 
             if (_charGO.transform.position.x > _parserRunner.GetPosSegment(0) + 5)
             {                

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Modules.Localization;
 using DG.Tweening;
 
 namespace MyBear.Runner

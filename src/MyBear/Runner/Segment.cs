@@ -1,6 +1,5 @@
 using UnityEngine;
 using MyBear.Runner.Minigames;
-using MyBear.DI;
 
 namespace MyBear.Runner
 {
