@@ -12,7 +12,6 @@ using UnityEngine;
 
 namespace MyBear.Runner
 {
-    [RequireComponent(typeof(Collider))]
     public class CollisionChar : MonoBehaviour
     {
         private readonly List<Collider> _touching = new List<Collider>();
