@@ -7,8 +7,11 @@ namespace UnityEngine
     {
         [SerializeField] private Material[] m_Materials = new Material[1];
         [SerializeField] private int m_SortingOrder;
+        [SerializeField] private bool m_Enabled = true;
         // Copies this renderer made of shared materials; other materials get copied on first access, as in Unity.
         private readonly HashSet<Material> _own = new HashSet<Material>();
+
+        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 
         public Material material
         {
