@@ -352,6 +352,9 @@ namespace MyBear.Ui
         
         public void HideCurrentWindow()
         {
+            if (!_windowStack.Any())
+                return;
+
             var window = _windowStack.Last();
 
             if (window.CanHide)
@@ -380,11 +383,21 @@ namespace MyBear.Ui
 
         public void LoadScene(GameScenes scene, bool withFader = true)
         {
+            SceneManager.sceneLoaded += SceneManagerOnSceneLoaded;
             if (withFader)
             {
-                _fader.FadeInComplete += () => SceneLoadProcess(scene);
+                Action onFadeIn = null;
+                onFadeIn = () =>
+                {
+                    _fader.FadeInComplete -= onFadeIn;
+                    SceneLoadProcess(scene);
+                };
+                _fader.FadeInComplete += onFadeIn;
                 _fader.FadeIn();
-                SceneManager.sceneLoaded += SceneManagerOnSceneLoaded;
+            }
+            else
+            {
+                SceneLoadProcess(scene);
             }
         }
         
@@ -397,11 +410,12 @@ namespace MyBear.Ui
 
             Observable.Repeat(Observable.Timer(TimeSpan.FromSeconds(_progressBarUpdate)))
                 .Subscribe(_ => StartLogoController.Progress.OnNext(load.progress))
-                .AddTo(_startLogo);
+                .AddTo(_logoGo);
         }
         
         void SceneManagerOnSceneLoaded(Scene scene, LoadSceneMode loadSceneMode)
         {
+            SceneManager.sceneLoaded -= SceneManagerOnSceneLoaded;
             _mainUi = ShowWindow(PrefabProviderProxy.PrefabProvider.MainInterface, new ShowParams()
             {
                 PutInStack = false,
