@@ -11,7 +11,6 @@ using UnityDI.SceneObjectBinding;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityUi.Localization;
-using Logger = Logging.Logger;
 using DG.Tweening.Core;
 using UnityEngine.Events;
 using System.Resources;

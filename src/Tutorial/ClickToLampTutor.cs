@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using Config.MyBearConfig.Items;
 using DRARITEC.Unity.Extensions;
-using MyBear.Upgrades;
+using MyBear.Environment;
 using MyBear.UI.View;
 using MyBear.UI.View.Tutorial;
 using UniRx;
@@ -35,18 +35,23 @@ namespace Tutorial
 					GameObject tutorObject = ShowTutorObject();
 
 					TutorView.PurityButton.SetActive(true);
+					BedroomLamp lamp = null;
 					
 					Observable.ReturnUnit()
 						.DelayFrameSubscription(1)
 						.Subscribe(
 							unit =>
 							{
-								UpgradableItemSlot item = Object.FindObjectsOfType<UpgradableItemSlot>().First(x => x.Category == UpgardableItems.Categories.Lamp_Bedroom);
-								item.OnPointerClick(null);
+								// The tutorial taps the lamp once itself; the player's own tap ends the step.
+								lamp = UnityEngine.Object.FindObjectOfType<BedroomLamp>();
+								lamp.OnPointerClick(null);
+								lamp.LampClick += observer.OnCompleted;
 							});
 					
 					return Disposable.Create(() =>
 					{
+						if (lamp != null)
+							lamp.LampClick -= observer.OnCompleted;
 						Dispose(tutorBuble, tutorObject, sWindow);
 					});
 				});

@@ -4,10 +4,8 @@ using Config.MyBearConfig.GameTutorial;
 using DG.Tweening;
 using JetBrains.Annotations;
 using MyBear.Consumable;
-using MyBear.EatHandler;
 using MyBear.Eat;
 using MyBear.Enums;
-using MyBear.Foods;
 using MyBear.GameState;
 using MyBear.UI.View;
 using MyBear.UI.View.KitchenTable;
@@ -21,7 +19,6 @@ using DRARITEC.Unity.Extensions;
 using MyBear;
 using MyBear.Upgrades;
 using Tutorial;
-using UnityEngine.TestTools;
 using UnityEngine.UI;
 using UnityObject = UnityEngine.Object;
 

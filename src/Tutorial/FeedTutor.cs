@@ -6,10 +6,8 @@ using Config.MyBearConfig.GameTutorial;
 using DG.Tweening;
 using JetBrains.Annotations;
 using MyBear.Consumable;
-using MyBear.EatHandler;
 using MyBear.Eat;
 using MyBear.Enums;
-using MyBear.Foods;
 using MyBear.GameState;
 using MyBear.UI.View;
 using MyBear.UI.View.KitchenTable;
@@ -21,7 +19,6 @@ using Animation.Character;
 using DRARITEC.Generic.Extensions;
 using DRARITEC.Unity.Extensions;
 using Tutorial;
-using UnityEngine.TestTools;
 using UnityEngine.UI;
 
 namespace Tutorial

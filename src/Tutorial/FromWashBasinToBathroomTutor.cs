@@ -1,7 +1,10 @@
 using System;
+using MyBear;
+using MyBear.Enums;
 using MyBear.UI.View;
 using MyBear.UI.View.Tutorial;
 using UniRx;
+using UnityDI;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -13,6 +16,9 @@ namespace Tutorial
 			buble, tutorObject, id)
 		{
 		}
+
+		[Dependency]
+		public EnvironmentStateController EnvironmentStateController { get; set; }
 
 		public override IObservable<Unit> PlayTutorialStep()
 		{
@@ -35,7 +41,13 @@ namespace Tutorial
 							AplyTutorObjectPos();
 							_source.SetObjSubsscriber(tutorObject);
 						});
-					return Disposable.Create(() => { Dispose(tutorObject, sWindow); });
+					Action<EnviromentEnum> onChange = e => observer.OnCompleted();
+					EnvironmentStateController.ChangeEnviroment += onChange;
+					return Disposable.Create(() =>
+					{
+						EnvironmentStateController.ChangeEnviroment -= onChange;
+						Dispose(tutorObject, sWindow);
+					});
 				});
 		}
 	}	

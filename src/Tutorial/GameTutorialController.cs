@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Config.MyBearConfig.GameTutorial;
-using DRARITEC.Runtime.Managers;
 using JetBrains.Annotations;
 using MyBear;
 using MyBear.Environment;

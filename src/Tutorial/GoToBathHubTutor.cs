@@ -1,6 +1,6 @@
 using MyBear.Upgrades;
 using UnityDI;
-using Config.MyBearConfig.Items;
+using UpgardableItems = Config.MyBearConfig.Items.UpgardableItems;
 using MyBear;
 using MyBear.Enums;
 using MyBear.UI.View;
@@ -54,8 +54,13 @@ namespace Tutorial
 							ShowObjectOnButton(tutorObject, pos, false);
 							AplyTutorObjectPos();
 						});
-					EnvironmentStateController.ChangeEnviroment += e => { observer.OnCompleted(); 	};
-					return Disposable.Create(() => { Dispose(tutorBuble, tutorObject, sWindow); });
+					Action<EnviromentEnum> onChange = e => { observer.OnCompleted(); 	};
+					EnvironmentStateController.ChangeEnviroment += onChange;
+					return Disposable.Create(() =>
+					{
+						EnvironmentStateController.ChangeEnviroment -= onChange;
+						Dispose(tutorBuble, tutorObject, sWindow);
+					});
 				});
 		}
 	}

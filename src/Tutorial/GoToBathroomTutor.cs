@@ -54,11 +54,12 @@ namespace Tutorial
 					ShowObjectOnButton(tutorObject,TutorView.PurityButton.transform.position, false);
 					
 	
-					EnvironmentStateController.ChangeEnviroment += e => { observer.OnCompleted(); 	};
+					Action<EnviromentEnum> onChange = e => { observer.OnCompleted(); 	};
+					EnvironmentStateController.ChangeEnviroment += onChange;
 					
 					return Disposable.Create(() =>
 					{
-						
+						EnvironmentStateController.ChangeEnviroment -= onChange;
 						Dispose(tutorBuble, tutorObject, sWindow);
 					});
 				});
