@@ -10,7 +10,6 @@ using MyBear.UI;
 using MyBear.UI.View;
 using MyBear.UI.View.Map;
 using MyBear.Ui;
-using MyBear.UiUtilities.Controllers;
 using UniRx;
 using UnityDI;
 using UnityEngine;
@@ -30,7 +29,7 @@ namespace MyBear.Map
         public EditNameController EditNameController { get; set; }
 
         [Dependency]
-        public Animation.Character.AgeController AgeController { get; set; }
+        public global::Animation.Character.AgeController AgeController { get; set; }
 
         [Dependency]
         public ConfigProviderProxy ConfigProviderProxy { get; set; }
@@ -234,7 +233,7 @@ namespace MyBear.Map
                     view.FirstChest.gameObject.SetActive(false);
                     view.SecondChest.gameObject.SetActive(false);
                     view.SingleChest.gameObject.SetActive(true);
-                    view.SecondChest.sprite = chestSprites[0];
+                    view.SingleChest.sprite = chestSprites[0];
                 }
                 else
                 {
@@ -300,6 +299,8 @@ namespace MyBear.Map
 
                     break;
             }
+
+            _state = state;
         }
 
         private void HidePanel()

@@ -17,6 +17,7 @@ using UnityDI;
 using UnityDI.SceneObjectBinding;
 using UnityEngine;
 using UnityEngine.UI;
+using Categories = MyBear.GettingLevel.Categories;
 
 namespace MyBear.UI.View
 {
@@ -107,7 +108,7 @@ namespace MyBear.UI.View
                                 });
                                 _window.Close += () =>
                                                {
-                                                   var album = FindObjectOfType<Album>();
+                                                   var album = FindObjectOfType<Environment.Album>();
                                                    if (album != null)
                                                    {
                                                        album.CheckStickers();

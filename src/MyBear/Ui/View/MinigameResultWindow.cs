@@ -1,4 +1,3 @@
-using DRARITEC.UI.DynamicText;
 using MyBear.Character.Actions;
 using UnityDI;
 using UnityDI.SceneObjectBinding;

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Animation.Character;
 using DG.Tweening;
-using DRARITEC.UI.DynamicText;
-using Texts;
 using UnityDI;
 using UnityDI.SceneObjectBinding;
 using UnityEngine;

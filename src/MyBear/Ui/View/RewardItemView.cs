@@ -1,5 +1,6 @@
 using System;
 using MyBear.ItemViewers;
+using UnityDI;
 using UnityDI.SceneObjectBinding;
 using UnityEngine;
 using UnityEngine.UI;

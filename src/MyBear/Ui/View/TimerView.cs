@@ -1,6 +1,7 @@
 using System;
 using DRARITEC.TimeManagement;
 using UniRx;
+using UnityDI;
 using UnityDI.SceneObjectBinding;
 using UnityEngine;
 using UnityEngine.UI;

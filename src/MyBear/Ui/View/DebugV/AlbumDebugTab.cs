@@ -1,6 +1,6 @@
 namespace MyBear.UI.View.DebugV
 {
-    using Album;
+    using MyBear.Album;
     using UnityDI;
     using UnityDI.SceneObjectBinding;
     using UnityEngine;

@@ -1,5 +1,4 @@
 namespace MyBear.UI.View.DebugV {
-    using global::Config.MyBearConfig.Chests;
     using UnityEngine;
     using UnityDI.SceneObjectBinding;
     using MyBear.Chests;

@@ -1,6 +1,4 @@
 namespace MyBear.UI.View.DebugV {
-    using global::Config.MyBearConfig.Customization;
-    using global::Config.MyBearConfig.Customization.ConcreteThings;
     using Store;
     using UnityDI.SceneObjectBinding;
     using UnityEngine;

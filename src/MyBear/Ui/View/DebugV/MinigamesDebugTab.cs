@@ -1,5 +1,4 @@
 namespace MyBear.UI.View.DebugV {
-    using global::Config.MyBearConfig.Minigames;
     using MyBear.Minigames;
     using UnityDI.SceneObjectBinding;
     using UnityEngine;

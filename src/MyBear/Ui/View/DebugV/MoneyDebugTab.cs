@@ -1,12 +1,10 @@
 namespace MyBear.UI.View.DebugV {
     using System.Collections.Generic;
     using Chests;
-    using Config.Data;
-    using global::Config.MyBearConfig.Chests.Manager;
     using Controllers.Coins;
     using GameState;
     using JetBrains.Annotations;
-    using Store;
+    using MyBear.Store;
     using UnityDI;
     using UnityDI.SceneObjectBinding;
     using UnityEngine;

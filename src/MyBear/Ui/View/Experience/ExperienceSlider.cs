@@ -7,8 +7,7 @@ namespace MyBear.UI.View.Experience {
     using UnityDI.SceneObjectBinding;
     using UnityEngine;
     using UnityEngine.UI;
-    using MyBear.Map; using Core.LogHandling;
-    using MyBear.UI.Extensions;
+    using MyBear.Map;
     using MyBear.Enums;
     using MyBear.Ui;
     using MyBear.GameState;

@@ -1,6 +1,5 @@
 namespace MyBear.UI.View.FoodMarket {
     using UnityDI.SceneObjectBinding;
-    using UnityUi.Actions;
     using UnityEngine;
     using UnityEngine.UI;
     using UnityUi.Localization;
