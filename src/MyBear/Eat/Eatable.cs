@@ -1,6 +1,6 @@
 using Assets.Scripts.Store;
 using MyBear.Enums;
-using MyBear.Rewards;
+using Rewards;
 using MyBear.Stat;
 using MyBear.Store;
 using Newtonsoft.Json;

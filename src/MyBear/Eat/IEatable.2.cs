@@ -3,8 +3,7 @@ using UnityEngine;
 
 namespace MyBear.Eat
 {
-	public interface IEatable : IPurchaseable
+	public partial interface IEatable : IPurchaseable
 	{
-		Sprite Sprite { get; }
 	}
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace MyBear.Eat
 {
-    public interface IEatable
+    public partial interface IEatable
     {
         string Name { get; }
         Sprite Sprite { get; }

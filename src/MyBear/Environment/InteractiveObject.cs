@@ -4,7 +4,6 @@ using UniRx;
 using UnityEngine.EventSystems;
 using UnityEngine;
 using DRARITEC.Audio;
-using UnityDI.CommandBinding;
 
 namespace MyBear.Environment
 {

@@ -61,7 +61,7 @@ namespace MyBear.Controllers.Bathroom
         public GameStateProvider GameStateProvider { get; set; }
 
         [Dependency]
-        public Ui.UiController UiController { get; set; }
+        public MyBear.Ui.UiController UiController { get; set; }
 
         [Dependency]
         public PrefabProviderProxy PrefabProviderProxy { get; set; }
@@ -122,7 +122,7 @@ namespace MyBear.Controllers.Bathroom
             {
                 DestroyBackButton();
                 if (_character != null)
-                    _character.BodyPartClick = null;
+                    _character.BodyPartClick = () => { };
                 if (_soap != null)
                     Destroy(_soap.gameObject);
                 if (_shower != null)
@@ -138,7 +138,7 @@ namespace MyBear.Controllers.Bathroom
 
         private void ShowBackButton()
         {
-            _backButton = UiController.ShowWindow<Window>(PrefabProviderProxy.PrefabProvider.SubstateBack, new Ui.ShowParams()
+            _backButton = UiController.ShowWindow<Window>(PrefabProviderProxy.PrefabProvider.SubstateBack, new MyBear.Ui.ShowParams()
             {
                 PutInStack = false,
                 BlockAnimationSounds = false,

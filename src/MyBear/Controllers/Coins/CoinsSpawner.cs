@@ -3,7 +3,7 @@ using System.Linq;
 using Config.MyBearConfig;
 using Config.MyBearConfig.Coins;
 using DRARITEC.Audio;
-using MyBear.Controllers.Coins.Rewards;
+using Rewards;
 using MyBear.UI;
 using UnityEngine;
 using UnityDI;

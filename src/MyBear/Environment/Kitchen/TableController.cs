@@ -3,14 +3,12 @@ using System.Linq;
 using UnityDI.SceneObjectBinding;
 using UnityEngine;
 using MyBear.Enums;
-using MyBear.Game.Service.GameService;
 using DG.Tweening;
 using DRARITEC.Generic.Extensions;
 using DRARITEC.Generic.Monads;
 using MyBear.UI.View.KitchenTable;
 using Rewards;
 using UniRx;
-using UnityDI.CommandBinding;
 using MyBear.Consumable;
 using MyBear.GameState;
 using MyBear.Ui;
@@ -128,7 +126,7 @@ namespace MyBear.Environment.Kitchen
                     
                 SetItem(plateItems[1], storeButtonEat.Key, storeButtonEat.Count());
 
-                plateItems[1].Eat.Image.transform.DOPunchScale(new Vector3(0.2f, 0.2f, 0.2f), 1.0f, 1, 1 / 3)
+                plateItems[1].Eat.Image.transform.DOPunchScale(new Vector3(0.2f, 0.2f, 0.2f), 1.0f, 1, 1f / 3)
                     .SetLoops(3);
 
                 _storeButton = true;

@@ -4,7 +4,6 @@ using Config.MyBearConfig.Coins;
 using DRARITEC.Audio;
 using MyBear.Extension;
 using MyBear.Stat;
-using Objectives;
 using Tutorial;
 using UI.View.Bathroom;
 using UnityEngine;
@@ -146,7 +145,7 @@ namespace MyBear.UI.View.Bathroom
 						StatSender.SendEvent(GameEvents.Soft_Plus, new StatEvent("BathRoom_Washstand_Brush_max"));
 						if (base.GameStateProvider.PurityFace.Value >= 100f)
 						{
-							CleanFx.ShowCleanEffect(isFinish: true);
+							CleanFx.ShowCleanEffect(true);
 						}
 						if (!base.GameStateProvider.GameState.TuttorialComplete)
 						{

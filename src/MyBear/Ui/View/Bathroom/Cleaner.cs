@@ -7,7 +7,6 @@ using DRARITEC.Unity.AnimationUtils;
 using MyBear.Extension;
 using MyBear.GameState;
 using MyBear.Stat;
-using Objectives;
 using Tutorial;
 using UI.View.Bathroom;
 using UnityDI;
@@ -180,7 +179,7 @@ namespace MyBear.UI.View.Bathroom
 					this.Complete.SafeInvoke();
 					if (base.GameStateProvider.PurityFace.Value >= 100f)
 					{
-						CleanFx.ShowCleanEffect(isFinish: true);
+						CleanFx.ShowCleanEffect(true);
 					}
 					if (!base.GameStateProvider.GameState.TuttorialComplete)
 					{

@@ -179,7 +179,7 @@ namespace MyBear.UI.View.Bathroom
 				_returnSeq.Kill();
 				_returnSeq = null;
 				KillInitSequence();
-				FingerFollowController.BlockDrag(block: true);
+				FingerFollowController.BlockDrag(true);
 			}
 		}
 
@@ -190,7 +190,7 @@ namespace MyBear.UI.View.Bathroom
 			{
 				_isActive = false;
 				_returnSeq = GetReturnSequence();
-				FingerFollowController.BlockDrag(block: false);
+				FingerFollowController.BlockDrag(false);
 			}
 		}
 
