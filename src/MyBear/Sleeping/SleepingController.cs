@@ -20,6 +20,7 @@ namespace MyBear.Sleeping
         private const string ParametreSleep = "Sleep";
 
         private BedroomLamp _bedroomLamp;
+        private bool _initialized;
 
         [Dependency]
         public GameStateProvider GameStateProvider { get; set; }
@@ -38,10 +39,9 @@ namespace MyBear.Sleeping
                 if (_bedroomLamp != null)
                     _bedroomLamp.LampClick -= OnLampClick;
                 _bedroomLamp = value;
-                if (_bedroomLamp == null)
-                    return;
-                _bedroomLamp.LampClick += OnLampClick;
-                _bedroomLamp.SetFxLightActive(!Fatigue.InBed);
+                if (_bedroomLamp != null)
+                    _bedroomLamp.LampClick += OnLampClick;
+                UpdateLight();
             }
         }
 
@@ -56,6 +56,8 @@ namespace MyBear.Sleeping
             Fatigue.Awoke += WakeUp;
             EnvironmentStateController.ChangeEnviroment += OnChangeEnviroment;
             DayNightShaderController.SetTimeOfDayInstantly(!Fatigue.InBed);
+            _initialized = true;
+            UpdateLight();
         }
 
         private void OnLampClick()
@@ -93,10 +95,16 @@ namespace MyBear.Sleeping
 
         private void SetNight(bool night)
         {
-            if (_bedroomLamp != null)
-                _bedroomLamp.SetFxLightActive(!night);
+            UpdateLight();
             DayNightShaderController.SetTimeOfDay(!night);
             SetCharacterSleep(night);
+        }
+
+        private void UpdateLight()
+        {
+            // A lamp may hand itself over before Init, when the saved state is not read yet.
+            if (_initialized && _bedroomLamp != null)
+                _bedroomLamp.SetFxLightActive(!Fatigue.InBed);
         }
 
         private void OnChangeEnviroment(EnviromentEnum state)
