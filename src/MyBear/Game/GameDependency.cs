@@ -6,7 +6,6 @@ using MyBear.Character;
 using MyBear.Character.Actions;
 using MyBear.Character.Customization;
 using MyBear.Chests;
-using MyBear.ClickObject;
 using MyBear.Consumable;
 using MyBear.Controllers;
 using MyBear.Controllers.Advertisement;
