@@ -259,7 +259,7 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
-        private static void Safe(Action tick)
+        internal static void Safe(Action tick)
         {
             if (tick == null) return;
             foreach (Action a in tick.GetInvocationList())

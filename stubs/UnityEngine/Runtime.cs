@@ -31,7 +31,7 @@ namespace UnityEngine
         private static void Write(LogType type, object message, string stackTrace = "")
         {
             var text = message == null ? "Null" : message.ToString();
-            Console.WriteLine("[" + type + "] " + text);
+            Console.WriteLine("[" + type + "] " + text + (type == LogType.Exception ? "\n" + stackTrace : ""));
             Logged?.Invoke(text, type);
             Application.RaiseLog(text, stackTrace, type);
         }

@@ -82,7 +82,9 @@ namespace UnityEngine.SceneManagement
         internal static void Load(string sceneName, LoadSceneMode mode)
         {
             var scene = Engine.BuildScene(sceneName, builders[sceneName], mode == LoadSceneMode.Additive);
-            sceneLoaded?.Invoke(new Scene(scene), mode);
+            if (sceneLoaded == null) return;
+            foreach (UnityAction<Scene, LoadSceneMode> handler in sceneLoaded.GetInvocationList())
+                Engine.Safe(() => handler(new Scene(scene), mode));
         }
 
         internal static void ProcessPending()
