@@ -10,7 +10,8 @@
 //   "size" (sizeDelta), "components": [ { "type", "enabled", "fields": { ... } } ], "children": [ object, ... ] }.
 // Field values are JSON for the field's type; a reference to an engine object is a string: "@" (the file's root object)
 // or "@Path/To/Child" under it, "/Root/Child" (scenes: from any root), "prefab:Name[/Child]", "config:Name",
-// "animator:Name". A reference left out becomes a blank placeholder; one to a missing asset is logged and left empty.
+// "animator:Name". An engine-object reference left out becomes a blank placeholder (null keeps it empty); one to a
+// missing asset is logged and left empty.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -31,6 +32,7 @@ namespace Host
         private readonly JsonSerializer _serializer;
         private List<GameObject> _tree = new List<GameObject>();
         private GameObject _rootObject;
+        private readonly HashSet<Tuple<object, string>> _setEmpty = new HashSet<Tuple<object, string>>();
 
         public Assets(string root)
         {
@@ -76,8 +78,8 @@ namespace Host
                 _tree = new List<GameObject> { b.Value.Item1 };
                 b.Value.Item2();
             }
-            foreach (var p in _prefabs.Values) StandInHost.FillPlaceholders(p);
-            foreach (var c in _configs.Values) StandInHost.FillPlaceholders(c);
+            foreach (var p in _prefabs.Values) StandInHost.FillPlaceholders(p, SetEmpty);
+            foreach (var c in _configs.Values) StandInHost.FillPlaceholders(c, SetEmpty);
         }
 
         // Builds a scene's objects, then fills their fields, while the engine holds back their lifecycle.
@@ -87,7 +89,7 @@ namespace Host
                 .Select(o => Create(new GameObject((string)o["name"]), (JObject)o, false, null)).ToList();
             _tree = built.Select(b => b.Item1).ToList();
             foreach (var b in built) b.Item2();
-            foreach (var root in _tree) StandInHost.FillPlaceholders(root);
+            foreach (var root in _tree) StandInHost.FillPlaceholders(root, SetEmpty);
         }
 
         // Makes the object's hierarchy and components; returns it with the step that fills the fields later.
@@ -127,6 +129,11 @@ namespace Host
             return Tuple.Create(go, fill);
         }
 
+        private bool SetEmpty(object target, string field)
+        {
+            return _setEmpty.Contains(Tuple.Create(target, field));
+        }
+
         private void Populate(object target, JObject fields)
         {
             if (fields == null) return;
@@ -135,6 +142,7 @@ namespace Host
                 var info = FindField(target.GetType(), field.Name);
                 if (info == null) throw new InvalidDataException(target.GetType().Name + " has no field " + field.Name);
                 info.SetValue(target, field.Value.ToObject(info.FieldType, _serializer));
+                if (field.Value.Type == JTokenType.Null) _setEmpty.Add(Tuple.Create(target, field.Name));
             }
         }
 

@@ -108,29 +108,37 @@ namespace UnityEngine
         // A prefab: a GameObject outside every scene, which only its copies bring to life.
         public static GameObject NewPrefab(string name) { return new GameObject(name, false); }
 
-        // Gives every object reference that the data left empty a blank placeholder: a child object carrying the
-        // component (or a plain child for a GameObject), or a blank asset (sprite, clip, material...).
-        public static void FillPlaceholders(GameObject root) { FillPlaceholders(root, 0); }
+        // Gives every engine-object reference that the data left empty (unless keepEmpty says the data set it so) a blank
+        // placeholder: a child object carrying the engine component (or a plain child for a GameObject), or a blank asset
+        // (sprite, clip, material...). References to the game's own scripts and assets stay empty, as in Unity.
+        public static void FillPlaceholders(GameObject root, Func<object, string, bool> keepEmpty = null)
+        {
+            FillPlaceholders(root, 0, keepEmpty ?? ((o, f) => false));
+        }
 
-        private static void FillPlaceholders(GameObject root, int depth)
+        private static void FillPlaceholders(GameObject root, int depth, Func<object, string, bool> keepEmpty)
         {
             foreach (var go in GameObject.Hierarchy(root, true).ToList())
                 foreach (var c in go.components.ToList())
-                    if (!(c is Transform)) FillFields(c, go, depth, 0);
+                    if (!(c is Transform)) FillFields(c, go, depth, 0, keepEmpty);
         }
 
-        public static void FillPlaceholders(ScriptableObject asset) { FillFields(asset, null, 0, 0); }
+        public static void FillPlaceholders(ScriptableObject asset, Func<object, string, bool> keepEmpty = null)
+        {
+            FillFields(asset, null, 0, 0, keepEmpty ?? ((o, f) => false));
+        }
 
-        private static void FillFields(object target, GameObject owner, int depth, int nesting)
+        private static void FillFields(object target, GameObject owner, int depth, int nesting, Func<object, string, bool> keepEmpty)
         {
             if (target == null || nesting > 3) return;
             foreach (var f in SerializedFields.Fields(target.GetType()))
             {
                 var type = f.FieldType;
                 var value = f.GetValue(target);
+                if (keepEmpty(target, f.Name)) continue;
                 if (typeof(Object).IsAssignableFrom(type))
                 {
-                    if (Object.IsNull((Object)value)) f.SetValue(target, Placeholder(type, f.Name, owner, depth));
+                    if (Object.IsNull((Object)value)) f.SetValue(target, Placeholder(type, f.Name, owner, depth, keepEmpty));
                 }
                 else if (value is IList list && !(value is string))
                 {
@@ -140,30 +148,29 @@ namespace UnityEngine
                     {
                         if (typeof(Object).IsAssignableFrom(element))
                         {
-                            if (Object.IsNull((Object)list[i])) list[i] = Placeholder(element, f.Name + i, owner, depth);
+                            if (Object.IsNull((Object)list[i])) list[i] = Placeholder(element, f.Name + i, owner, depth, keepEmpty);
                         }
-                        else if (list[i] != null && element.IsClass) FillFields(list[i], owner, depth, nesting + 1);
+                        else if (list[i] != null && element.IsClass) FillFields(list[i], owner, depth, nesting + 1, keepEmpty);
                     }
                 }
                 else if (value != null && type.IsClass && type.IsDefined(typeof(SerializableAttribute), false))
-                    FillFields(value, owner, depth, nesting + 1);
+                    FillFields(value, owner, depth, nesting + 1, keepEmpty);
             }
         }
 
-        private static Object Placeholder(Type type, string name, GameObject owner, int depth)
+        private static Object Placeholder(Type type, string name, GameObject owner, int depth, Func<object, string, bool> keepEmpty)
         {
+            if (type.Assembly != typeof(Object).Assembly || type.IsAbstract) return null;
             if (typeof(GameObject) == type || typeof(Component).IsAssignableFrom(type))
             {
-                if (owner == null || depth > 2 || type.IsAbstract || type.IsInterface) return null;
+                if (owner == null || depth > 2) return null;
                 var child = new GameObject(name.TrimStart('_'));
                 child.transform.SetParent(owner.transform, false);
                 if (type == typeof(GameObject)) return child;
-                var component = typeof(Transform).IsAssignableFrom(type) ? (Object)child.AddComponent(type) : child.AddComponent(type);
-                FillPlaceholders(child, depth + 1);
+                var component = child.AddComponent(type);
+                FillPlaceholders(child, depth + 1, keepEmpty);
                 return component;
             }
-            if (type.IsAbstract || type.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
-                return null;
             var asset = typeof(ScriptableObject).IsAssignableFrom(type) ? ScriptableObject.CreateInstance(type) : (Object)Activator.CreateInstance(type, true);
             asset.name = name.TrimStart('_');
             return asset;
