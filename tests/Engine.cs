@@ -11,7 +11,7 @@ namespace Tests
         protected PlayerTest()
         {
             StandInHost.Reset();
-            StandInHost.PersistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "mybear-tests", GetType().Name);
+            StandInHost.PersistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "mybear-tests", System.Environment.ProcessId.ToString(), GetType().Name);
             if (System.IO.Directory.Exists(StandInHost.PersistentDataPath))
                 System.IO.Directory.Delete(StandInHost.PersistentDataPath, true);
         }
