@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 using Xunit;
 
 namespace Tests.Core
@@ -20,7 +21,7 @@ namespace Tests.Core
             game.Run("wait 60");
             Assert.Equal(98, bear.Hunger.Value);
             Assert.Equal(100, bear.Fatigue.Value);
-            Assert.Empty(UnityEngine.StandInHost.Errors);
+            Assert.Empty(StandInHost.Errors);
         }
 
         [Fact]
@@ -28,26 +29,44 @@ namespace Tests.Core
         {
             var game = Game.AfterTutorial();
             var bear = Game.State.CharacterParams;
-            game.Run("pause");
-            UnityEngine.StandInHost.AdvanceClock(TimeSpan.FromMinutes(10));
-            game.Run("resume");
+            Away(game, 10);
             Assert.Equal(90, bear.Hunger.Value);
             Assert.Equal(90, bear.Fatigue.Value);
+            Assert.Empty(StandInHost.Errors);
         }
 
-        // Fatigue 91 asleep takes (100 - 91) / (2 per 60 s) = 270 s to sleep off (4 whole minutes: +8); the bear then
-        // wakes and the other 330 s of the 10 minutes away count as awake time (5 whole minutes: -5).
+        // Asleep, fatigue rises +2 a minute away until (100 - fatigue) / (2 per 60 s) seconds have passed (the sleep length,
+        // counted in whole minutes); the bear then wakes and the rest of the time away counts as awake time.
         [Fact]
         public void ASleepingBearSleepsOffItsFatigueThenWakesForTheRestOfTheTimeAway()
         {
             var game = Game.AfterTutorial(s => { s.CharacterParams.Fatigue.Value = 91; s.CharacterParams.Fatigue.Sleeping = true; });
             var bear = Game.State.CharacterParams;
-            game.Run("pause");
-            UnityEngine.StandInHost.AdvanceClock(TimeSpan.FromMinutes(10));
-            game.Run("resume");
+            Away(game, 2);
+            Assert.True(bear.Fatigue.Sleeping);
+            Assert.Equal(95, bear.Fatigue.Value);
+            Assert.Equal(100, bear.Hunger.Value);
+
+            Away(game, 10);
             Assert.False(bear.Fatigue.Sleeping);
-            Assert.Equal(94, bear.Fatigue.Value);
-            Assert.Equal(95, bear.Hunger.Value);
+            Assert.Equal(99 - 7, bear.Fatigue.Value);
+            Assert.Equal(100 - 7, bear.Hunger.Value);
+        }
+
+        [Fact]
+        public void BeforeTheTutorialIsDoneTimeAwayChangesNothing()
+        {
+            var game = Game.Start();
+            Away(game, 10);
+            Assert.Equal(100, Game.State.CharacterParams.Hunger.Value);
+            Assert.False(PlayerPrefs.HasKey("TimeKey"));
+        }
+
+        private static void Away(Host.GameHost game, int minutes)
+        {
+            game.Run("pause");
+            StandInHost.AdvanceClock(TimeSpan.FromMinutes(minutes));
+            game.Run("resume");
         }
     }
 }
