@@ -22,7 +22,7 @@ namespace Tests.Core
 
             IPurchaseable bought = null;
             handler.SetLevelBlockView(item, p => bought = p);
-            game.Run("click UiController/LevelBlock(Clone)/Buy");
+            game.Run("click UiController/LevelBlock(Clone)/button");
 
             Assert.Equal(22, bought.Price);
             Assert.Equal(Currencies.Hard, bought.Currency);
