@@ -1,0 +1,153 @@
+using System.Collections.Generic;
+using System.Linq;
+using Host;
+using InteractiveSlot;
+using MyBear.Eat;
+using MyBear.GameState;
+using MyBear.Ui.Common;
+using MyBear.UI.View.KitchenTable;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Rooms
+{
+    // The kitchen table: the food in stock on three plates, dragged to the bear's mouth.
+    public class FeedingTests : RoomTest
+    {
+        private void StartInKitchen(float hunger, params string[] food)
+        {
+            Start(s =>
+            {
+                s.CharacterParams.Hunger.Value = hunger;
+                foreach (var id in food) s.ItemsParams.FoodParams.AvailableEat.Add(new Eatable { Id = id });
+            });
+            Game.Run("click Playroom/KitchenDoor");
+        }
+
+        private static List<TableItem> Plates { get { return Object.FindObjectOfType<KitchenTableView>().GetTableItems(); } }
+
+        private static string[] Groups { get { return Plates.Select(p => p.GroupId).ToArray(); } }
+
+        private static List<Eatable> Food { get { return State.GameState.ItemsParams.FoodParams.AvailableEat; } }
+
+        private void Feed(int plate)
+        {
+            DragTo(Plates[plate].Eat.gameObject, Object.FindObjectOfType<MouthSlot>().transform.position);
+            Game.Run("frames 1");
+        }
+
+        [Fact]
+        public void TheKitchenTableShowsTheFoodInStockOnItsPlates()
+        {
+            StartInKitchen(40, "Apple", "Pizza", "Apple");
+
+            Assert.Equal(new[] { "Apple", "Pizza", "" }, Groups);
+            Assert.Equal("2", Plates[0].Eat.Text.text);
+            Assert.Same(Get<MyBear.UI.ConfigProviderProxy>("ConfigProvider").ConfigProvider.EatablesConfig.Eatables[0].Sprite, Plates[0].Eat.Image.sprite);
+            Assert.True(Plates[1].Eat.HideImage && Plates[1].Eat.Image.enabled && Plates[1].Eat.Text.text == "");
+            Assert.False(Plates[2].Eat.Image.enabled);
+            Assert.Null(GameObject.Find("UiController/KitchenTableWindow(Clone)/Scroll/Next"));
+            Assert.Empty(StandInHost.Errors);
+        }
+
+        [Fact]
+        public void AnEmptyTableOffersTheFoodStoreOnItsMiddlePlate()
+        {
+            StartInKitchen(40);
+
+            var store = Plates[1];
+            Assert.True(store.Button.enabled && !store.Eat.enabled);
+            Assert.NotNull(store.Eat.GetComponent<ButtonListener>());
+            Click(store.Eat.gameObject);
+            Assert.NotNull(GameObject.Find("UiController/FoodSquareWindow(Clone)"));
+            Assert.Empty(StandInHost.Errors);
+        }
+
+        [Fact]
+        public void MoreFoodsThanPlatesScrollWithTheTableButtons()
+        {
+            StartInKitchen(40, "Apple", "Pizza", "Milk", "Cake");
+            Assert.Equal(new[] { "Apple", "Pizza", "Milk" }, Groups);
+
+            Game.Run("click UiController/KitchenTableWindow(Clone)/Scroll/Next");
+            Game.Run("wait 1");
+            Assert.Equal(new[] { "Pizza", "Milk", "Cake" }, Groups);
+            Game.Run("click UiController/KitchenTableWindow(Clone)/Scroll/Prev");
+            Game.Run("wait 1");
+            Assert.Equal(new[] { "Apple", "Pizza", "Milk" }, Groups);
+            Assert.Equal(2, StandInHost.PlayedSounds.Count(s => s == "SFX0027_Plate"));
+            Assert.Empty(StandInHost.Errors);
+        }
+
+        [Fact]
+        public void FoodDraggedToTheMouthIsEaten()
+        {
+            StartInKitchen(40, "Apple", "Apple");
+
+            Feed(0);
+            Assert.Equal(60, State.Hunger.Value);
+            Assert.True(Bear.Handler["Eating"]);
+            Assert.Equal("Apple", Assert.Single(Food).Id);
+            Assert.Equal("", Plates[0].Eat.Text.text);
+            Assert.Equal(3, Object.FindObjectsOfType<PlateEat>().Length);
+            Assert.False(PlateEat.AnySelected);
+            Assert.Empty(StandInHost.Errors);
+        }
+
+        [Fact]
+        public void AFullBearRefusesFoodAndItGoesBackToItsPlate()
+        {
+            StartInKitchen(100, "Apple");
+
+            Feed(0);
+            Assert.True(Bear.Handler["NotHungry"]);
+            Game.Run("wait 0.5");
+            Assert.Single(Food);
+            Assert.Equal(3, Object.FindObjectsOfType<PlateEat>().Length);
+            Assert.False(PlateEat.AnySelected);
+            Assert.Empty(StandInHost.Errors);
+        }
+
+        [Fact]
+        public void APotionIsTakenOnAFullStomachUnlessWhatItRestoresIsFull()
+        {
+            StartInKitchen(100, "EnergyPotion");
+            Feed(0);
+            Assert.True(Bear.Handler["NotHungry"]);
+            Game.Run("wait 0.5");
+
+            State.Fatigue.Value = 50;
+            Feed(0);
+            Assert.Empty(Food);
+            Assert.Equal(100, State.Fatigue.Value);
+        }
+
+        [Fact]
+        public void EatingTheLastOfAFoodBringsTheWaitingFoodToTheTable()
+        {
+            StartInKitchen(40, "Apple", "Pizza", "Milk", "Cake");
+
+            Feed(0);
+            Game.Run("wait 1");
+            Assert.Equal(new[] { "Pizza", "Milk", "Cake" }, Groups);
+            Assert.Null(GameObject.Find("UiController/KitchenTableWindow(Clone)/Scroll/Next"));
+            Assert.Empty(StandInHost.Errors);
+        }
+
+        [Fact]
+        public void TheFoodLeftIsKeptOverARestart()
+        {
+            StartInKitchen(40, "Apple", "Apple");
+            Feed(0);
+            Game.Run("quit");
+
+            Game = new GameHost(StandInHost.PersistentDataPath);
+            Game.Run("frames 30");
+            Assert.Equal("Apple", Assert.Single(Food).Id);
+            Game.Run("click Playroom/KitchenDoor");
+            Assert.Equal(new[] { "Apple", "", "" }, Groups);
+            Assert.NotNull(Plates[0].Eat.Image.sprite);
+            Assert.DoesNotContain("ParametreRewards", PlayerPrefs.GetString("GameState"));
+        }
+    }
+}
