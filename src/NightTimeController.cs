@@ -98,7 +98,7 @@ public class NightTimeController : MonoBehaviour
     {
         //количество циклов по сути это количество математических вычислений за один цикл
         float TimesOfAStep = time / Time.fixedDeltaTime;
-        for (int i = 0; i < TimesOfAStep; i++)
+        for (int i = 0; i <= TimesOfAStep; i++)
         {
             //позиция линейной интерполяции в процессе каждого цикла
             float lerpPosition = i * Time.fixedDeltaTime / time;

@@ -1,0 +1,216 @@
+using System.Linq;
+using Host;
+using MyBear.Animation.Character;
+using MyBear.Enums;
+using MyBear.GameState;
+using MyBear.Store;
+using MyBear.UI.View.Bathroom;
+using Rewards;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Rooms
+{
+    // The bath (soap and shower) and the washbasin (face vacuum and brush), and the coins they pay.
+    public class BathingTests : RoomTest
+    {
+        private static readonly Vector3 Body = new Vector3(-1, -1, 1.5f);
+
+        private void StartInBathroom(float purity, float face = 100)
+        {
+            Start(s =>
+            {
+                s.CharacterParams.Purity.Value = purity;
+                s.CharacterParams.PurityFace.Value = face;
+                s.CharacterParams.PurityFace.ValueBrush = s.CharacterParams.PurityFace.ValueCleaner = face / 2;
+            });
+            Game.Run("click Playroom/BathroomDoor");
+        }
+
+        private static int Money { get { return State.Money.GetMoneyVal(Currencies.Soft); } }
+
+        private static SoapsudsPlace Suds { get { return Object.FindObjectOfType<SoapsudsPlace>(); } }
+
+        private static Vector3 Face { get { return GameHost.Find("Wath/Face").transform.position + new Vector3(0, 0.1f, 1.5f); } }
+
+        private void Soap()
+        {
+            DragTo(Object.FindObjectOfType<Soap>().gameObject, Body);
+            Game.Run("frames 2");
+        }
+
+        [Fact]
+        public void TheBathtubOpensTheBathWithItsToolsAndABackButton()
+        {
+            StartInBathroom(40);
+
+            Game.Run("click Bathroom/Bathtub");
+            Assert.Equal(EnviromentEnum.Bath, Rooms.CurrentState);
+            Assert.NotNull(GameHost.Find("Bath/Inventory/Soap(Clone)"));
+            Assert.NotNull(GameHost.Find("Bath/Inventory/Shower"));
+            Assert.Null(GameObject.Find("UiController/MainInterface(Clone)/Hideable"));
+            Game.Run("click UiController/SubstateBack(Clone)/Back");
+            Assert.Equal(EnviromentEnum.Bathroom, Rooms.CurrentState);
+            Assert.Null(GameObject.Find("UiController/SubstateBack(Clone)"));
+            Assert.NotNull(GameObject.Find("UiController/MainInterface(Clone)/Hideable"));
+            Assert.Empty(Object.FindObjectsOfType<Soap>());
+            Assert.Empty(StandInHost.Errors);
+        }
+
+        [Fact]
+        public void SoapLathersTheBearClean()
+        {
+            StartInBathroom(40);
+            Game.Run("click Bathroom/Bathtub");
+
+            Soap();
+            Assert.True(Suds.Count >= 3);
+            Assert.Equal(100, State.Purity.Value);
+            Assert.Equal(2, State.Experience.Value);
+            Assert.True(Bear.Handler["Is_soaped"]);
+            Assert.Equal(50 + 6, Money);
+            Assert.Contains(StandInHost.AnalyticsEvents, e => e.Name == "Soft_Plus" && e.Parameters.ContainsKey("Soft_Plus_BathRoom_Bath_Soap_max"));
+            Assert.Empty(StandInHost.Errors);
+        }
+
+        [Fact]
+        public void TheShowerRinsesTheLatherOff()
+        {
+            StartInBathroom(40);
+            Game.Run("click Bathroom/Bathtub");
+            Soap();
+
+            DragTo(Object.FindObjectOfType<Shower>().gameObject, new Vector3(-1, 1, 2));
+            Assert.Equal(0, Suds.Count);
+            Assert.True(Bear.Handler["Taking_shower"]);
+            Assert.NotNull(GameObject.Find("Bath/CleanEffect/cleanFx"));
+            Assert.Equal(50 + 6 + 6, Money);
+            Game.Run("wait 0.5");
+            Assert.False(Bear.Handler["Is_soaped"] || Bear.Handler["Taking_shower"]);
+            Assert.True(Bear.Handler["Finish_shower"]);
+            Assert.Empty(GameHost.Find("Bath/Soapsuds/Body").GetComponentsInChildren<Soapsud>());
+            Assert.Empty(StandInHost.Errors);
+        }
+
+        [Fact]
+        public void TappingTheLatheredBearShakesTheLatherOff()
+        {
+            StartInBathroom(40);
+            Game.Run("click Bathroom/Bathtub");
+            Soap();
+
+            Game.Run("click Bath/AgeSlot1/Kesha/Belly");
+            Assert.True(Bear.Handler["Shaking"]);
+            Assert.False(Bear.Handler["Is_soaped"]);
+            Assert.Equal(0, Suds.Count);
+            Game.Run("wait 0.5");
+            Assert.Empty(GameHost.Find("Bath/Soapsuds/Body").GetComponentsInChildren<Soapsud>());
+            Assert.Empty(StandInHost.Errors);
+        }
+
+        [Fact]
+        public void TheVacuumSucksTheDirtOffTheFace()
+        {
+            StartInBathroom(100, 0);
+            Game.Run("click Bathroom/Washbasin");
+            Assert.Equal(4, Object.FindObjectsOfType<FaceObject>().Length);
+
+            var cleaner = Object.FindObjectOfType<Cleaner>().gameObject;
+            DragTo(cleaner, Face);
+            DragTo(cleaner, Face);
+            Game.Run("wait 0.5");
+            Assert.Empty(Object.FindObjectsOfType<FaceObject>());
+            Assert.Equal(50, State.PurityFace.Value);
+            Assert.Equal(4, StandInHost.PlayedSounds.Count(s => s == "SFX0047_Vac"));
+            Assert.Equal(50 + 10, Money);
+            Assert.Empty(StandInHost.Errors);
+        }
+
+        private static void Brush()
+        {
+            var brush = Object.FindObjectOfType<Brush>().gameObject;
+            DragTo(brush, Face);
+            DragTo(brush, Face + new Vector3(0.3f, 0, 0));
+        }
+
+        [Fact]
+        public void TheBrushScrubsItsHalfOfTheFaceClean()
+        {
+            StartInBathroom(100, 50);
+            Game.Run("click Bathroom/Washbasin");
+
+            Brush();
+            Assert.Equal(75, State.PurityFace.Value);
+            Assert.Equal(50 + 5, Money);
+            Assert.Contains("SFX0036_CleanBrush", StandInHost.PlayedSounds);
+            Assert.Null(GameObject.Find("Wath/CleanEffect/cleanFx"));
+            Assert.Empty(StandInHost.Errors);
+        }
+
+        [Fact]
+        public void AFaceCleanedByBothToolsSparklesUntilTheNextVisit()
+        {
+            StartInBathroom(100, 50);
+            Game.Run("click Bathroom/Washbasin");
+            var cleaner = Object.FindObjectOfType<Cleaner>().gameObject;
+            DragTo(cleaner, Face);
+            DragTo(cleaner, Face);
+            Game.Run("wait 0.5");
+
+            Brush();
+            Assert.Equal(100, State.PurityFace.Value);
+            Assert.NotNull(GameObject.Find("Wath/CleanEffect/cleanFx"));
+            Game.Run("click UiController/SubstateBack(Clone)/Back");
+            Game.Run("click Bathroom/Washbasin");
+            Assert.Null(GameObject.Find("Wath/CleanEffect/cleanFx"));
+            Assert.Empty(StandInHost.Errors);
+        }
+
+        [Fact]
+        public void ABathToolGoesBackToItsPlaceAfterTheDrag()
+        {
+            StartInBathroom(40);
+            Game.Run("click Bathroom/Bathtub");
+            var soap = Object.FindObjectOfType<Soap>();
+            var home = soap.transform.position;
+
+            DragTo(soap.gameObject, new Vector3(2, 2, 1.5f));
+            Assert.Equal(2, soap.transform.position.y, 2);
+            Assert.False(Get<FingerFollowController>("FingerFollowController").IsDragBlocked);
+            Game.Run("wait 0.5");
+            Assert.Equal(home, soap.transform.position);
+            Assert.Equal(0, Suds.Count);
+        }
+
+        [Fact]
+        public void EachToolPaysItsCoinsOnceASession()
+        {
+            StartInBathroom(40);
+            Game.Run("click Bathroom/Bathtub");
+            Soap();
+            Game.Run("click UiController/SubstateBack(Clone)/Back");
+            State.Purity.Value = 40;
+
+            Game.Run("click Bathroom/Bathtub");
+            Soap();
+            Assert.Equal(100, State.Purity.Value);
+            Assert.Equal(50 + 6, Money);
+        }
+
+        [Fact]
+        public void ARewardSendsABurstOfCoinsFlyingFromItsPlace()
+        {
+            StartInBathroom(40);
+            Game.Run("click Bathroom/Bathtub");
+            Soap();
+
+            Game.Run("wait 0.2");
+            var coins = Object.FindObjectsOfType<Coin>();
+            Assert.Equal(3, coins.Length);
+            Assert.Equal(new[] { -0.25f, 0.25f, 0.25f }, coins.Select(c => c.transform.position.x).OrderBy(x => x).ToArray());
+            Assert.Contains("SFX0070_Coins", StandInHost.PlayedSounds);
+            Game.Run("wait 1");
+            Assert.Empty(Object.FindObjectsOfType<Coin>());
+        }
+    }
+}
