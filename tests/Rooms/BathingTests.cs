@@ -33,6 +33,16 @@ namespace Tests.Rooms
 
         private static Vector3 Face { get { return GameHost.Find("Wath/Face").transform.position + new Vector3(0, 0.1f, 1.5f); } }
 
+        // Takes the vacuum to the face and holds it there while the dirt shakes loose.
+        private void Vacuum()
+        {
+            var cleaner = Object.FindObjectOfType<Cleaner>().gameObject;
+            DragTo(cleaner, Face);
+            DragTo(cleaner, Face);
+            DragTo(cleaner, Face);
+            Game.Run("wait 0.5");
+        }
+
         private void Soap()
         {
             DragTo(Object.FindObjectOfType<Soap>().gameObject, Body);
@@ -115,10 +125,7 @@ namespace Tests.Rooms
             Game.Run("click Bathroom/Washbasin");
             Assert.Equal(4, Object.FindObjectsOfType<FaceObject>().Length);
 
-            var cleaner = Object.FindObjectOfType<Cleaner>().gameObject;
-            DragTo(cleaner, Face);
-            DragTo(cleaner, Face);
-            Game.Run("wait 0.5");
+            Vacuum();
             Assert.Empty(Object.FindObjectsOfType<FaceObject>());
             Assert.Equal(50, State.PurityFace.Value);
             Assert.Equal(4, StandInHost.PlayedSounds.Count(s => s == "SFX0047_Vac"));
@@ -152,10 +159,7 @@ namespace Tests.Rooms
         {
             StartInBathroom(100, 50);
             Game.Run("click Bathroom/Washbasin");
-            var cleaner = Object.FindObjectOfType<Cleaner>().gameObject;
-            DragTo(cleaner, Face);
-            DragTo(cleaner, Face);
-            Game.Run("wait 0.5");
+            Vacuum();
 
             Brush();
             Assert.Equal(100, State.PurityFace.Value);
@@ -211,6 +215,73 @@ namespace Tests.Rooms
             Assert.Contains("SFX0070_Coins", StandInHost.PlayedSounds);
             Game.Run("wait 1");
             Assert.Empty(Object.FindObjectsOfType<Coin>());
+        }
+    
+        [Fact]
+        public void TheSoapLathersAgainAfterTheLatherIsShakenOff()
+        {
+            StartInBathroom(40);
+            Game.Run("click Bathroom/Bathtub");
+            Soap();
+            Game.Run("click Bath/AgeSlot1/Kesha/Belly");
+            Game.Run("wait 0.5");
+
+            Soap();
+            Assert.True(Suds.Count >= 3);
+            Assert.True(Bear.Handler["Is_soaped"]);
+        }
+
+        [Fact]
+        public void SoapHeldStillMakesNoMoreLather()
+        {
+            StartInBathroom(40);
+            Game.Run("click Bathroom/Bathtub");
+            var soap = Object.FindObjectOfType<Soap>().gameObject;
+            DragTo(soap, new Vector3(0, -1, 1.5f));
+            var count = Suds.Count;
+
+            DragTo(soap, new Vector3(0, -1, 1.5f));
+            Assert.Equal(count, Suds.Count);
+            DragTo(soap, new Vector3(-1, 0, 1.5f));
+            Assert.True(Suds.Count > count);
+        }
+
+        [Fact]
+        public void TheShowerPaysNothingWithoutAFullLather()
+        {
+            StartInBathroom(40);
+            Game.Run("click Bathroom/Bathtub");
+
+            DragTo(Object.FindObjectOfType<Shower>().gameObject, new Vector3(-1, 1, 2));
+            Game.Run("wait 0.5");
+            Assert.Equal(50, Money);
+            Assert.Null(GameObject.Find("Bath/CleanEffect/cleanFx"));
+            Assert.False(Bear.Handler["Finish_shower"]);
+        }
+
+        [Fact]
+        public void AQuickPassOfTheVacuumLeavesTheDirt()
+        {
+            StartInBathroom(100, 0);
+            Game.Run("click Bathroom/Washbasin");
+
+            DragTo(Object.FindObjectOfType<Cleaner>().gameObject, Face);
+            Game.Run("wait 0.5");
+            Assert.Equal(4, Object.FindObjectsOfType<FaceObject>().Length);
+            Assert.Equal(0, State.PurityFace.Value);
+        }
+
+        [Fact]
+        public void ABrushHeldStillDoesNotScrub()
+        {
+            StartInBathroom(100, 50);
+            Game.Run("click Bathroom/Washbasin");
+            var brush = Object.FindObjectOfType<Brush>().gameObject;
+            DragTo(brush, Face);
+            var face = State.PurityFace.Value;
+
+            DragTo(brush, Face);
+            Assert.Equal(face, State.PurityFace.Value);
         }
     }
 }

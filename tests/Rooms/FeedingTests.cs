@@ -109,16 +109,18 @@ namespace Tests.Rooms
         }
 
         [Fact]
-        public void APotionIsTakenOnAFullStomachUnlessWhatItRestoresIsFull()
+        public void APotionIsTakenOnAFullStomachUnlessItCanDoNothing()
         {
-            StartInKitchen(100, "EnergyPotion");
+            StartInKitchen(100, "EnergyPotion", "YouthPotion");
             Feed(0);
-            Assert.True(Bear.Handler["NotHungry"]);
+            Feed(1);
             Game.Run("wait 0.5");
+            Assert.Equal(2, Food.Count);
+            Assert.True(Bear.Handler["NotHungry"]);
 
             State.Fatigue.Value = 50;
             Feed(0);
-            Assert.Empty(Food);
+            Assert.Equal("YouthPotion", Assert.Single(Food).Id);
             Assert.Equal(100, State.Fatigue.Value);
         }
 

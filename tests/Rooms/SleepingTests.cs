@@ -98,5 +98,16 @@ namespace Tests.Rooms
             Game.Run("wait 1.1");
             AssertTint(Night);
         }
+    
+        [Fact]
+        public void ABearWokenWhileTheGameWasClosedStartsOutOfBed()
+        {
+            Start(s => s.CharacterParams.Fatigue.InBed = true);
+
+            Assert.False(State.Fatigue.InBed);
+            AssertTint(Color.white);
+            Game.Run("click Playroom/BedroomDoor");
+            Assert.NotNull(GameObject.Find(Lamp + "/Fx_Light_On"));
+        }
     }
 }

@@ -2,7 +2,7 @@
  * Trigger helper on the soap. It counts the non-fading suds the soap currently overlaps, and it
  * runs SoapsudsPlace.CreateSoapsuds while an active soap is inside a SoapsudsPlaceContainer. The
  * coroutine ends when the soap leaves the container, or on its own when the soap turns inactive,
- * which clears _isSoapIn through OnSoapDeactivated.
+ * which clears _isSoapIn and the coroutine handle through OnSoapDeactivated.
  */
 using MyBear.UI.View.Bathroom;
 using UnityEngine;
@@ -92,6 +92,7 @@ namespace MyBear.Ui.View.Bathroom
 		private void OnSoapDeactivated()
 		{
 			_isSoapIn = false;
+			_soapsudsCreationRoutine = null;
 		}
 
 		private T GetSubject<T>(Collider coll) where T : MonoBehaviour
