@@ -39,9 +39,9 @@ namespace Tests.Rooms
         [Fact]
         public void TheKitchenTableShowsTheFoodInStockOnItsPlates()
         {
-            StartInKitchen(40, "Apple", "Pizza", "Apple");
+            StartInKitchen(40, "apple", "pizza", "apple");
 
-            Assert.Equal(new[] { "Apple", "Pizza", "" }, Groups);
+            Assert.Equal(new[] { "apple", "pizza", "" }, Groups);
             Assert.Equal("2", Plates[0].Eat.Text.text);
             Assert.Same(Get<MyBear.UI.ConfigProviderProxy>("ConfigProvider").ConfigProvider.EatablesConfig.Eatables[0].Sprite, Plates[0].Eat.Image.sprite);
             Assert.True(Plates[1].Eat.HideImage && Plates[1].Eat.Image.enabled && Plates[1].Eat.Text.text == "");
@@ -66,15 +66,15 @@ namespace Tests.Rooms
         [Fact]
         public void MoreFoodsThanPlatesScrollWithTheTableButtons()
         {
-            StartInKitchen(40, "Apple", "Pizza", "Milk", "Cake");
-            Assert.Equal(new[] { "Apple", "Pizza", "Milk" }, Groups);
+            StartInKitchen(40, "apple", "pizza", "milk", "cake");
+            Assert.Equal(new[] { "apple", "pizza", "milk" }, Groups);
 
             Game.Run("click UiController/KitchenTableWindow(Clone)/Scroll/Next");
             Game.Run("wait 1");
-            Assert.Equal(new[] { "Pizza", "Milk", "Cake" }, Groups);
+            Assert.Equal(new[] { "pizza", "milk", "cake" }, Groups);
             Game.Run("click UiController/KitchenTableWindow(Clone)/Scroll/Prev");
             Game.Run("wait 1");
-            Assert.Equal(new[] { "Apple", "Pizza", "Milk" }, Groups);
+            Assert.Equal(new[] { "apple", "pizza", "milk" }, Groups);
             Assert.Equal(2, StandInHost.PlayedSounds.Count(s => s == "SFX0027_Plate"));
             Assert.Empty(StandInHost.Errors);
         }
@@ -82,12 +82,12 @@ namespace Tests.Rooms
         [Fact]
         public void FoodDraggedToTheMouthIsEaten()
         {
-            StartInKitchen(40, "Apple", "Apple");
+            StartInKitchen(40, "apple", "apple");
 
             Feed(0);
             Assert.Equal(60, State.Hunger.Value);
             Assert.True(Bear.Handler["Eating"]);
-            Assert.Equal("Apple", Assert.Single(Food).Id);
+            Assert.Equal("apple", Assert.Single(Food).Id);
             Assert.Equal("", Plates[0].Eat.Text.text);
             Assert.Equal(3, Object.FindObjectsOfType<PlateEat>().Length);
             Assert.False(PlateEat.AnySelected);
@@ -97,7 +97,7 @@ namespace Tests.Rooms
         [Fact]
         public void AFullBearRefusesFoodAndItGoesBackToItsPlate()
         {
-            StartInKitchen(100, "Apple");
+            StartInKitchen(100, "apple");
 
             Feed(0);
             Assert.True(Bear.Handler["NotHungry"]);
@@ -111,7 +111,7 @@ namespace Tests.Rooms
         [Fact]
         public void APotionIsTakenOnAFullStomachUnlessItCanDoNothing()
         {
-            StartInKitchen(100, "EnergyPotion", "YouthPotion");
+            StartInKitchen(100, "energy_potion", "youth_potion");
             Feed(0);
             Feed(1);
             Game.Run("wait 0.5");
@@ -120,18 +120,18 @@ namespace Tests.Rooms
 
             State.Fatigue.Value = 50;
             Feed(0);
-            Assert.Equal("YouthPotion", Assert.Single(Food).Id);
+            Assert.Equal("youth_potion", Assert.Single(Food).Id);
             Assert.Equal(100, State.Fatigue.Value);
         }
 
         [Fact]
         public void EatingTheLastOfAFoodBringsTheWaitingFoodToTheTable()
         {
-            StartInKitchen(40, "Apple", "Pizza", "Milk", "Cake");
+            StartInKitchen(40, "apple", "pizza", "milk", "cake");
 
             Feed(0);
             Game.Run("wait 1");
-            Assert.Equal(new[] { "Pizza", "Milk", "Cake" }, Groups);
+            Assert.Equal(new[] { "pizza", "milk", "cake" }, Groups);
             Assert.Null(GameObject.Find("UiController/KitchenTableWindow(Clone)/Scroll/Next"));
             Assert.Empty(StandInHost.Errors);
         }
@@ -139,15 +139,15 @@ namespace Tests.Rooms
         [Fact]
         public void TheFoodLeftIsKeptOverARestart()
         {
-            StartInKitchen(40, "Apple", "Apple");
+            StartInKitchen(40, "apple", "apple");
             Feed(0);
             Game.Run("quit");
 
             Game = new GameHost(StandInHost.PersistentDataPath);
             Game.Run("frames 30");
-            Assert.Equal("Apple", Assert.Single(Food).Id);
+            Assert.Equal("apple", Assert.Single(Food).Id);
             Game.Run("click Playroom/KitchenDoor");
-            Assert.Equal(new[] { "Apple", "", "" }, Groups);
+            Assert.Equal(new[] { "apple", "", "" }, Groups);
             Assert.NotNull(Plates[0].Eat.Image.sprite);
             Assert.DoesNotContain("ParametreRewards", PlayerPrefs.GetString("GameState"));
         }

@@ -49,7 +49,7 @@ namespace Tests.Rooms
             Start(s =>
             {
                 s.CharacterParams.Hunger.Value = 40;
-                s.ItemsParams.FoodParams.AvailableEat.Add(new Eatable { Id = "Apple" });
+                s.ItemsParams.FoodParams.AvailableEat.Add(new Eatable { Id = "apple" });
             });
             Game.Run("click Playroom/KitchenDoor");
             DragTo(Object.FindObjectOfType<PlateEat>().gameObject, Object.FindObjectOfType<InteractiveSlot.MouthSlot>().transform.position);

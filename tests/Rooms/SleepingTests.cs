@@ -20,7 +20,7 @@ namespace Tests.Rooms
             Assert.True(Mathf.Abs(tint.r - expected.r) + Mathf.Abs(tint.g - expected.g) + Mathf.Abs(tint.b - expected.b) + Mathf.Abs(tint.a - expected.a) < 0.001f, tint.ToString());
         }
 
-        private void StartInBedroom(float fatigue = 30)
+        private void StartInBedroom(float fatigue = 50)
         {
             Start(s => s.CharacterParams.Fatigue.Value = fatigue);
             Game.Run("click Playroom/BedroomDoor");
