@@ -2,7 +2,6 @@ using System.Linq;
 using Host;
 using MyBear.Animation.Character;
 using MyBear.Enums;
-using MyBear.GameState;
 using MyBear.Store;
 using MyBear.UI.View.Bathroom;
 using Rewards;

@@ -3,7 +3,6 @@ using System.Linq;
 using Host;
 using InteractiveSlot;
 using MyBear.Eat;
-using MyBear.GameState;
 using MyBear.Ui.Common;
 using MyBear.UI.View.KitchenTable;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using Host;
-using MyBear.Environment;
 using MyBear.Spawner;
 using UnityEngine;
 using Xunit;

@@ -13,6 +13,7 @@ namespace Tests.Rooms
 
         protected void Start(Action<GameState> arrange = null)
         {
+            // A new save's parts take their dependencies from a container, as in the game.
             new UnityDI.SceneObjectBinding.SceneObjectBuilder().RegisterSingleton<MyBear.Character.Actions.ActionsHandler>();
             var state = new GameState(true) { TuttorialComplete = true };
             arrange?.Invoke(state);
