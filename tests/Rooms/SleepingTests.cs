@@ -73,6 +73,7 @@ namespace Tests.Rooms
             AssertTint(Night);
             Game.Run("click Playroom/BedroomDoor");
             Assert.Null(GameObject.Find(Lamp + "/Fx_Light_On"));
+            Assert.True(Bear.Handler["Sleep"]);
             Assert.Empty(StandInHost.Errors);
         }
 
