@@ -69,9 +69,16 @@ namespace DarkTonic.MasterAudio
     public class PlaylistController : MonoBehaviour
     {
         public float _playlistVolume = 1f;
+        // The playlist the controller starts on its own at Start (none when empty).
+        public string startPlaylistName = string.Empty;
         internal bool playing;
 
         public string PlaylistName { get; private set; }
+
+        private void Start()
+        {
+            if (!string.IsNullOrEmpty(startPlaylistName)) StartPlaylist(startPlaylistName);
+        }
 
         public void StartPlaylist(string playlistName)
         {
