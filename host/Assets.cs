@@ -11,7 +11,7 @@
 // Field values are JSON for the field's type; a reference to an engine object is a string: "@" (the file's root object)
 // or "@Path/To/Child" under it, "/Root/Child" (scenes: from any root), "prefab:Name[/Child]", "config:Name",
 // "animator:Name". An engine-object reference left out becomes a blank placeholder (null keeps it empty); one to a
-// missing asset is logged and left empty.
+// missing asset is logged and left empty. An element of an interface-typed field names its class: "$type": "Full.Type, Game".
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -37,7 +37,7 @@ namespace Host
         public Assets(string root)
         {
             _root = root;
-            _serializer = JsonSerializer.Create(new JsonSerializerSettings { Converters = { new ReferenceConverter(this) } });
+            _serializer = JsonSerializer.Create(new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto, Converters = { new ReferenceConverter(this) } });
         }
 
         public IEnumerable<string> Scenes
