@@ -1,0 +1,106 @@
+using System.Linq;
+using DarkTonic.MasterAudio;
+using UnityEngine;
+using Xunit;
+using AudioSettings = DRARITEC.Audio.AudioSettings;
+
+namespace Tests.Media
+{
+    // Sounds, music and the sound system, heard through the stand-in Master Audio's records.
+    public class SoundTests : MediaTest
+    {
+        private const string Engine = "SFX0080_RocketEngine";
+
+        private bool Playing(string sound) { return StandInHost.PlayingSounds.Contains(sound); }
+
+        [Fact]
+        public void TheGameSceneOpensWithItsEventSound()
+        {
+            SavedGame();
+            Assert.Contains("SFX0001_Event", StandInHost.PlayedSounds);
+            Assert.Empty(StandInHost.Errors);
+        }
+
+        [Fact]
+        public void TheSoundSystemIsMadeAtTheStartAndOutlivesTheStartScene()
+        {
+            SavedGame();
+            Assert.Contains("GameScene", StandInHost.LoadedScenes);
+            Assert.DoesNotContain("_Start", StandInHost.LoadedScenes);
+            Assert.Same(GameObject.Find("MasterAudio(Clone)").GetComponent<MasterAudio>(), MasterAudio.SafeInstance);
+        }
+
+        [Fact]
+        public void TheRocketEngineFadesInWhileTheRocketLandsAndOutWhenItHasLanded()
+        {
+            NewGame();
+            Assert.True(Until(() => Playing(Engine)));
+            var start = StandInHost.SoundGroupVolume(Engine);
+            Game.Run("wait 0.5");
+            Assert.True(start < 0.5f && StandInHost.SoundGroupVolume(Engine) == 1f);
+            Assert.True(Until(() => !GameObject.Find("Movie/RocketMovie")));
+            Game.Run("wait 0.6");
+            Assert.Equal(0f, StandInHost.SoundGroupVolume(Engine));
+            Assert.Equal(1, StandInHost.PlayedSounds.Count(s => s == Engine));
+        }
+
+        [Fact]
+        public void TheIntroMoviePartsSoundWhileTheyAreShown()
+        {
+            NewGame();
+            Assert.True(Until(() => GameObject.Find("Movie/RocketMovie")));
+            Assert.True(Playing("SFX0088_Atmosphere"));
+            Assert.DoesNotContain("SFX0078_Crash", StandInHost.PlayedSounds);
+            Assert.True(Until(() => GameObject.Find("Movie/Particles")));
+            Game.Run("frames 1");
+            Assert.True(Playing("SFX0078_Crash"));
+        }
+
+        [Fact]
+        public void WithTheSoundSwitchedOffTheRocketLandsSilently()
+        {
+            PersistentAudioSettings.MixerMuted = true;
+            PlayerPrefs.Save();
+            NewGame();
+            Assert.True(Until(() => GameObject.Find("UiController/MainInterface(Clone)")));
+            Assert.False(AudioSettings.IsSoundOn());
+            Assert.True(AudioSettings.IsMusicOn());
+            Assert.DoesNotContain(Engine, StandInHost.PlayedSounds);
+        }
+
+        [Fact]
+        public void TheMusicFadesOutAndBackIn()
+        {
+            SavedGame();
+            Assert.Equal("Default", StandInHost.Playlist);
+            Game.Run("call Music MusicController.FadeOut");
+            Game.Run("wait 1");
+            Assert.Equal(0f, StandInHost.PlaylistVolume);
+            Game.Run("call Music MusicController.FadeIn");
+            Game.Run("wait 1");
+            Assert.Equal(1f, StandInHost.PlaylistVolume);
+        }
+
+        [Fact]
+        public void ThePlaylistSwitchesToAMinigames()
+        {
+            SavedGame();
+            Game.Run("call PlaylistController PlayList.PlaylistSwitched Memory");
+            Assert.Equal("Memory", StandInHost.Playlist);
+        }
+
+        [Fact]
+        public void TheVolumeTogglesDuckTheMusicAndBringItBackAndStopEverything()
+        {
+            SavedGame();
+            Game.Run("call Music VolumeController.ChandgeMusicVolume 0.5");
+            Game.Run("wait 1");
+            Assert.Equal(0.5f, StandInHost.PlaylistVolume, 3);
+            Game.Run("call Music VolumeController.ChandgeMusicVolume 0.5");
+            Game.Run("wait 1");
+            Assert.Equal(1f, StandInHost.PlaylistVolume);
+            Game.Run("call Music VolumeController.StopAllSound");
+            Assert.Null(StandInHost.Playlist);
+        }
+    }
+}
