@@ -186,6 +186,7 @@ namespace UnityEngine
             Resources.registered.Clear();
             Application.openedUrls.Clear();
             Application.quitRequested = false;
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             PlayerPrefs.Reload();
             Random.generator = new System.Random(0);
             Errors.Clear();
