@@ -10,10 +10,15 @@ namespace Tests.Media
 {
     // Starts the game through the host on a fresh save or on one whose tutorial is complete and whose intro movie was
     // seen (written through the game's own serializer before the host starts); microphone input and the ad server are
-    // files in the test's data folder.
-    public abstract class MediaTest : PlayerTest
+    // files in the test's data folder. The player quits at the end, so the game's singletons go with the test.
+    public abstract class MediaTest : PlayerTest, IDisposable
     {
         protected GameHost Game;
+
+        public void Dispose()
+        {
+            if (Game != null && !StandInHost.QuitRequested) Game.Run("quit");
+        }
 
         protected string DataFile(string name)
         {
@@ -56,6 +61,24 @@ namespace Tests.Media
         protected static T Find<T>(string path) where T : Component
         {
             return GameHost.Find(path).GetComponent<T>();
+        }
+
+        // An ad server in the data folder answering the frequency settings and a list of one picture banner; the game's
+        // ad system is pointed at it (its server setting) and re-reads it when the player comes back to the game.
+        protected void AdServer(string frequency)
+        {
+            var folder = DataFile("adserver");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "frequency.json"), frequency);
+            File.WriteAllText(Path.Combine(folder, "banners.json"), "[{\"Id\":\"b1\",\"Picture\":\"b1.png\",\"Url\":\"https://studio.example/b1\"}]");
+            var png = new byte[33];
+            new byte[] { 137, 80, 78, 71, 13, 10, 26, 10, 0, 0, 0, 13, 73, 72, 68, 82, 0, 0, 0, 4, 0, 0, 0, 2 }.CopyTo(png, 0);
+            File.WriteAllBytes(Path.Combine(folder, "b1.png"), png);
+            typeof(QuaroLor.QuaroLorMain).GetField("_serverUrl", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .SetValue(QuaroLor.QuaroLorMain.Instance, new Uri(folder).AbsoluteUri);
+            Game.Run("pause");
+            Game.Run("resume");
+            Game.Run("wait 1");
         }
 
         // A mono 16-bit 44.1 kHz WAV file: parts of silence or of a sine tone (seconds, amplitude, frequency).

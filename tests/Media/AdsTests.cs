@@ -1,0 +1,99 @@
+using System;
+using System.IO;
+using QuaroLor;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests.Media
+{
+    // In-house ads: settings and banners from the ad server (a folder), shown on room changes in the UI's banner root.
+    public class AdsTests : MediaTest
+    {
+        private const string Banner = "UiController/BannerRoot/Banner(Clone)";
+        private const string Open = "{\"Enabled\":true,\"MaxBannersPerSession\":3}";
+
+        private void GoTo(string room)
+        {
+            Game.Run("call EnvironmentStateController EnvironmentStateController.ChangeState " + room);
+        }
+
+        [Fact]
+        public void TheAdServerLetsTheGameShowAds()
+        {
+            SavedGame();
+            Assert.False(QuaroLorMain.Instance.CanShowAnything());
+            AdServer(Open);
+            Assert.True(QuaroLorMain.Instance.CanShowAnything());
+            Assert.True(File.Exists(DataFile("QuaroLor/b1.png")));
+        }
+
+        [Fact]
+        public void AnAdShowsInTheBannerRootOnEveryRoomChangeButTheFirst()
+        {
+            SavedGame();
+            AdServer(Open);
+            GoTo("Bedroom");
+            Assert.Null(GameObject.Find(Banner));
+            GoTo("Bathroom");
+            var picture = Find<RawImage>(Banner + "/Picture").texture;
+            Assert.Equal(4, picture.width);
+            Assert.Empty(StandInHost.Errors);
+        }
+
+        [Fact]
+        public void ABannerClickOpensItsPageAndItsCloseButtonTakesItAway()
+        {
+            SavedGame();
+            AdServer(Open);
+            GoTo("Bedroom");
+            GoTo("Bathroom");
+            Game.Run("click " + Banner + "/Picture");
+            Assert.Contains("https://studio.example/b1", StandInHost.OpenedUrls);
+            Game.Run("click " + Banner + "/Close");
+            Assert.Null(GameObject.Find(Banner));
+        }
+
+        [Fact]
+        public void WithoutAConnectionABannerClickOpensNothing()
+        {
+            SavedGame();
+            AdServer(Open);
+            GoTo("Bedroom");
+            GoTo("Bathroom");
+            StandInHost.Reachability = NetworkReachability.NotReachable;
+            Game.Run("click " + Banner + "/Picture");
+            Assert.Empty(StandInHost.OpenedUrls);
+        }
+
+        [Fact]
+        public void AdsKeepTheirIntervalAndTheirLimitPerSession()
+        {
+            SavedGame();
+            AdServer("{\"Enabled\":true,\"IntervalBetweenBanners\":1,\"MaxBannersPerSession\":2}");
+            GoTo("Bedroom");
+            GoTo("Bathroom");
+            Game.Run("click " + Banner + "/Close");
+            GoTo("Bedroom");
+            Assert.Null(GameObject.Find(Banner));
+            StandInHost.AdvanceClock(TimeSpan.FromMinutes(1));
+            GoTo("Bathroom");
+            Game.Run("click " + Banner + "/Close");
+            StandInHost.AdvanceClock(TimeSpan.FromMinutes(1));
+            GoTo("Bedroom");
+            Assert.Null(GameObject.Find(Banner));
+        }
+
+        [Fact]
+        public void NoAdsOnceTheServerTurnsThemOff()
+        {
+            SavedGame();
+            AdServer(Open);
+            AdServer("{\"Enabled\":false}");
+            Assert.False(QuaroLorMain.Instance.CanShowAnything());
+            GoTo("Bedroom");
+            GoTo("Bathroom");
+            Assert.Null(GameObject.Find(Banner));
+        }
+    }
+}
