@@ -371,6 +371,8 @@ namespace UnityEngine
         {
             scenes.Clear();
             activeScene = dontDestroyScene = null;
+            // The last player's objects are gone: the game's static references to them read as null, as after a restart.
+            foreach (var c in _all) c.destroyed = c.owner.destroyed = true;
             _all.Clear();
             _destroyQueue.Clear();
             _deferred.Clear();
