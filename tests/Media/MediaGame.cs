@@ -10,15 +10,10 @@ namespace Tests.Media
 {
     // Starts the game through the host on a fresh save or on one whose tutorial is complete and whose intro movie was
     // seen (written through the game's own serializer before the host starts); microphone input and the ad server are
-    // files in the test's data folder. The player quits at the end, so the game's singletons go with the test.
-    public abstract class MediaTest : PlayerTest, IDisposable
+    // files in the test's data folder.
+    public abstract class MediaTest : PlayerTest
     {
         protected GameHost Game;
-
-        public void Dispose()
-        {
-            if (Game != null && !StandInHost.QuitRequested) Game.Run("quit");
-        }
 
         protected string DataFile(string name)
         {
