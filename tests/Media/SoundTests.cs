@@ -82,7 +82,7 @@ namespace Tests.Media
         }
 
         [Fact]
-        public void ThePlaylistSwitchesToAMinigames()
+        public void ThePlaylistSwitchesToAMinigamesPlaylist()
         {
             SavedGame();
             Game.Run("call PlaylistController PlayList.PlaylistSwitched Memory");
