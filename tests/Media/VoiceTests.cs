@@ -84,7 +84,7 @@ namespace Tests.Media
 
             Game.Run("resume");
             Assert.True(Until(() => Flag("Listening")));
-            Game.Run("click UiController/MainInterface(Clone)/Bonus");
+            Game.Run("click UpgradeButton");
             Assert.False(Flag("Listening"));
             Assert.True(Flag("Reset_listening"));
             Assert.False(Until(() => Flag("Talking"), 3f));
