@@ -45,7 +45,6 @@ namespace Animation.Character
             _parametrAnimations.Enqueue(new ParametrAnimation(GameStateProvider.Hunger, "Hungry", power, this));
             _parametrAnimations.Enqueue(new ParametrAnimation(GameStateProvider.Purity, "Dirty", quality, this));
             EnvironmentStateController.ChangeEnviroment += EnvironmentStateControllerOnChangeEnviroment;
-            StartParametrTimer();
             CheckBaseParametrs();
             
         }
@@ -88,6 +87,7 @@ namespace Animation.Character
         
         private void StartParametrTimer()
         {
+            StopParametrTimer();
             _animUpdater = UniRx.Observable.ReturnUnit()
                 .Delay(TimeSpan.FromSeconds(10))
                 .Subscribe(unit =>
@@ -97,6 +97,11 @@ namespace Animation.Character
                     _parametrAnimations.Enqueue(animation);
                 });
 
+        }
+
+        private void OnEnable()
+        {
+            StartParametrTimer();
         }
 
         private void OnDisable()
