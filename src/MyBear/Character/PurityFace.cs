@@ -51,7 +51,6 @@ namespace MyBear.Character
         private void OnNextCleaner(float f)
         {
             ValueCleaner += f;
-            Value += f;
 
             if (ValueCleaner < 0)
                 ValueCleaner = 0;
@@ -60,12 +59,12 @@ namespace MyBear.Character
             {
                 ValueCleaner = MaxValue;
             }
+            Value = ValueBrush + ValueCleaner;
         }
         
         private void OnNextBrush(float f)
         {
             ValueBrush += f;
-            Value += f;
 
             if (ValueBrush < 0)
                 ValueBrush = 0;
@@ -74,6 +73,7 @@ namespace MyBear.Character
             {
                 ValueBrush = MaxValue;
             }
+            Value = ValueBrush + ValueCleaner;
         }
 
         [JsonIgnore]

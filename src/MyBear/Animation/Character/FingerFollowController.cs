@@ -76,7 +76,7 @@ namespace MyBear.Animation.Character
 		public void BlockDrag(bool block)
 		{
 			_isDragBlocked = block;
-			SetHandlerSafe(Follow, !block);
+			SetHandlerSafe(Follow, false);
 		}
 
 	}
