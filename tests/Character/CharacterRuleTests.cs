@@ -49,13 +49,12 @@ namespace Tests.Character
         }
 
         [Fact]
-        public void KeshaStandsInTheSlotOfHisAgeOrElseInTheLastOne()
+        public void WithoutASlotForHisAgeKeshaStandsInTheLastOne()
         {
-            Start(s => s.CharacterParams.Experience.Age = 4);
+            Start(s => s.CharacterParams.Experience.Age = 3);
             Assert.NotNull(GameObject.Find("Playroom/AgeSlot4/Kesha"));
             Assert.Equal(4, GameHost.Find("AgeController").GetComponent<Animation.Character.AgeController>().CurrentSlot.Age);
 
-            Provider.Experience.Age = 2;
             GoTo("Bedroom");
             Assert.NotNull(GameObject.Find("Bedroom/AgeSlot4/Kesha"));
         }
