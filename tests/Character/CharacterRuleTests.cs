@@ -115,7 +115,7 @@ namespace Tests.Character
         {
             Start();
             GoTo("Bedroom");
-            Game.Run("click BedroomLamp");
+            Game.Run("click Bedroom/Lamp/Lamp_1(Clone)");
             Game.Run("touch 100 1700");
 
             Assert.True(Plays("sleep", "Bedroom"));

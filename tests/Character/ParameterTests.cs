@@ -24,7 +24,7 @@ namespace Tests.Character
         {
             Start(s => s.CharacterParams.Fatigue.Value = 99);
             GoTo("Bedroom");
-            Game.Run("click BedroomLamp");
+            Game.Run("click Bedroom/Lamp/Lamp_1(Clone)");
             Assert.True(Provider.InBed && Provider.Sleeping);
             Game.Run("frames 2");
             Assert.True(Plays("sleep", "Bedroom"));
