@@ -37,7 +37,10 @@ namespace Host
         public Assets(string root)
         {
             _root = root;
-            _serializer = JsonSerializer.Create(new JsonSerializerSettings { Converters = { new ReferenceConverter(this) } });
+            _serializer = JsonSerializer.Create(new JsonSerializerSettings
+            {
+                Converters = { new ReferenceConverter(this) }, ContractResolver = new UnityFields(), MissingMemberHandling = MissingMemberHandling.Error
+            });
         }
 
         public IEnumerable<string> Scenes
@@ -205,6 +208,29 @@ namespace Host
             if (rest.Length == 1 || rest[1].Length == 0) return root;
             var child = root.transform.Find(rest[1]);
             return child != null ? child.gameObject : null;
+        }
+
+        // Nested data is read as Unity reads it: by the fields Unity serializes (public or [SerializeField], not
+        // [NonSerialized] or readonly), whatever the save's JSON attributes say.
+        private class UnityFields : Newtonsoft.Json.Serialization.DefaultContractResolver
+        {
+            protected override IList<Newtonsoft.Json.Serialization.JsonProperty> CreateProperties(Type type, MemberSerialization memberSerialization)
+            {
+                const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
+                    | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
+                var properties = new List<Newtonsoft.Json.Serialization.JsonProperty>();
+                for (var t = type; t != null && t != typeof(object); t = t.BaseType)
+                    foreach (var f in t.GetFields(flags))
+                        if ((f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false))
+                        {
+                            var property = CreateProperty(f, memberSerialization);
+                            property.PropertyName = f.Name;
+                            property.Readable = property.Writable = true;
+                            property.Ignored = false;
+                            properties.Add(property);
+                        }
+                return properties;
+            }
         }
 
         private class ReferenceConverter : JsonConverter
