@@ -1,0 +1,129 @@
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Economy
+{
+    // The wallet, the windows that show it, and the stores' buys with their shortfall routes, driven through the random
+    // chest of the playroom (a soft-currency buy) and the fast-usage potion.
+    public class StoreTests : EconomyTest
+    {
+        private const string ChestBuy = "OpenChestCurrencyWindow(Clone)/Buy";
+
+        private void StartAtLevel2(int soft, int hard)
+        {
+            Start(s =>
+            {
+                s.CharacterParams.Experience.Level = 2;
+                Wallet(s, soft, hard);
+            });
+        }
+
+        // The random chest appears in the playroom; the player taps it and presses its buy button.
+        private void BuyTheRoomChest()
+        {
+            Game.Run("wait 1");
+            Game.Run("click ChestModel(Clone)");
+            Click(ChestBuy);
+        }
+
+        [Fact]
+        public void TheWalletPaysOnlyWhatItHoldsAndIsKeptInTheSave()
+        {
+            StartAtLevel2(40, 0);
+            BuyTheRoomChest();
+            Assert.Equal(10, Soft);
+            Assert.NotNull(Ui("OpenChestWindow(Clone)"));
+            Game.Run("quit");
+
+            Restart();
+            Assert.Equal(10, Soft);
+            BuyTheRoomChest();
+            Assert.Equal(10, Soft);
+            Assert.Null(Ui("OpenChestWindow(Clone)"));
+            Assert.NotNull(Ui("BySoftForHard(Clone)"));
+            Assert.Empty(StandInHost.Errors);
+        }
+
+        [Fact]
+        public void StoreWindowsShowTheWalletAndFollowItsChanges()
+        {
+            StartAtLevel2(50, 10);
+            Game.Run("wait 1");
+            Game.Run("click ChestModel(Clone)");
+            Assert.Equal("50", Text("OpenChestCurrencyWindow(Clone)/Currency(Clone)/Soft"));
+            Assert.Equal("10", Text("OpenChestCurrencyWindow(Clone)/Currency(Clone)/Hard"));
+
+            Click(ChestBuy);
+            Assert.Equal("20", Text("OpenChestWindow(Clone)/Currency(Clone)/Soft"));
+            Click("OpenChestWindow(Clone)/Chest1/Position/ChestModel(Clone)");
+            Assert.Equal(Soft.ToString(), Text("OpenChestWindow(Clone)/Currency(Clone)/Soft"));
+            Assert.Equal(Hard.ToString(), Text("OpenChestWindow(Clone)/Currency(Clone)/Hard"));
+            Assert.True(Soft != 20 || Hard != 10);
+        }
+
+        [Fact]
+        public void ASoftShortfallIsPaidInHardAndTheBuyGoesOn()
+        {
+            StartAtLevel2(10, 50);
+            BuyTheRoomChest();
+            // 30 soft at 10 soft for one hard.
+            Assert.Equal("3", Text("BySoftForHard(Clone)/needHard"));
+
+            Click("BySoftForHard(Clone)/BuyHard");
+            Assert.Null(Ui("BySoftForHard(Clone)"));
+            Assert.Equal(10, Soft);
+            Assert.Equal(47, Hard);
+            Assert.NotNull(Ui("OpenChestWindow(Clone)"));
+            Assert.True(Analytics("Hard_to_Soft"));
+        }
+
+        [Fact]
+        public void AHardShortfallOffersTheSmallestPackThatCoversItAndACancelledBuyGrantsNothing()
+        {
+            StartAtLevel2(10, 0);
+            BuyTheRoomChest();
+            Click("BySoftForHard(Clone)/BuyHard");
+            // The 3 hard missing are covered first by the pack of 30 kept out of the store.
+            Assert.Equal("30", Text("HardNotEnoughOffer(Clone)/Count"));
+
+            Click("HardNotEnoughOffer(Clone)");
+            Assert.NotNull(Ui("ParentalRoot/SystemFader(Clone)"));
+            CloseParentalGate();
+            Assert.Null(Ui("ParentalRoot/SystemFader(Clone)"));
+            Assert.NotNull(Ui("HardNotEnoughOffer(Clone)"));
+            Assert.Null(Ui("ErrorWindow(Clone)"));
+            Assert.Equal(0, Hard);
+            Assert.Null(Ui("OpenChestWindow(Clone)"));
+            Assert.Empty(StandInHost.Errors);
+        }
+
+        [Fact]
+        public void OnlyOneHardOfferIsOpenUntilItIsClosed()
+        {
+            StartAtLevel2(10, 0);
+            BuyTheRoomChest();
+            Click("BySoftForHard(Clone)/BuyHard");
+            Click(ChestBuy);
+            Click("BySoftForHard(Clone)/BuyHard");
+            Assert.Single(Controllers<MyBear.UI.View.Store.OfferView>());
+
+            Click("HardNotEnoughOffer(Clone)/CloseButton");
+            Game.Run("frames 2");
+            Assert.Null(Ui("HardNotEnoughOffer(Clone)"));
+            Click(ChestBuy);
+            Click("BySoftForHard(Clone)/BuyHard");
+            Assert.NotNull(Ui("HardNotEnoughOffer(Clone)"));
+        }
+
+        [Fact]
+        public void AFastUsagePotionIsBoughtAndDrunkAtOnce()
+        {
+            Start(s => s.CharacterParams.Fatigue.Value = 20);
+            Click("FastUsageButton(Clone)/Button");
+            Assert.Equal(30, Soft);
+            Assert.Equal(70, State.CharacterParams.Fatigue.Value);
+            Assert.Empty(State.ItemsParams.FoodParams.AvailableEat);
+            Assert.Null(Ui("FastUsageButton(Clone)"));
+        }
+    }
+}
