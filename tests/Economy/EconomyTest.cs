@@ -13,6 +13,12 @@ namespace Tests.Economy
     {
         protected GameHost Game;
 
+        protected EconomyTest()
+        {
+            StandInHost.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            StandInHost.Language = SystemLanguage.English;
+        }
+
         protected void Start(Action<GameState> save = null)
         {
             StandInHost.ResourcesFolder = Path.Combine(AppContext.BaseDirectory, "Assets", "Resources");

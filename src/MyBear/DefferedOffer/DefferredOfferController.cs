@@ -27,6 +27,8 @@ namespace MyBear.DefferedOffer
         public GameStateProvider GameStateProvider { get; set; }
         [Dependency]
         public UiController UiController { get; set; }
+        [Dependency]
+        public DRARITEC.TimeManagement.CurrentTimeProvider CurrentTimeProvider { get; set; }
 
         private MainInterfaceView _interfaceView;
         private IDisposable _timer;
@@ -130,7 +132,7 @@ namespace MyBear.DefferedOffer
             CurrentOffer = new DefferredGameState
             {
                 Settings = settings,
-                InitedTime = DateTime.UtcNow,
+                InitedTime = CurrentTimeProvider.CurrentTimeUtc,
                 State = _currentState
             };
 
@@ -152,8 +154,8 @@ namespace MyBear.DefferedOffer
             _currenView.gameObject.SetActive(true);
             if (!inited)
             {
-                CurrentOffer.StartShowTime = DateTime.UtcNow;
-                CurrentOffer.EndTime = DateTime.UtcNow.AddSeconds(CurrentOffer.Settings.ShowTime);
+                CurrentOffer.StartShowTime = CurrentTimeProvider.CurrentTimeUtc;
+                CurrentOffer.EndTime = CurrentTimeProvider.CurrentTimeUtc.AddSeconds(CurrentOffer.Settings.ShowTime);
             }
 
             TimerView timer = _currenView.Timer;
@@ -231,7 +233,7 @@ namespace MyBear.DefferedOffer
 
         private bool TimeToShowOffer(DefferredGameState offer, out int secondsShow)
         {
-            secondsShow = (int)(DateTime.UtcNow - offer.StartShowTime).TotalSeconds;
+            secondsShow = (int)(CurrentTimeProvider.CurrentTimeUtc - offer.StartShowTime).TotalSeconds;
 
             this.DebugLog("SecondsShow", secondsShow);
 
@@ -241,7 +243,7 @@ namespace MyBear.DefferedOffer
                 return true;
             }
 
-            double seconds = (DateTime.UtcNow - offer.InitedTime).TotalSeconds;
+            double seconds = (CurrentTimeProvider.CurrentTimeUtc - offer.InitedTime).TotalSeconds;
 
             this.DebugLog("Seconds", seconds);
 
