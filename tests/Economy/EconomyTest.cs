@@ -76,6 +76,20 @@ namespace Tests.Economy
             Game.Run("frames 2");
         }
 
+        // The chest standing in the playroom, or null.
+        protected static GameObject RoomChest
+        {
+            get { return System.Linq.Enumerable.FirstOrDefault(StandInHost.RootObjects, g => g.GetComponent<MyBear.Chests.ChestAnimationController>() != null); }
+        }
+
+        // The player waits for the playroom's chest to come and taps it.
+        protected void TapTheRoomChest()
+        {
+            Game.Run("wait 1");
+            StandInHost.Click(RoomChest);
+            Game.Run("frames 1");
+        }
+
         protected bool Analytics(string name)
         {
             return StandInHost.AnalyticsEvents.Exists(e => e.Name == name);

@@ -21,8 +21,7 @@ namespace Tests.Economy
         // The random chest appears in the playroom; the player taps it and presses its buy button.
         private void BuyTheRoomChest()
         {
-            Game.Run("wait 1");
-            Game.Run("click ChestModel(Clone)");
+            TapTheRoomChest();
             Click(ChestBuy);
         }
 
@@ -48,14 +47,14 @@ namespace Tests.Economy
         public void StoreWindowsShowTheWalletAndFollowItsChanges()
         {
             StartAtLevel2(50, 10);
-            Game.Run("wait 1");
-            Game.Run("click ChestModel(Clone)");
+            TapTheRoomChest();
             Assert.Equal("50", Text("OpenChestCurrencyWindow(Clone)/Currency(Clone)/Soft"));
             Assert.Equal("10", Text("OpenChestCurrencyWindow(Clone)/Currency(Clone)/Hard"));
 
             Click(ChestBuy);
             Assert.Equal("20", Text("OpenChestWindow(Clone)/Currency(Clone)/Soft"));
-            Click("OpenChestWindow(Clone)/Chest1/Position/ChestModel(Clone)");
+            StandInHost.Click(Ui("OpenChestWindow(Clone)/Chest1/Position").transform.GetChild(0).gameObject);
+            Game.Run("frames 1");
             Assert.Equal(Soft.ToString(), Text("OpenChestWindow(Clone)/Currency(Clone)/Soft"));
             Assert.Equal(Hard.ToString(), Text("OpenChestWindow(Clone)/Currency(Clone)/Hard"));
             Assert.True(Soft != 20 || Hard != 10);
