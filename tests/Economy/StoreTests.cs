@@ -1,3 +1,7 @@
+using Config.MyBearConfig.Items.UpgardableItems;
+using Config.MyBearConfig.UpgardableItems;
+using MyBear.Enums;
+using MyBear.Store;
 using UnityEngine;
 using Xunit;
 
@@ -123,6 +127,37 @@ namespace Tests.Economy
             Assert.Equal(70, State.CharacterParams.Fatigue.Value);
             Assert.Empty(State.ItemsParams.FoodParams.AvailableEat);
             Assert.Null(Ui("FastUsageButton(Clone)"));
+        }
+    
+        private static UpgradeItem Upgrade(string id)
+        {
+            return new UpgradeItem
+            {
+                Id = id, Category = Categories.Bed_Bedroom, EnviromentType = EnviromentEnum.Bedroom, ExperienceBuy = 5, Time = 60,
+                FastPrice = new CurrencyPrice { Price = 4, Currency = Currencies.Hard },
+                LongPrice = new CurrencyPrice { Price = 20, Currency = Currencies.Soft },
+                StatEvent = new MyBear.Stat.StatEvent("bed")
+            };
+        }
+
+        // The room-upgrade windows buy through the upgrade store: hard makes the item available at once, soft starts its
+        // timed upgrade.
+        [Fact]
+        public void AnUpgradeBoughtWithHardIsReadyAtOnceAndWithSoftStartsItsTimer()
+        {
+            Start();
+            var store = Controller<MyBear.GameController>().BaseStoreController.UpgradeStore;
+
+            var result = store.Buy(Upgrade("bed_2"), Currencies.Hard, () => { });
+            Assert.True(result.Succed && result.HideCurrentWindow);
+            Assert.Equal(6, Hard);
+            Assert.True(State.UpgradeParams.AvailableItemsContains("bed_2"));
+            Assert.Equal(5, State.CharacterParams.Experience.Bonus);
+
+            Assert.True(store.Buy(Upgrade("bed_3"), Currencies.Soft, () => { }).Succed);
+            Assert.Equal(30, Soft);
+            Assert.False(State.UpgradeParams.AvailableItemsContains("bed_3"));
+            Assert.Contains(State.UpgradeParams.TimeUpgrades, i => i.Id == "bed_3");
         }
     }
 }
