@@ -88,8 +88,7 @@ namespace Tests.Economy
         public void ARestoreFindsNothingAndSaysSo()
         {
             Start();
-            OpenTheHardStore();
-            var button = Ui(Store).transform.Find("RestoreButton");
+            var button = Ui("MainInterface(Clone)").transform.Find("RestoreButton");
             // On this platform the button hides itself; its press is what an inspector-wired restore does.
             Assert.False(button.gameObject.activeSelf);
             button.GetComponent<global::Store.RestorePurchaseButton>().Restore();
