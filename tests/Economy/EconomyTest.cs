@@ -13,6 +13,7 @@ namespace Tests.Economy
     {
         protected GameHost Game;
 
+        // Device settings the stand-in keeps across players.
         protected EconomyTest()
         {
             StandInHost.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -22,6 +23,7 @@ namespace Tests.Economy
         protected void Start(Action<GameState> save = null)
         {
             StandInHost.ResourcesFolder = Path.Combine(AppContext.BaseDirectory, "Assets", "Resources");
+            // A new save builds parts that are injected on creation: they need a container, though none is found yet.
             new UnityDI.SceneObjectBinding.SceneObjectBuilder().RegisterSingleton<MyBear.Character.Actions.ActionsHandler>();
             var state = new GameState(true) { TuttorialComplete = true };
             save?.Invoke(state);

@@ -39,7 +39,7 @@ namespace Tests.Economy
             Assert.False(PlayerPrefs.HasKey("hard_100"));
             Assert.Empty(StandInHost.Errors);
         }
-    
+
         [Fact]
         public void AFailedPurchaseShowsTheBuyErrorAndGrantsNothing()
         {

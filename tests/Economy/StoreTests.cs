@@ -50,18 +50,15 @@ namespace Tests.Economy
         [Fact]
         public void StoreWindowsShowTheWalletAndFollowItsChanges()
         {
-            StartAtLevel2(50, 10);
-            TapTheRoomChest();
-            Assert.Equal("50", Text("OpenChestCurrencyWindow(Clone)/Currency(Clone)/Soft"));
-            Assert.Equal("10", Text("OpenChestCurrencyWindow(Clone)/Currency(Clone)/Hard"));
+            Start(s => s.CharacterParams.Fatigue.Value = 20);
+            Click("MainInterface(Clone)/StoreButton");
+            Assert.Equal("50", Text("HardStore(Clone)/Currency(Clone)/Soft"));
+            Assert.Equal("10", Text("HardStore(Clone)/Currency(Clone)/Hard"));
 
-            Click(ChestBuy);
-            Assert.Equal("20", Text("OpenChestWindow(Clone)/Currency(Clone)/Soft"));
-            StandInHost.Click(Ui("OpenChestWindow(Clone)/Chest1/Position").transform.GetChild(0).gameObject);
-            Game.Run("frames 1");
-            Assert.Equal(Soft.ToString(), Text("OpenChestWindow(Clone)/Currency(Clone)/Soft"));
-            Assert.Equal(Hard.ToString(), Text("OpenChestWindow(Clone)/Currency(Clone)/Hard"));
-            Assert.True(Soft != 20 || Hard != 10);
+            // The energy potion offered below the store is bought for 20 soft.
+            Click("FastUsageButton(Clone)/Button");
+            Assert.Equal("30", Text("HardStore(Clone)/Currency(Clone)/Soft"));
+            Assert.Equal("10", Text("HardStore(Clone)/Currency(Clone)/Hard"));
         }
 
         [Fact]
