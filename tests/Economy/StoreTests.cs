@@ -125,7 +125,7 @@ namespace Tests.Economy
             Assert.Empty(State.ItemsParams.FoodParams.AvailableEat);
             Assert.Null(Ui("FastUsageButton(Clone)"));
         }
-    
+
         private static UpgradeItem Upgrade(string id)
         {
             return new UpgradeItem
