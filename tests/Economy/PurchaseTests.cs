@@ -41,6 +41,14 @@ namespace Tests.Economy
         }
 
         [Fact]
+        public void TheHardStoreStaysShutDuringTheTutorial()
+        {
+            Start(s => s.TuttorialComplete = false);
+            OpenTheHardStore();
+            Assert.Null(Ui(Store));
+        }
+
+        [Fact]
         public void AFailedPurchaseShowsTheBuyErrorAndGrantsNothing()
         {
             Start();
