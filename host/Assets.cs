@@ -37,7 +37,10 @@ namespace Host
         public Assets(string root)
         {
             _root = root;
-            _serializer = JsonSerializer.Create(new JsonSerializerSettings { Converters = { new ReferenceConverter(this) }, ContractResolver = new UnityFields() });
+            _serializer = JsonSerializer.Create(new JsonSerializerSettings
+            {
+                Converters = { new ReferenceConverter(this) }, ContractResolver = new UnityFields(), MissingMemberHandling = MissingMemberHandling.Error
+            });
         }
 
         public IEnumerable<string> Scenes
@@ -208,29 +211,26 @@ namespace Host
             return child != null ? child.gameObject : null;
         }
 
-        // Nested data is read as Unity reads it: every serialized field (public or [SerializeField], not [NonSerialized])
-        // takes its value, whatever the save's Json attributes say.
+        // Nested data is read as Unity reads it: by the fields Unity serializes (public or [SerializeField], not
+        // [NonSerialized] or readonly), whatever the save's JSON attributes say.
         private class UnityFields : Newtonsoft.Json.Serialization.DefaultContractResolver
         {
-            private static bool Serialized(System.Reflection.FieldInfo f)
+            protected override IList<Newtonsoft.Json.Serialization.JsonProperty> CreateProperties(Type type, MemberSerialization memberSerialization)
             {
-                return !f.IsStatic && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsDefined(typeof(NonSerializedAttribute), false);
-            }
-
-            protected override List<System.Reflection.MemberInfo> GetSerializableMembers(Type type)
-            {
-                var members = base.GetSerializableMembers(type);
-                const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
+                const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
+                    | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
+                var properties = new List<Newtonsoft.Json.Serialization.JsonProperty>();
                 for (var t = type; t != null && t != typeof(object); t = t.BaseType)
-                    members.AddRange(t.GetFields(flags).Where(f => Serialized(f) && !members.Contains(f)));
-                return members;
-            }
-
-            protected override Newtonsoft.Json.Serialization.JsonProperty CreateProperty(System.Reflection.MemberInfo member, MemberSerialization memberSerialization)
-            {
-                var property = base.CreateProperty(member, memberSerialization);
-                if (member is System.Reflection.FieldInfo f && Serialized(f)) property.Ignored = !(property.Writable = true);
-                return property;
+                    foreach (var f in t.GetFields(flags))
+                        if ((f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false))
+                        {
+                            var property = CreateProperty(f, memberSerialization);
+                            property.PropertyName = f.Name;
+                            property.Readable = property.Writable = true;
+                            property.Ignored = false;
+                            properties.Add(property);
+                        }
+                return properties;
             }
         }
 
