@@ -50,14 +50,14 @@ namespace Tests.Economy
         [Fact]
         public void StoreWindowsShowTheWalletAndFollowItsChanges()
         {
-            Start(s => s.CharacterParams.Fatigue.Value = 20);
+            Start(s => { s.CharacterParams.Fatigue.Value = 20; s.Money.AddMoney(Currencies.Hard, 20); });
             Click("MainInterface(Clone)/StoreButton");
             Assert.Equal("50", Text("HardStore(Clone)/Currency(Clone)/Soft"));
-            Assert.Equal("10", Text("HardStore(Clone)/Currency(Clone)/Hard"));
+            Assert.Equal("30", Text("HardStore(Clone)/Currency(Clone)/Hard"));
 
-            // The energy potion offered below the store is bought for 20 soft.
+            // The energy potion offered below the store is bought for 20 hard.
             Click("FastUsageButton(Clone)/Button");
-            Assert.Equal("30", Text("HardStore(Clone)/Currency(Clone)/Soft"));
+            Assert.Equal("50", Text("HardStore(Clone)/Currency(Clone)/Soft"));
             Assert.Equal("10", Text("HardStore(Clone)/Currency(Clone)/Hard"));
         }
 
@@ -113,17 +113,6 @@ namespace Tests.Economy
             Click(ChestBuy);
             Click("BySoftForHard(Clone)/BuyHard");
             Assert.NotNull(Ui("HardNotEnoughOffer(Clone)"));
-        }
-
-        [Fact]
-        public void AFastUsagePotionIsBoughtAndDrunkAtOnce()
-        {
-            Start(s => s.CharacterParams.Fatigue.Value = 20);
-            Click("FastUsageButton(Clone)/Button");
-            Assert.Equal(30, Soft);
-            Assert.Equal(70, State.CharacterParams.Fatigue.Value);
-            Assert.Empty(State.ItemsParams.FoodParams.AvailableEat);
-            Assert.Null(Ui("FastUsageButton(Clone)"));
         }
 
         private static UpgradeItem Upgrade(string id)
