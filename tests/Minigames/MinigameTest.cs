@@ -1,0 +1,54 @@
+using System;
+using System.Linq;
+using Host;
+using MyBear.Character.Actions;
+using MyBear.GameState;
+using MyBear.Ui.View.Minigames;
+using UnityDI.SceneObjectBinding;
+using UnityEngine;
+
+namespace Tests.Minigames
+{
+    // Starts the game through the host on a save whose tutorial is complete (written through the game's own serializer)
+    // and opens minigames from the playroom console's list as the player does.
+    public abstract class MinigameTest : PlayerTest
+    {
+        protected GameHost Game;
+
+        protected GameState State
+        {
+            get { return GameObject.Find("GameController").GetComponent<MyBear.GameController>().GameStateProvider.GameState; }
+        }
+
+        protected void StartGame(Action<GameState> arrange = null)
+        {
+            new SceneObjectBuilder().RegisterSingleton<ActionsHandler>();
+            var provider = new GameStateProvider();
+            provider.Init();
+            provider.GameState.TuttorialComplete = true;
+            if (arrange != null) arrange(provider.GameState);
+            PlayerPrefsSerializer.Save(provider.GameState);
+            PlayerPrefs.SetInt("Movie", 1);
+            PlayerPrefs.Save();
+            Game = new GameHost(StandInHost.PersistentDataPath);
+            Game.Run("frames 30");
+        }
+
+        protected void Open(string minigame)
+        {
+            Game.Run("click MinigamesConsole");
+            Click(UnityEngine.Object.FindObjectsOfType<MinigameButtonView>().First(b => b.Minigame.Name == minigame).Button);
+        }
+
+        protected static void Click(Component target)
+        {
+            StandInHost.Click(target.gameObject);
+            StandInHost.Frame();
+        }
+
+        protected static string Text(string path)
+        {
+            return GameHost.Find(path).GetComponent<UnityEngine.UI.Text>().text;
+        }
+    }
+}
