@@ -9,11 +9,6 @@ namespace Tests.Minigames
     {
         private const string Window = "UiController/MinigameMemory(Clone)/";
 
-        private static MemoryCard[] Cards()
-        {
-            return Object.FindObjectsOfType<MemoryCard>().Where(c => c.IsActive).ToArray();
-        }
-
         [Fact]
         public void MatchingEveryPairClearsTheBoardForScoreMoneyAndTheNextLevel()
         {
@@ -22,11 +17,7 @@ namespace Tests.Minigames
             Game.Run("wait 1.5");
             Assert.Equal(4, Cards().Length);
 
-            foreach (var set in Cards().GroupBy(c => c.Id).ToList())
-            {
-                foreach (var card in set) Click(card);
-                Game.Run("wait 1.5");
-            }
+            ClearBoard();
 
             Assert.Equal("12", Text(Window + "Score"));
             Assert.Equal("7", Text(Window + "Money"));

@@ -3,6 +3,7 @@ using System.Linq;
 using Host;
 using MyBear.Character.Actions;
 using MyBear.GameState;
+using MyBear.Minigames.Memory;
 using MyBear.Ui.View.Minigames;
 using UnityDI.SceneObjectBinding;
 using UnityEngine;
@@ -44,6 +45,28 @@ namespace Tests.Minigames
         {
             StandInHost.Click(target.gameObject);
             StandInHost.Frame();
+        }
+
+        // Memory: the cards on the board, every set turned up in turn, and two cards of different symbols turned up.
+        protected static MemoryCard[] Cards()
+        {
+            return UnityEngine.Object.FindObjectsOfType<MemoryCard>().Where(c => c.IsActive).ToArray();
+        }
+
+        protected void ClearBoard()
+        {
+            foreach (var set in Cards().Where(c => !c.IsPlus).GroupBy(c => c.Id).ToList())
+            {
+                foreach (var card in set) Click(card);
+                Game.Run("wait 1.5");
+            }
+        }
+
+        protected void Mismatch()
+        {
+            var cards = Cards().Where(c => !c.IsPlus).GroupBy(c => c.Id).Select(g => g.First()).Take(2).ToList();
+            cards.ForEach(Click);
+            Game.Run("wait 1");
         }
 
         protected static string Text(string path)

@@ -1,0 +1,34 @@
+using System.Linq;
+using MyBear.Ui.View.Minigames;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Minigames
+{
+    // The playroom console opens the list of minigames; a game starts from its button while the bear is rested enough.
+    public class MinigameLaunchTests : MinigameTest
+    {
+        [Fact]
+        public void TheConsoleListsTheMinigamesInOrderAndAButtonStartsItsGame()
+        {
+            StartGame();
+            Game.Run("click MinigamesConsole");
+
+            var buttons = Object.FindObjectsOfType<MinigameButtonView>();
+            Assert.Equal(new[] { "MG_MEMORY", "MG_BIRDS", "MG_LABYRINTH", "MG_RUNNER" }, buttons.Select(b => b.Text.text));
+            Click(buttons[0].Button);
+            Assert.NotNull(GameObject.Find("UiController/MinigameMemory(Clone)"));
+            Assert.Empty(StandInHost.Errors);
+        }
+
+        [Fact]
+        public void ATiredBearGetsTheRestWindowInsteadOfTheGame()
+        {
+            StartGame(s => s.CharacterParams.Fatigue.Value = 30);
+            Open("Memory");
+
+            Assert.NotNull(GameObject.Find("UiController/RestrictedByEnergy(Clone)"));
+            Assert.Null(GameObject.Find("UiController/MinigameMemory(Clone)"));
+        }
+    }
+}
