@@ -22,7 +22,7 @@ namespace Tests.Minigames
             Game.Run("wait 1.5");
             ClearBoard();
             Game.Run("wait 1.5");
-            for (var i = 0; i < 3; i++) Mismatch();
+            for (var i = 0; i < 2; i++) Mismatch();
         }
 
         [Fact]
@@ -51,9 +51,9 @@ namespace Tests.Minigames
 
             Assert.Null(GameObject.Find("UiController/MiniGameGameOver(Clone)"));
             Assert.Equal(5, State.Money.GetMoneyVal(Currencies.Hard));
-            Assert.Equal("3", Text("UiController/MinigameMemory(Clone)/Mistakes"));
-            Mismatch();
             Assert.Equal("2", Text("UiController/MinigameMemory(Clone)/Mistakes"));
+            Mismatch();
+            Assert.Equal("1", Text("UiController/MinigameMemory(Clone)/Mistakes"));
         }
 
         [Fact]
@@ -64,7 +64,7 @@ namespace Tests.Minigames
 
             Assert.Null(GameObject.Find("UiController/MiniGameGameOver(Clone)"));
             Assert.Equal(10, State.Money.GetMoneyVal(Currencies.Hard));
-            Assert.Equal("3", Text("UiController/MinigameMemory(Clone)/Mistakes"));
+            Assert.Equal("2", Text("UiController/MinigameMemory(Clone)/Mistakes"));
         }
 
         [Fact]
