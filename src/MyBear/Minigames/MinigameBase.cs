@@ -22,6 +22,9 @@ namespace MyBear.Minigames
         // Multiplier shown on the x2 offer of the results while none is bought.
         private const float OfferMultiplier = 2f;
 
+        // The offer and the results lie over the paused game, which stays as it is (hidden, its animators would reset).
+        private static readonly ShowParams OverGame = new ShowParams { HidePreviousWindows = false };
+
         [Dependency]
         public UiController UiController { get; set; }
 
@@ -80,7 +83,7 @@ namespace MyBear.Minigames
 
         protected virtual void OfferWatchAdd()
         {
-            var gameOver = UiController.ShowWindow<MinigameGameOverWindow>(PrefabProviderProxy.PrefabProvider.MiniGameGameOver);
+            var gameOver = UiController.ShowWindow<MinigameGameOverWindow>(PrefabProviderProxy.PrefabProvider.MiniGameGameOver, OverGame);
             gameOver.HardPrice = ConfigProviderProxy.ConfigProvider.MinigamesConfig.ContinueGameHardValue;
             gameOver.OnContinue += Continue;
             gameOver.OnRefuse += ShowResults;
@@ -90,7 +93,7 @@ namespace MyBear.Minigames
         {
             ActionsHandler.Subject.OnNext(ActionEnum.MinigameEnd);
 
-            var results = UiController.ShowWindow<MinigameResultWindow>(PrefabProviderProxy.PrefabProvider.MiniGameResult);
+            var results = UiController.ShowWindow<MinigameResultWindow>(PrefabProviderProxy.PrefabProvider.MiniGameResult, OverGame);
             results.Money = Money;
             results.Points = Score;
             results.Rounds = Rounds;
