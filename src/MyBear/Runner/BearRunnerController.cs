@@ -47,7 +47,8 @@ namespace MyBear.Runner
 
         private void OfferContinue()
         {
-            var gameOver = UiController.ShowWindow<MinigameGameOverWindow>(PrefabProviderProxy.PrefabProvider.MiniGameGameOver);
+            var gameOver = UiController.ShowWindow<MinigameGameOverWindow>(PrefabProviderProxy.PrefabProvider.MiniGameGameOver,
+                new ShowParams { HidePreviousWindows = false });
             gameOver.HardPrice = ConfigProviderProxy.ConfigProvider.MinigamesConfig.ContinueGameHardValue;
             gameOver.OnContinue += _runnerController.ResumeGame;
             gameOver.OnRefuse += Leave;
