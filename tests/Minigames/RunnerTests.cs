@@ -35,7 +35,7 @@ namespace Tests.Minigames
             StartGame();
             Open("Runner");
             Assert.Contains("Runner", StandInHost.LoadedScenes);
-            Assert.Null(GameObject.Find("UiController/MinigamesView(Clone)"));
+            Assert.Null(GameObject.Find("UiController/MainInterface(Clone)"));
             Game.Run("wait 8");
 
             var runner = Object.FindObjectOfType<RunnerController>();
