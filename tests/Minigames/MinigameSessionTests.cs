@@ -94,5 +94,22 @@ namespace Tests.Minigames
             Game.Run("click " + Results + "buttonClose");
             Assert.Equal(64, State.Money.GetMoneyVal(Currencies.Soft));
         }
+
+        [Fact]
+        public void TheResultsOfferTheX2ProductWhoseUnpaidPurchaseLeavesThePayoutSingle()
+        {
+            PlayToGameOver();
+            Game.Run("click " + GameOver + "buttonClose");
+            Assert.Equal("14", Text(Results + "textX2Money"));
+            Game.Run("click " + Results + "buttonOfferX2");
+
+            Assert.Equal("$0.99", Text("UiController/SoftMultiplierOffer(Clone)/Price"));
+            Game.Run("click UiController/SoftMultiplierOffer(Clone)/ButtonBuy");
+            Assert.NotNull(GameObject.Find("UiController/ParentalRoot/ParentalWindow(Clone)"));
+            Game.Run("click UiController/SoftMultiplierOffer(Clone)/buttonClose");
+            Game.Run("click " + Results + "buttonClose");
+            Assert.Equal(1f, State.MinigamesParams.SoftMultiplier);
+            Assert.Equal(57, State.Money.GetMoneyVal(Currencies.Soft));
+        }
     }
 }

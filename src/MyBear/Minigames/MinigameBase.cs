@@ -1,17 +1,20 @@
 /*
  * Base of the minigame windows (birds, memory, labyrinth). The subclass keeps the session's score, record, money
- * and rounds; the base offers a continue when the player runs out of hearts, shows the results and, when the
- * results are left, pays the session's soft money (times the bought multiplier) into the wallet.
+ * and rounds; the base offers a continue when the player runs out of hearts, shows the results (with the offer of
+ * the x2 soft multiplier product) and, when the results are left, pays the session's soft money (times the bought
+ * multiplier) into the wallet.
  */
 using DRARITEC.Audio;
 using MyBear.Character.Actions;
 using MyBear.Enums;
 using MyBear.GameState;
+using MyBear.Inap;
 using MyBear.Stat;
 using MyBear.Store;
 using MyBear.Ui;
 using MyBear.UI;
 using MyBear.UI.View;
+using MyBear.UI.View.Store;
 using UnityDI;
 using UnityDI.SceneObjectBinding;
 
@@ -39,6 +42,9 @@ namespace MyBear.Minigames
 
         [Dependency]
         public ActionsHandler ActionsHandler { get; set; }
+
+        [Dependency]
+        public InappController InappController { get; set; }
 
         protected abstract int Score { get; set; }
 
@@ -107,6 +113,16 @@ namespace MyBear.Minigames
                 Restart();
             };
             results.OnClose += CloseGame;
+            results.BuySoftMultiplier += OfferSoftMultiplier;
+        }
+
+        // The x2 offer of the results: the soft multiplier product at its store price, bought through the store.
+        private void OfferSoftMultiplier()
+        {
+            var id = ConfigProviderProxy.ConfigProvider.MinigamesConfig.PurchaseX2Settings.Purchase.Id;
+            var offer = UiController.ShowWindow<OfferViewX2>(PrefabProviderProxy.PrefabProvider.SoftMultiplierOffer, OverGame);
+            offer.TextPrice.Localize(InappController.GetPriceById(id));
+            offer.ButtonBuy.onClick.AddListener(() => InappController.LaunchBuy(id));
         }
 
         protected virtual void CloseGame()
