@@ -5,7 +5,8 @@ using Xunit;
 namespace Tests.Minigames
 {
     // The session every minigame window shares (played here on the memory board): out of mistakes the game offers a
-    // continue; refused, it shows the results; leaving them pays the session's soft money into the wallet.
+    // continue; refused, it shows the results and the played game cheers the bear up and tires it; leaving the results
+    // pays the session's soft money into the wallet.
     public class MinigameSessionTests : MinigameTest
     {
         private const string GameOver = "UiController/MiniGameGameOver(Clone)/";
@@ -28,9 +29,12 @@ namespace Tests.Minigames
         [Fact]
         public void OutOfMistakesTheResultsShowTheSessionAndLeavingThemPaysItsMoney()
         {
-            PlayToGameOver();
+            PlayToGameOver(s => s.CharacterParams.Happiness.Value = 50);
+            var fatigue = State.CharacterParams.Fatigue.Value;
             Game.Run("click " + GameOver + "buttonClose");
 
+            Assert.Equal(60, State.CharacterParams.Happiness.Value);
+            Assert.Equal(fatigue - 10, State.CharacterParams.Fatigue.Value);
             Assert.Equal("7", Text(Results + "textMoney"));
             Assert.Equal("12", Text(Results + "textPoints"));
             Assert.Equal("1", Text(Results + "textRounds"));
