@@ -102,7 +102,9 @@ namespace Tests.Minigames
         public void ACardOffThePointerEndsTheTutorialUnsaved()
         {
             OpenMemory(tutorialDone: false);
-            Click(Cards().First(c => c != PointedCard()));
+            var wrong = Cards().First(c => c != PointedCard());
+            Click(wrong);
+            Click(Cards().First(c => c.Id == wrong.Id && c != wrong));
             Game.Run("wait 1");
             ClearBoard();
 
