@@ -9,13 +9,13 @@ namespace Tests.Minigames
     public class MinigameLaunchTests : MinigameTest
     {
         [Fact]
-        public void TheConsoleListsTheMinigamesInOrderAndAButtonStartsItsGame()
+        public void TheConsoleListsTheMinigamesByIndexGamesBeforeShowcasesAndAButtonStartsItsGame()
         {
             StartGame();
             Game.Run("click MinigamesConsole");
 
             var buttons = Object.FindObjectsOfType<MinigameButtonView>();
-            Assert.Equal(new[] { "MG_MEMORY", "MG_BIRDS", "MG_LABYRINTH", "MG_RUNNER" }, buttons.Select(b => b.Text.text));
+            Assert.Equal(new[] { "MG_MEMORY", "MG_BIRDS", "MG_LABYRINTH", "MG_MORE_GAMES", "MG_RUNNER" }, buttons.Select(b => b.Text.text));
             Click(buttons[0].Button);
             Assert.NotNull(GameObject.Find("UiController/MinigameMemory(Clone)"));
             Assert.Empty(StandInHost.Errors);
@@ -28,6 +28,17 @@ namespace Tests.Minigames
             Open("Memory");
 
             Assert.NotNull(GameObject.Find("UiController/RestrictedByEnergy(Clone)"));
+            Assert.Null(GameObject.Find("UiController/MinigameMemory(Clone)"));
+        }
+
+        [Fact]
+        public void TheShowcaseButtonGoesToTheMarketWhichNeedsTheInternet()
+        {
+            StartGame();
+            StandInHost.Reachability = NetworkReachability.NotReachable;
+            Open("Market");
+
+            Assert.NotNull(GameObject.Find("UiController/ErrorWindow(Clone)"));
             Assert.Null(GameObject.Find("UiController/MinigameMemory(Clone)"));
         }
     }
