@@ -1,3 +1,6 @@
+using System.Collections;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -5,12 +8,20 @@ using Xunit;
 
 namespace Tests
 {
-    // Each test starts a fresh player: no objects, scenes or saved prefs.
+    // Each test starts a fresh player: no objects, scenes or saved prefs, and the game's static state as a new process
+    // has it (static lists emptied, other static fields back to their defaults).
     public abstract class PlayerTest
     {
         protected PlayerTest()
         {
             StandInHost.Reset();
+            foreach (var field in typeof(MyBear.Game.GameDependency).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition)
+                .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                .Where(f => !f.IsLiteral && !f.IsInitOnly && !f.Name.Contains("<")))
+            {
+                if (field.GetValue(null) is IList list) list.Clear();
+                else field.SetValue(null, field.FieldType.IsValueType ? System.Activator.CreateInstance(field.FieldType) : null);
+            }
             StandInHost.PersistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "mybear-tests", System.Environment.ProcessId.ToString(), GetType().Name);
             if (System.IO.Directory.Exists(StandInHost.PersistentDataPath))
                 System.IO.Directory.Delete(StandInHost.PersistentDataPath, true);
