@@ -37,7 +37,7 @@ namespace Host
         public Assets(string root)
         {
             _root = root;
-            _serializer = JsonSerializer.Create(new JsonSerializerSettings { Converters = { new ReferenceConverter(this) } });
+            _serializer = JsonSerializer.Create(new JsonSerializerSettings { Converters = { new ReferenceConverter(this) }, ContractResolver = new UnityFields() });
         }
 
         public IEnumerable<string> Scenes
@@ -205,6 +205,32 @@ namespace Host
             if (rest.Length == 1 || rest[1].Length == 0) return root;
             var child = root.transform.Find(rest[1]);
             return child != null ? child.gameObject : null;
+        }
+
+        // Nested data is read as Unity reads it: every serialized field (public or [SerializeField], not [NonSerialized])
+        // takes its value, whatever the save's Json attributes say.
+        private class UnityFields : Newtonsoft.Json.Serialization.DefaultContractResolver
+        {
+            private static bool Serialized(System.Reflection.FieldInfo f)
+            {
+                return !f.IsStatic && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsDefined(typeof(NonSerializedAttribute), false);
+            }
+
+            protected override List<System.Reflection.MemberInfo> GetSerializableMembers(Type type)
+            {
+                var members = base.GetSerializableMembers(type);
+                const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
+                for (var t = type; t != null && t != typeof(object); t = t.BaseType)
+                    members.AddRange(t.GetFields(flags).Where(f => Serialized(f) && !members.Contains(f)));
+                return members;
+            }
+
+            protected override Newtonsoft.Json.Serialization.JsonProperty CreateProperty(System.Reflection.MemberInfo member, MemberSerialization memberSerialization)
+            {
+                var property = base.CreateProperty(member, memberSerialization);
+                if (member is System.Reflection.FieldInfo f && Serialized(f)) property.Ignored = !(property.Writable = true);
+                return property;
+            }
         }
 
         private class ReferenceConverter : JsonConverter
