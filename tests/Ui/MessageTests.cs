@@ -1,0 +1,25 @@
+using MyBear.UI.View;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Ui
+{
+    public class MessageTests : PlayerTest
+    {
+        [Fact]
+        public void TheVoiceToggleWithoutMicrophonePermissionTellsThePlayerWhy()
+        {
+            StandInHost.DeniedPermissions.Add(AndroidPermission.CAMERA);
+            var game = UiGame.Skipped();
+            game.Run("click " + UiGame.Hud + "VoiceToggle");
+
+            var message = UiGame.Find<ErrorView>("UiController/ErrorWindow(Clone)");
+            Assert.Equal("", message.Title.text);
+            Assert.Equal("PERMISSION_RECORD_NOT_FOUND", message.Message.text);
+            Assert.False(UiGame.Find<Controllers.Ui.ToggleWithClick>(UiGame.Hud + "VoiceToggle").isOn);
+            game.Run("click UiController/ErrorWindow(Clone)/buttonClose");
+            Assert.Null(GameObject.Find("UiController/ErrorWindow(Clone)"));
+            Assert.Empty(StandInHost.Errors);
+        }
+    }
+}

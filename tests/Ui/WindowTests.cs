@@ -1,0 +1,41 @@
+using MyBear;
+using MyBear.Enums;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Ui
+{
+    // Windows shown through UiController: the Esc stack, the windows hidden under a window and the room emptied behind it.
+    public class WindowTests : PlayerTest
+    {
+        private static EnviromentEnum Room
+        {
+            get { return UiGame.Find<EnvironmentStateController>("EnvironmentStateController").CurrentState; }
+        }
+
+        [Fact]
+        public void TheLevelBarOpensTheMapOverAnEmptyRoomAndEscClosesItBackToTheRoom()
+        {
+            var game = UiGame.Skipped();
+            game.Run("click " + UiGame.Hud + "Level");
+
+            Assert.NotNull(GameObject.Find("UiController/Map(Clone)"));
+            Assert.Null(GameObject.Find("UiController/MainInterface(Clone)"));
+            Assert.Equal(EnviromentEnum.Empty, Room);
+            game.Run("key Escape");
+            Assert.Null(GameObject.Find("UiController/Map(Clone)"));
+            Assert.NotNull(GameObject.Find("UiController/MainInterface(Clone)"));
+            Assert.Equal(EnviromentEnum.Playroom, Room);
+            Assert.False(StandInHost.QuitRequested);
+            Assert.Empty(StandInHost.Errors);
+        }
+
+        [Fact]
+        public void EscWithNoWindowOpenQuitsTheGame()
+        {
+            var game = UiGame.Skipped();
+            game.Run("key Escape");
+            Assert.True(StandInHost.QuitRequested);
+        }
+    }
+}
