@@ -1,0 +1,47 @@
+using Host;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests.Ui
+{
+    // The map the level bar opens: its options tab holds the sound settings, its info tab the bear's name.
+    public class MapTests : PlayerTest
+    {
+        private const string Map = "UiController/Map(Clone)/";
+
+        [Fact]
+        public void TheOptionsTabSwitchesTheSoundOffForGood()
+        {
+            var game = UiGame.Skipped();
+            game.Run("click " + UiGame.Hud + "Level");
+            game.Run("click " + Map + "Options");
+            game.Run("click " + Map + "Panel/OptionsTab/Sound");
+            Assert.False(DRARITEC.Audio.AudioSettings.IsSoundOn());
+            game.Run("quit");
+
+            game = new GameHost(StandInHost.PersistentDataPath);
+            game.Run("wait 3");
+            game.Run("click " + UiGame.Hud + "Level");
+            Assert.False(UiGame.Find<Toggle>(Map + "Panel/OptionsTab/Sound").isOn);
+            Assert.True(UiGame.Find<Toggle>(Map + "Panel/OptionsTab/Music").isOn);
+        }
+
+        [Fact]
+        public void TheInfoTabRenamesTheBearUpToTenLetters()
+        {
+            var game = UiGame.Skipped();
+            game.Run("click " + UiGame.Hud + "Level");
+            game.Run("click " + Map + "Info");
+            Assert.Equal("Kesha", UiGame.Find<Text>(Map + "Panel/InfoTab/Name").text);
+            game.Run("click " + Map + "Panel/InfoTab/NameEditButton");
+
+            StandInHost.EnterText(GameHost.Find("UiController/EditName(Clone)"), "Maximilianus");
+            game.Run("frames 1");
+            Assert.Null(GameObject.Find("UiController/EditName(Clone)"));
+            Assert.Equal("Maximilian", UiGame.Find<Text>(Map + "Panel/InfoTab/Name").text);
+            Assert.Equal("Maximilian", UiGame.State.Name);
+            Assert.Empty(StandInHost.Errors);
+        }
+    }
+}
