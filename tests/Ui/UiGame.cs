@@ -27,6 +27,20 @@ namespace Tests.Ui
             return game;
         }
 
+        // A returning player's game: the movie seen, the tutorial done, the save as arrange leaves it.
+        public static GameHost Returning(System.Action<GameState> arrange)
+        {
+            new UnityDI.SceneObjectBinding.SceneObjectBuilder().RegisterSingleton<MyBear.Character.Actions.ActionsHandler>();
+            var state = new GameState(true) { TuttorialComplete = true };
+            arrange(state);
+            PlayerPrefsSerializer.Save(state);
+            PlayerPrefs.SetInt("Movie", 1);
+            PlayerPrefs.Save();
+            var game = new GameHost(StandInHost.PersistentDataPath);
+            game.Run("wait 3");
+            return game;
+        }
+
         public static GameStateProvider State
         {
             get { return Find<MyBear.GameController>("GameController").GameStateProvider; }
