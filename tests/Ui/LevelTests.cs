@@ -1,3 +1,4 @@
+using System.Linq;
 using MyBear.UI.View;
 using UnityEngine;
 using UnityEngine.UI;
@@ -23,15 +24,15 @@ namespace Tests.Ui
             Assert.Equal(100, bar.value);
             Assert.Equal("2", level.text);
             var bear = GameObject.Find("UiController/Map(Clone)/Bear").transform;
-            var target = GameObject.Find("UiController/Map(Clone)/Scroll/Content/Level2/BearPosition").transform.position;
+            var target = GameObject.Find("UiController/Map(Clone)/L2/BearPosition").transform.position;
             Assert.NotEqual(target, bear.position);
 
             game.Run("wait 1");
             Assert.NotNull(GameObject.Find("UiController/Map(Clone)"));
             game.Run("wait 1.5");
             Assert.Null(GameObject.Find("UiController/Map(Clone)"));
-            var reward = GameObject.Find("UiController/GetLevelWindow(Clone)/Rewards").GetComponentInChildren<LevelRewardItemViewCustom>();
-            Assert.Equal("1 sticker pack", reward.Text.text);
+            var rewards = GameObject.Find("UiController/GetLevelWindow(Clone)").GetComponentsInChildren<LevelRewardItemViewCustom>();
+            Assert.Contains(rewards, r => r.Text.text == "1 sticker pack");
             Assert.Equal(100, UiGame.State.Money.GetMoneyVal(MyBear.Store.Currencies.Soft));
             Assert.Empty(StandInHost.Errors);
         }

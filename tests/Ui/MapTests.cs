@@ -16,15 +16,15 @@ namespace Tests.Ui
             var game = UiGame.Skipped();
             game.Run("click " + UiGame.Hud + "Level");
             game.Run("click " + Map + "Options");
-            game.Run("click " + Map + "Panel/OptionsTab/Sound");
+            game.Run("click " + Map + "OptionsTab/Sound");
             Assert.False(DRARITEC.Audio.AudioSettings.IsSoundOn());
             game.Run("quit");
 
             game = new GameHost(StandInHost.PersistentDataPath);
             game.Run("wait 3");
             game.Run("click " + UiGame.Hud + "Level");
-            Assert.False(UiGame.Find<Toggle>(Map + "Panel/OptionsTab/Sound").isOn);
-            Assert.True(UiGame.Find<Toggle>(Map + "Panel/OptionsTab/Music").isOn);
+            Assert.False(UiGame.Find<Toggle>(Map + "OptionsTab/Sound").isOn);
+            Assert.True(UiGame.Find<Toggle>(Map + "OptionsTab/Music").isOn);
         }
 
         [Fact]
@@ -32,14 +32,14 @@ namespace Tests.Ui
         {
             var game = UiGame.Skipped();
             game.Run("click " + UiGame.Hud + "Level");
-            game.Run("click " + Map + "Info");
-            Assert.Equal("Kesha", UiGame.Find<Text>(Map + "Panel/InfoTab/Name").text);
-            game.Run("click " + Map + "Panel/InfoTab/NameEditButton");
+            game.Run("click " + Map + "InfoButton");
+            Assert.Equal("Kesha", UiGame.Find<Text>(Map + "Info/Name").text);
+            game.Run("click " + Map + "Info/NameEditButton");
 
             StandInHost.EnterText(GameHost.Find("UiController/EditName(Clone)"), "Maximilianus");
             game.Run("frames 1");
             Assert.Null(GameObject.Find("UiController/EditName(Clone)"));
-            Assert.Equal("Maximilian", UiGame.Find<Text>(Map + "Panel/InfoTab/Name").text);
+            Assert.Equal("Maximilian", UiGame.Find<Text>(Map + "Info/Name").text);
             Assert.Equal("Maximilian", UiGame.State.Name);
             Assert.Empty(StandInHost.Errors);
         }
