@@ -1,8 +1,9 @@
 using System;
 using System.Linq;
-using Config.MyBearConfig.Items;
+using UpgardableItems = Config.MyBearConfig.Items.UpgardableItems;
 using DRARITEC.Unity.Extensions;
 using MyBear.Environment;
+using MyBear.Upgrades;
 using MyBear.UI.View;
 using MyBear.UI.View.Tutorial;
 using UniRx;
@@ -42,8 +43,9 @@ namespace Tutorial
 						.Subscribe(
 							unit =>
 							{
-								// The tutorial taps the lamp once itself; the player's own tap ends the step.
-								lamp = UnityEngine.Object.FindObjectOfType<BedroomLamp>();
+								UpgradableItemSlot item = UnityEngine.Object.FindObjectsOfType<UpgradableItemSlot>().First(x => x.Category == UpgardableItems.Categories.Lamp_Bedroom);
+								// The tutorial taps the slot's lamp once itself; the player's own tap ends the step.
+								lamp = item.GetComponentInChildren<BedroomLamp>();
 								lamp.OnPointerClick(null);
 								lamp.LampClick += observer.OnCompleted;
 							});

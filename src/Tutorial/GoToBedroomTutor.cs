@@ -1,6 +1,6 @@
 /*
- * Tutorial step: the bear gets tired and the finger points at the fatigue button; done on the next
- * room change (to the bedroom).
+ * Tutorial step: the bear gets tired and the finger points at the fatigue button; done when the bear
+ * is in the bedroom (the player may first leave the bath through the bathroom).
  */
 using System;
 using MyBear;
@@ -48,7 +48,11 @@ namespace Tutorial
                 TutorView.FatigueButton.SetActive(true);
                 ShowObjectOnButton(tutorObject, TutorView.FatigueButton.transform.position);
 
-                Action<EnviromentEnum> onChange = e => observer.OnCompleted();
+                Action<EnviromentEnum> onChange = e =>
+                {
+                    if (e == EnviromentEnum.Bedroom)
+                        observer.OnCompleted();
+                };
                 EnvironmentStateController.ChangeEnviroment += onChange;
                 return Disposable.Create(() =>
                 {

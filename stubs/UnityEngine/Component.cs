@@ -6,7 +6,7 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     // The lifecycle messages the engine sends.
-    internal enum Message { Awake, OnEnable, Start, Update, LateUpdate, FixedUpdate, OnDisable, OnDestroy, OnApplicationPause, OnApplicationFocus, OnApplicationQuit }
+    internal enum Message { Awake, OnEnable, Start, Update, LateUpdate, FixedUpdate, OnDisable, OnDestroy, OnApplicationPause, OnApplicationFocus, OnApplicationQuit, OnTriggerEnter, OnTriggerStay, OnTriggerExit }
 
     public class Component : Object
     {

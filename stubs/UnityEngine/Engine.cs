@@ -245,6 +245,7 @@ namespace UnityEngine
                 _fixedAccumulator -= Time.fixedDeltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
                 Broadcast(Message.FixedUpdate);
+                Triggers.Step();
                 Coroutines.Resume(CoroutinePhase.FixedUpdate);
             }
             Time.deltaTime = frameDelta;
@@ -376,6 +377,7 @@ namespace UnityEngine
             _deferred.Clear();
             _deferDepth = 0;
             _fixedAccumulator = 0;
+            Triggers.Reset();
             UpdateTick = LateUpdateTick = EndOfFrameTick = null;
             Coroutines.Reset();
             Time.Reset();

@@ -10,11 +10,13 @@ namespace UnityEngine
 {
     public static partial class StandInHost
     {
-        // Where a GameObject is on the screen: the centre of its rectangle, or its position.
+        // Where a GameObject is on the screen: the centre of its rectangle, or its position as the main camera sees it.
         public static Vector2 ScreenPoint(GameObject go)
         {
             var rt = go.transform as RectTransform;
-            return rt != null ? rt.TransformPoint(rt.rect.center) : go.transform.position;
+            if (rt != null) return rt.TransformPoint(rt.rect.center);
+            var camera = Camera.main;
+            return camera != null ? (Vector2)camera.WorldToScreenPoint(go.transform.position) : (Vector2)go.transform.position;
         }
 
         // The top-most raycast target at a screen position, or null.

@@ -1,12 +1,15 @@
-// Stand-in for Unity's colliders and Rigidbody (Unity engine): boxes for raycasts, no simulation and no trigger messages.
+// Stand-in for Unity's colliders and Rigidbody (Unity engine): boxes for raycasts and trigger messages, no simulation.
 namespace UnityEngine
 {
     // A plain Collider is a unit box around its transform, scaled by lossyScale.
     public class Collider : Component
     {
         [SerializeField] private bool m_Enabled = true;
+        [SerializeField] private bool m_IsTrigger;
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+
+        public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
 
         public Bounds bounds
         {

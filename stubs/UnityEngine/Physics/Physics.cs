@@ -46,6 +46,66 @@ namespace UnityEngine
         }
     }
 
+    // The trigger messages of Unity's physics step: a pair of enabled colliders on active objects, one a trigger and one
+    // with a Rigidbody (on it or a parent, not the same for both), gets OnTriggerEnter when their boxes start to overlap,
+    // OnTriggerStay while they do and OnTriggerExit when they stop; a pair whose collider is disabled, deactivated or
+    // destroyed is dropped without an exit. Each collider's scripts (and its Rigidbody's, if on another object) get the
+    // message with the other collider, enabled or not, as in Unity.
+    internal static class Triggers
+    {
+        private static List<KeyValuePair<Collider, Collider>> _pairs = new List<KeyValuePair<Collider, Collider>>();
+
+        internal static void Reset() { _pairs.Clear(); }
+
+        internal static void Step()
+        {
+            var all = Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToList();
+            var now = new List<KeyValuePair<Collider, Collider>>();
+            for (int i = 0; i < all.Count; i++)
+                for (int j = i + 1; j < all.Count; j++)
+                {
+                    Collider a = all[i], b = all[j];
+                    Rigidbody ra = a.GetComponentInParent<Rigidbody>(), rb = b.GetComponentInParent<Rigidbody>();
+                    if ((a.isTrigger || b.isTrigger) && (ra != null || rb != null) && ra != rb && Overlap(a.bounds, b.bounds))
+                        now.Add(Find(_pairs, a, b) ?? new KeyValuePair<Collider, Collider>(a, b));
+                }
+            var old = _pairs;
+            _pairs = now;
+            foreach (var p in now) Send(p, Find(old, p.Key, p.Value) != null ? Message.OnTriggerStay : Message.OnTriggerEnter);
+            foreach (var p in old)
+                if (Find(now, p.Key, p.Value) == null && Live(p.Key) && Live(p.Value)) Send(p, Message.OnTriggerExit);
+        }
+
+        private static bool Live(Collider c) { return c != null && c.enabled && c.gameObject.activeInHierarchy; }
+
+        private static KeyValuePair<Collider, Collider>? Find(List<KeyValuePair<Collider, Collider>> pairs, Collider a, Collider b)
+        {
+            foreach (var p in pairs)
+                if ((ReferenceEquals(p.Key, a) && ReferenceEquals(p.Value, b)) || (ReferenceEquals(p.Key, b) && ReferenceEquals(p.Value, a))) return p;
+            return null;
+        }
+
+        private static bool Overlap(Bounds a, Bounds b)
+        {
+            return a.min.x <= b.max.x && b.min.x <= a.max.x && a.min.y <= b.max.y && b.min.y <= a.max.y && a.min.z <= b.max.z && b.min.z <= a.max.z;
+        }
+
+        private static void Send(KeyValuePair<Collider, Collider> pair, Message message)
+        {
+            Send(pair.Key, pair.Value, message);
+            Send(pair.Value, pair.Key, message);
+        }
+
+        private static void Send(Collider to, Collider other, Message message)
+        {
+            var body = to.GetComponentInParent<Rigidbody>();
+            var targets = to.GetComponents<MonoBehaviour>().ToList();
+            if (body != null && body.gameObject != to.gameObject) targets.AddRange(body.GetComponents<MonoBehaviour>());
+            foreach (var mb in targets)
+                if (Live(to) && Live(other)) Engine.Send(mb, message, other);
+        }
+    }
+
     public struct Ray
     {
         public Ray(Vector3 origin, Vector3 direction)

@@ -1,0 +1,77 @@
+using System.Linq;
+using Host;
+using MyBear.UI.View.Bathroom;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests.Ui
+{
+    // The tutorial from a fresh save: each step points the player at one care and waits until it is done.
+    public class TutorialTests : PlayerTest
+    {
+        private static string Bubble
+        {
+            get { var text = GameObject.Find("UiController/TutorBuble(Clone)/Text"); return text ? text.GetComponent<Text>().text : null; }
+        }
+
+        private static void DragTo(GameObject go, Vector3 world)
+        {
+            StandInHost.Drag(go, (Vector2)Camera.main.WorldToScreenPoint(world) - StandInHost.ScreenPoint(go));
+        }
+
+        [Fact]
+        public void APlayerTaughtEveryCareFinishesTheTutorialAndReachesTheSecondLevel()
+        {
+            var game = UiGame.Start();
+            StandInHost.EnterText(GameHost.Find("UiController/EditName(Clone)"), "Teddy");
+            Assert.Equal("TUTORIAL_SWIPE", Bubble);
+            Assert.Equal(19, UiGame.Find<Slider>(UiGame.Hud + "Hideable/Happiness/Slider").value);
+            for (var i = 0; i < 5; i++)
+            {
+                game.Run("drag Playroom/AgeSlot1/Kesha/Body 0 300");
+                game.Run("wait 1");
+            }
+
+            Assert.Equal("TUTORIAL_KITCHEN", Bubble);
+            game.Run("click " + UiGame.Hud + "Hideable/Hunger");
+            Assert.Equal("TUTORIAL_FEED", Bubble);
+            DragTo(GameHost.Find("UiController/KitchenTableWindow(Clone)/Scroll/Content/KitchenPlate(Clone)/Eat"), Object.FindObjectOfType<InteractiveSlot.MouthSlot>().transform.position);
+            game.Run("frames 1");
+
+            Assert.Equal("TUTORIAL_BATHROOM", Bubble);
+            game.Run("click " + UiGame.Hud + "Hideable/Purity");
+            game.Run("click Bathroom/Washbasin");
+            var face = GameHost.Find("Wath/Face").transform.position + new Vector3(0, 0.1f, 1.5f);
+            for (var i = 0; i < 3; i++) DragTo(Object.FindObjectOfType<Cleaner>().gameObject, face);
+            game.Run("wait 0.5");
+            DragTo(Object.FindObjectOfType<Brush>().gameObject, face);
+            DragTo(Object.FindObjectOfType<Brush>().gameObject, face + new Vector3(0.3f, 0, 0));
+            game.Run("click UiController/SubstateBack(Clone)/Back");
+
+            Assert.Equal("TUTORIAL_BATHTUB", Bubble);
+            game.Run("click Bathroom/Bathtub");
+            DragTo(Object.FindObjectOfType<Soap>().gameObject, new Vector3(-1, -1, 1.5f));
+            DragTo(Object.FindObjectOfType<Shower>().gameObject, new Vector3(-1, 1, 2));
+            game.Run("frames 1");
+
+            Assert.Equal("TUTORIAL_BEDROOM", Bubble);
+            game.Run("click UiController/SubstateBack(Clone)/Back");
+            game.Run("click " + UiGame.Hud + "Hideable/Fatigue");
+            game.Run("frames 1");
+            Assert.Equal("TUTORIAL_LAMP", Bubble);
+            Assert.True(UiGame.State.Fatigue.InBed);
+            game.Run("click Bedroom/Lamp/Lamp_1(Clone)");
+
+            Assert.Null(Bubble);
+            Assert.True(UiGame.State.GameState.TuttorialComplete);
+            Assert.Equal("Teddy", UiGame.State.Name);
+            Assert.Contains(StandInHost.AnalyticsEvents, e => e.Name == "Tutorial_End");
+            Assert.DoesNotContain(StandInHost.AnalyticsEvents, e => e.Name == "Tutorial_Skip");
+            game.Run("wait 12");
+            Assert.NotNull(GameObject.Find("UiController/GetLevelWindow(Clone)"));
+            Assert.Equal(2, UiGame.State.Experience.Level);
+            Assert.Empty(StandInHost.Errors);
+        }
+    }
+}
