@@ -57,6 +57,7 @@ namespace Tests.Ui
 
             Assert.Equal("TUTORIAL_BEDROOM", Bubble);
             game.Run("click UiController/SubstateBack(Clone)/Back");
+            Assert.Equal("TUTORIAL_BEDROOM", Bubble);
             game.Run("click " + UiGame.Hud + "Hideable/Fatigue");
             game.Run("frames 1");
             Assert.Equal("TUTORIAL_LAMP", Bubble);
@@ -71,6 +72,32 @@ namespace Tests.Ui
             game.Run("wait 12");
             Assert.NotNull(GameObject.Find("UiController/GetLevelWindow(Clone)"));
             Assert.Equal(2, UiGame.State.Experience.Level);
+            Assert.Empty(StandInHost.Errors);
+        }
+    
+        [Fact]
+        public void SkippingInTheKitchenTakesTheTutorialFoodBackAndEndsTheTutorialWithTheWholeHud()
+        {
+            var game = UiGame.Start();
+            game.Run("click UiController/EditName(Clone)/buttonClose");
+            for (var i = 0; i < 5; i++)
+            {
+                game.Run("drag Playroom/AgeSlot1/Kesha/Body 0 300");
+                game.Run("wait 1");
+            }
+            game.Run("click " + UiGame.Hud + "Hideable/Hunger");
+            Assert.Single(UiGame.State.GameState.ItemsParams.FoodParams.AvailableEat);
+
+            game.Run("click UiController/TutorialSkip(Clone)/Skip");
+            Assert.Null(Bubble);
+            Assert.Null(GameObject.Find("UiController/TutorialSkip(Clone)"));
+            Assert.Empty(UiGame.State.GameState.ItemsParams.FoodParams.AvailableEat);
+            Assert.True(UiGame.State.GameState.TuttorialComplete);
+            Assert.Equal(0, UiGame.State.Experience.Value);
+            foreach (var button in new[] { "Hunger", "Fatigue", "Purity" })
+                Assert.NotNull(GameObject.Find(UiGame.Hud + "Hideable/" + button));
+            Assert.NotNull(GameObject.Find(UiGame.Hud + "Bonus"));
+            Assert.Equal(new[] { "Tutorial_End", "Tutorial_Skip" }, StandInHost.AnalyticsEvents.Select(e => e.Name).Where(n => n.StartsWith("Tutorial")).Distinct());
             Assert.Empty(StandInHost.Errors);
         }
     }
