@@ -36,5 +36,56 @@ namespace Tests.Ui
             Assert.Equal(100, UiGame.State.Money.GetMoneyVal(MyBear.Store.Currencies.Soft));
             Assert.Empty(StandInHost.Errors);
         }
+    
+        [Fact]
+        public void TheLevelUpMapCannotBeClosedWhileTheBearJumps()
+        {
+            var game = UiGame.Returning(s =>
+            {
+                s.CharacterParams.Experience.Value = 24;
+                s.CharacterParams.Happiness.Value = 50;
+            });
+            game.Run("drag Playroom/AgeSlot1/Kesha/Body 0 300");
+            game.Run("wait 1");
+            game.Run("key Escape");
+            Assert.NotNull(GameObject.Find("UiController/Map(Clone)"));
+            Assert.False(StandInHost.QuitRequested);
+        }
+
+        [Fact]
+        public void ALevelReachedInTheBathWaitsUntilTheBearIsBackInARoom()
+        {
+            var game = UiGame.Returning(s =>
+            {
+                s.CharacterParams.Experience.Value = 24;
+                s.CharacterParams.Purity.Value = 40;
+            });
+            game.Run("click Playroom/BathroomDoor");
+            game.Run("click Bathroom/Bathtub");
+            var soap = Object.FindObjectOfType<MyBear.UI.View.Bathroom.Soap>().gameObject;
+            StandInHost.Drag(soap, (Vector2)Camera.main.WorldToScreenPoint(new Vector3(-1, -1, 1.5f)) - StandInHost.ScreenPoint(soap));
+            game.Run("wait 3");
+            Assert.Equal(2, UiGame.State.Experience.Level);
+            Assert.Null(GameObject.Find("UiController/Map(Clone)"));
+
+            game.Run("click UiController/SubstateBack(Clone)/Back");
+            game.Run("frames 3");
+            Assert.NotNull(GameObject.Find("UiController/Map(Clone)"));
+        }
+
+        [Fact]
+        public void AMapLevelButtonShowsThatLevelsRewardsDimmedUntilItIsReached()
+        {
+            var game = UiGame.Skipped();
+            game.Run("click " + UiGame.Hud + "Level");
+            game.Run("click UiController/Map(Clone)/L3");
+
+            Assert.NotNull(GameObject.Find("UiController/GetLevelWindow(Clone)/fader"));
+            Assert.Equal("75", UiGame.Find<Text>("UiController/GetLevelWindow(Clone)/moneyText").text);
+            Assert.Null(GameObject.Find("UiController/Map(Clone)"));
+            game.Run("click UiController/GetLevelWindow(Clone)/buttonClose");
+            Assert.NotNull(GameObject.Find("UiController/Map(Clone)"));
+            Assert.Empty(StandInHost.Errors);
+        }
     }
 }

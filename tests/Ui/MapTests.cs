@@ -43,5 +43,14 @@ namespace Tests.Ui
             Assert.Equal("Maximilian", UiGame.State.Name);
             Assert.Empty(StandInHost.Errors);
         }
+    
+        [Fact]
+        public void AnEmptyNameLeavesTheBearsNameAsItWas()
+        {
+            UiGame.Start();
+            StandInHost.EnterText(GameHost.Find("UiController/EditName(Clone)"), "");
+            Assert.Null(GameObject.Find("UiController/EditName(Clone)"));
+            Assert.Equal("Kesha", UiGame.State.Name);
+        }
     }
 }

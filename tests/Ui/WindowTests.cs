@@ -1,3 +1,4 @@
+using Host;
 using MyBear;
 using MyBear.Enums;
 using UnityEngine;
@@ -36,6 +37,19 @@ namespace Tests.Ui
             var game = UiGame.Skipped();
             game.Run("key Escape");
             Assert.True(StandInHost.QuitRequested);
+        }
+    
+        [Fact]
+        public void AWindowOnTheRoomChangeListClosesWhenThePlayerLeavesTheRoom()
+        {
+            var game = UiGame.Skipped();
+            game.Run("click " + UiGame.Hud + "Hideable/Hunger");
+            var table = GameHost.Find("UiController/KitchenTableWindow(Clone)");
+            Assert.Equal(0, table.transform.GetSiblingIndex());
+
+            game.Run("click Kitchen/Door");
+            Assert.Null(GameObject.Find("UiController/KitchenTableWindow(Clone)"));
+            Assert.Equal(EnviromentEnum.Playroom, Room);
         }
     }
 }
