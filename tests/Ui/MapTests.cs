@@ -47,8 +47,9 @@ namespace Tests.Ui
         [Fact]
         public void AnEmptyNameLeavesTheBearsNameAsItWas()
         {
-            UiGame.Start();
+            var game = UiGame.Start();
             StandInHost.EnterText(GameHost.Find("UiController/EditName(Clone)"), "");
+            game.Run("frames 1");
             Assert.Null(GameObject.Find("UiController/EditName(Clone)"));
             Assert.Equal("Kesha", UiGame.State.Name);
         }
