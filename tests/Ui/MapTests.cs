@@ -53,5 +53,22 @@ namespace Tests.Ui
             Assert.Null(GameObject.Find("UiController/EditName(Clone)"));
             Assert.Equal("Kesha", UiGame.State.Name);
         }
+    
+        [Fact]
+        public void TheMapMarksTheCurrentLevelAndTellsReachedLevelsFromTheOthers()
+        {
+            var game = UiGame.Skipped();
+            game.Run("click " + UiGame.Hud + "Level");
+            var levels = UiGame.Find<MyBear.UI.ConfigProviderProxy>("ConfigProvider").ConfigProvider.LevelsConfig;
+
+            Assert.NotNull(GameObject.Find(Map + "L1/marker"));
+            Assert.NotNull(GameObject.Find(Map + "L1/bgReceived"));
+            Assert.Equal(levels.ColorTextReceived, UiGame.Find<Text>(Map + "L1/textLevel").color);
+            Assert.Null(GameObject.Find(Map + "L2/marker"));
+            Assert.NotNull(GameObject.Find(Map + "L2/bgNotReceived"));
+            Assert.Null(GameObject.Find(Map + "L2/bgReceived"));
+            Assert.Equal(levels.ColorTextNonReceived, UiGame.Find<Text>(Map + "L2/textLevel").color);
+            Assert.NotNull(GameObject.Find(Map + "L2/SingleChest"));
+        }
     }
 }
