@@ -37,7 +37,7 @@ namespace UnityEngine
 
         private static bool HookPlugins()
         {
-            ResetHooks += () => AnalyticsEvents.Clear();
+            ResetHooks += () => { AnalyticsEvents.Clear(); DeniedPermissions.Clear(); };
             return true;
         }
 

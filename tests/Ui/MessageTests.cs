@@ -9,8 +9,11 @@ namespace Tests.Ui
         [Fact]
         public void TheVoiceToggleWithoutMicrophonePermissionTellsThePlayerWhy()
         {
+            var game = UiGame.Start();
             StandInHost.DeniedPermissions.Add(AndroidPermission.CAMERA);
-            var game = UiGame.Skipped();
+            game.Run("click UiController/EditName(Clone)/buttonClose");
+            game.Run("click UiController/TutorialSkip(Clone)/Skip");
+            game.Run("wait 1");
             game.Run("click " + UiGame.Hud + "VoiceToggle");
 
             var message = UiGame.Find<ErrorView>("UiController/ErrorWindow(Clone)");
