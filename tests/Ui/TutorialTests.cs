@@ -34,6 +34,8 @@ namespace Tests.Ui
             }
 
             Assert.Equal("TUTORIAL_KITCHEN", Bubble);
+            game.Run("click Playroom/BathroomDoor");
+            Assert.Equal("TUTORIAL_KITCHEN", Bubble);
             game.Run("click " + UiGame.Hud + "Hideable/Hunger");
             Assert.Equal("TUTORIAL_FEED", Bubble);
             DragTo(GameHost.Find("UiController/KitchenTableWindow(Clone)/Scroll/Content/KitchenPlate(Clone)/Eat"), Object.FindObjectOfType<InteractiveSlot.MouthSlot>().transform.position);
