@@ -48,11 +48,7 @@ namespace Tutorial
                 TutorView.FatigueButton.SetActive(true);
                 ShowObjectOnButton(tutorObject, TutorView.FatigueButton.transform.position);
 
-                Action<EnviromentEnum> onChange = e =>
-                {
-                    if (e == EnviromentEnum.Bedroom)
-                        observer.OnCompleted();
-                };
+                Action<EnviromentEnum> onChange = e => { if (e == EnviromentEnum.Bedroom) observer.OnCompleted(); };
                 EnvironmentStateController.ChangeEnviroment += onChange;
                 return Disposable.Create(() =>
                 {
