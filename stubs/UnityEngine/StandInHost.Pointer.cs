@@ -78,12 +78,11 @@ namespace UnityEngine
         }
 
         // A drag from go's centre by delta: press, begin drag, one drag event a frame for `steps` frames, release, end drag.
-        // The drag events go to the nearest IDragHandler; true when there is one. The finger shows in Input.touches too.
+        // The drag events go to the nearest IDragHandler; true when there is one.
         public static bool Drag(GameObject go, Vector2 delta, int steps = 5)
         {
             if (go == null || !go.activeInHierarchy) return false;
             var start = ScreenPoint(go);
-            SetTouch(0, start, TouchPhase.Began);
             PointerDown(go, start);
             var es = EventSystem.current;
             var data = es.pointer;
@@ -95,10 +94,8 @@ namespace UnityEngine
                 data.delta = delta / steps;
                 data.position += data.delta;
                 Execute<IDragHandler>(target, h => h.OnDrag(data));
-                SetTouch(0, data.position, TouchPhase.Moved);
                 Frame();
             }
-            SetTouch(0, data.position, TouchPhase.Ended);
             PointerUp(go, data.position);
             es.dragging = false;
             Execute<IEndDragHandler>(target, h => h.OnEndDrag(data));

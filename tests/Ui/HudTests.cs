@@ -17,7 +17,7 @@ namespace Tests.Ui
                 s.CharacterParams.Hunger.Value = 10;
                 s.CharacterParams.Purity.Value = 40;
                 s.CharacterParams.PurityFace.Value = 60;
-                s.ItemsParams.FoodParams.AvailableEat.Add(new Eatable { Id = "Pizza" });
+                s.ItemsParams.FoodParams.AvailableEat.Add(new Eatable { Id = "pizza" });
             });
             var hunger = UiGame.Find<MyBear.UI.View.MainSliderView>(UiGame.Hud + "Hideable/Hunger");
             var hints = UiGame.Find<MyBear.UI.ConfigProviderProxy>("ConfigProvider").ParametrHintConfig;
