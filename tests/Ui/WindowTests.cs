@@ -51,5 +51,20 @@ namespace Tests.Ui
             Assert.Null(GameObject.Find("UiController/KitchenTableWindow(Clone)"));
             Assert.Equal(EnviromentEnum.Playroom, Room);
         }
+    
+        [Fact]
+        public void TheBonusWindowBlocksListeningAndBearSoundsOverTheRoomUntilItCloses()
+        {
+            var game = UiGame.Skipped();
+            var ui = UiGame.Find<MyBear.Ui.UiController>("UiController");
+            game.Run("click " + UiGame.Hud + "Bonus");
+
+            Assert.NotNull(GameObject.Find("UiController/ExpBonus(Clone)"));
+            Assert.True(ui.IsUiBlockingVoiceListener && ui.IsAnimationSoundsBlocked && ui.IsUiBlockingNewLevel);
+            Assert.Equal(EnviromentEnum.Playroom, Room);
+            game.Run("click UiController/ExpBonus(Clone)/buttonClose");
+            Assert.False(ui.IsUiBlockingVoiceListener || ui.IsAnimationSoundsBlocked || ui.IsUiBlockingNewLevel);
+            Assert.Empty(StandInHost.Errors);
+        }
     }
 }
