@@ -6,7 +6,7 @@ using Xunit;
 namespace Tests
 {
     // The game's resources (the localization table) are there from the start of the test run, as in the player.
-    internal static class Resources
+    internal static class GameResources
     {
         [System.Runtime.CompilerServices.ModuleInitializer]
         internal static void Find()
