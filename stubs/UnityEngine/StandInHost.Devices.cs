@@ -19,6 +19,7 @@ namespace UnityEngine
             {
                 AndroidCalls.Clear();
                 Microphone.current = null;
+                MicrophoneWav = null;
             };
             return true;
         }
