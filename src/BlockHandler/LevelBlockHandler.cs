@@ -62,7 +62,7 @@ namespace BlockHandler
             {
                 purchase = new Purchase(price + info.Purchaseable.Price, Currencies.Hard);
             }
-            var lbw = UiController.ShowWindow(PrefabProviderProxy.PrefabProvider.LevelBlock);
+            var lbw = UiController.ShowWindow(PrefabProviderProxy.PrefabProvider.LevelBlock, new ShowParams { ChangeStateToEmpty = false, HidePreviousWindows = false });
             var root = lbw.GetComponent<StandartWindow>();
             var lbv = lbw.GetComponent<LevelBlockView>();
             lbv.BuyButton.onClick.AddListener(() =>

@@ -60,8 +60,8 @@ namespace Tests.Progress
             Assert.Equal(100, Provider.Money.GetMoneyVal(Currencies.Soft));
             Assert.Equal(1, State.AlbumParams.StickerPackCount);
             Assert.True(Provider.ClothesParams.NewItemsContains("cap_red"));
-            Assert.True(State.UpgradeParams.NewItemContains("countertop_2"));
-            Assert.False(State.UpgradeParams.NewItemContains("countertop_3"));
+            Assert.True(State.UpgradeParams.NewItemContains("computer_3"));
+            Assert.False(State.UpgradeParams.NewItemContains("computer_2"));
         }
 
         [Fact]

@@ -1,3 +1,4 @@
+using System.Linq;
 using Host;
 using MyBear.Character.Actions;
 using MyBear.GameState;
@@ -24,6 +25,12 @@ namespace Tests.Progress
         protected static T Find<T>(string path) where T : Component { return GameHost.Find(path).GetComponent<T>(); }
 
         protected static string TextAt(string path) { return Find<Text>(path).text; }
+
+        // The first object of that name anywhere in the scene, shown or hidden.
+        protected static GameObject Any(string name)
+        {
+            return StandInHost.RootObjects.SelectMany(r => r.GetComponentsInChildren<Transform>(true)).First(t => t.name == name).gameObject;
+        }
 
         // An object under UiController, shown or hidden.
         protected static GameObject UiObject(string path)

@@ -2,7 +2,8 @@
  * The upgrade window of a room: a button per item category (with its new-items badge and the mark
  * of a running timed upgrade), the selected item's description, its on/off toggle that places it
  * in the room, the buy and upgrade buttons, its bonus, the level or album lock, and the timer of a
- * running timed upgrade with the button that finishes it for hard currency. Browsing and buying go
+ * running timed upgrade with the button that finishes it for hard currency (the button stays shown, usable only
+ * while an upgrade runs: the controller writes its price into it as soon as one starts). Browsing and buying go
  * through EnviromentUpgradeController. Kesha, the chest and the hints are hidden while the window
  * is open; on close the saved items are put back in their slots.
  */
@@ -158,7 +159,7 @@ namespace MyBear.UI.View
             OnOf.gameObject.SetActive(state.State == UpgradeStateEnum.Available);
             BuyButton.gameObject.SetActive(state.State == UpgradeStateEnum.NotAvailable && !upgrade);
             _buttonUpgrade.gameObject.SetActive(state.State == UpgradeStateEnum.NotAvailable && upgrade);
-            TimeGradeButton.gameObject.SetActive(inProgress);
+            TimeGradeButton.interactable = inProgress;
             _timerView.gameObject.SetActive(inProgress);
             if (inProgress)
             {

@@ -1,0 +1,179 @@
+using System.Linq;
+using Config.MyBearConfig.Items.UpgardableItems;
+using Host;
+using MyBear.Enums;
+using MyBear.Store;
+using MyBear.Upgrades;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Progress
+{
+    // Room upgrades in the playroom: its slots, the upgrade window opened from the room, buying decorations and grades.
+    public class UpgradeTests : ProgressTest
+    {
+        private const string Window = Ui + "PlayRoomUpgradeUi(Clone)/";
+
+        private static string InSlot(string slot)
+        {
+            return GameHost.Find("Playroom/" + slot).transform.Cast<Transform>().Select(t => t.name).Last(n => n.EndsWith("(Clone)"));
+        }
+
+        private void OpenCategory(string category)
+        {
+            Game.Run("click Playroom/UpgradeButton");
+            Game.Run("click " + Window + category);
+        }
+
+        [Fact]
+        public void TheRoomShowsItsSavedAndDefaultFurniture()
+        {
+            Start(s => s.UpgradeParams.UpgradeState.First(e => e.Enviroment == EnviromentEnum.Playroom).CategoryParams
+                .First(c => c.Category == Categories.Window_Playroom).EnvironmentItem = new CustomizationItem { Id = "window_blue" });
+
+            Assert.Equal("window_blue(Clone)", InSlot("Window"));
+            Assert.Equal("computer_1(Clone)", InSlot("Computer"));
+            Assert.Equal("floor_wood(Clone)", InSlot("Floor"));
+            Assert.Equal("floor_wood_edge(Clone)", InSlot("FloorEdge"));
+            Assert.Empty(StandInHost.Errors);
+        }
+
+        [Fact]
+        public void BrowsingTheWindowPreviewsItemsInTheRoomAndClosingPutsBackTheChosenOne()
+        {
+            Start(s => s.UpgradeParams.AddNewItem("window_blue"));
+            OpenCategory("Window");
+            Assert.Equal("window_white", TextAt(Window + "DescriptionText"));
+            Assert.False(Any("Kesha").activeSelf);
+
+            Game.Run("click " + Window + "buttonNext");
+            Assert.Equal("window_blue", TextAt(Window + "DescriptionText"));
+            Assert.Equal("window_blue(Clone)", InSlot("Window"));
+            Assert.Equal("20", TextAt(Window + "Buy/Price"));
+            Assert.False(State.UpgradeParams.NewItemContains("window_blue"));
+
+            Game.Run("click " + Window + "buttonClose");
+            Assert.Equal("window_white(Clone)", InSlot("Window"));
+            Assert.True(Any("Kesha").activeSelf);
+            Assert.Empty(StandInHost.Errors);
+        }
+
+        [Fact]
+        public void BuyingADecorationPaysItsPricePlacesItAndAddsItsBonus()
+        {
+            Start();
+            OpenCategory("Window");
+            Game.Run("click " + Window + "buttonNext");
+            Game.Run("click " + Window + "Buy");
+
+            Assert.Equal(30, Provider.Money.GetMoneyVal(Currencies.Soft));
+            Assert.True(State.UpgradeParams.AvailableItemsContains("window_blue"));
+            Assert.Equal(2, Provider.Experience.Bonus);
+            Assert.True(Find<UnityEngine.UI.Toggle>(Window + "OnOf").isOn);
+            Game.Run("click " + Window + "buttonClose");
+            Assert.Equal("window_blue(Clone)", InSlot("Window"));
+            Assert.Empty(StandInHost.Errors);
+        }
+    
+        [Fact]
+        public void AGradeBoughtForHardPlaysTheUpgradeEffectAndStaysAfterARestart()
+        {
+            Start();
+            OpenCategory("Computer");
+            Game.Run("click " + Window + "buttonNext");
+            Game.Run("click " + Window + "buttonUpgrade");
+            Assert.Equal("5", TextAt(Ui + "ImprovePanel(Clone)/Hard"));
+            Assert.Equal("30", TextAt(Ui + "ImprovePanel(Clone)/Soft"));
+            Game.Run("click " + Ui + "ImprovePanel(Clone)/HardBuy");
+
+            Assert.Equal(5, Provider.Money.GetMoneyVal(Currencies.Hard));
+            Assert.True(State.UpgradeParams.AvailableItemsContains("computer_2"));
+            Assert.Contains("SFX0100_UpgradeAction", StandInHost.PlayedSounds);
+            Assert.True(Any("NewGradeEffectHandler").GetComponent<NewGradeEffectHandler>().GradeInProcess);
+            Game.Run("wait 2.1");
+            Assert.False(Any("NewGradeEffectHandler").GetComponent<NewGradeEffectHandler>().GradeInProcess);
+            Assert.Equal("computer_2(Clone)", InSlot("Computer"));
+            Assert.True(GameHost.Find("Playroom/Computer/computer_2(Clone)/Effect/End").activeSelf);
+            Assert.NotNull(GameObject.Find(Window));
+            Game.Run("quit");
+
+            Game = new GameHost(StandInHost.PersistentDataPath);
+            Game.Run("frames 60");
+            Assert.Equal("computer_2(Clone)", InSlot("Computer"));
+            Assert.IsType<UpgradeItem>(State.UpgradeParams.GetAvailableItemsOfCategory(Categories.Computer_Playroom).Single());
+            Assert.Empty(StandInHost.Errors);
+        }
+
+        [Fact]
+        public void AGradeBoughtForSoftTakesItsTimeAndThenPopsUpInTheRoom()
+        {
+            Start();
+            OpenCategory("Computer");
+            Game.Run("click " + Window + "buttonNext");
+            Game.Run("click " + Window + "buttonUpgrade");
+            Game.Run("click " + Ui + "ImprovePanel(Clone)/SoftBuy");
+
+            Assert.Equal(20, Provider.Money.GetMoneyVal(Currencies.Soft));
+            Assert.Equal("computer_2", State.UpgradeParams.TimeUpgrades.Single().Id);
+            Assert.True(GameHost.Find(Window + "Computer/Time").activeSelf);
+            Assert.True(Find<UnityEngine.UI.Button>(Window + "TimeGrade").interactable);
+            Assert.Equal("3", TextAt(Window + "TimeGrade/Text"));
+            Game.Run("click " + Window + "buttonClose");
+            Assert.Equal("computer_1(Clone)", InSlot("Computer"));
+
+            Game.Run("wait 10");
+            Assert.True(State.UpgradeParams.AvailableItemsContains("computer_2"));
+            Assert.Empty(State.UpgradeParams.TimeUpgrades);
+            Assert.Equal("computer_2", UiObject("PlayRoomUpgradeUi(Clone)/DescriptionText").GetComponent<UnityEngine.UI.Text>().text);
+            Game.Run("wait 2.1");
+            Assert.Null(UiObject("PlayRoomUpgradeUi(Clone)"));
+            Assert.Equal("computer_2(Clone)", InSlot("Computer"));
+            Assert.Empty(StandInHost.Errors);
+        }
+
+        [Fact]
+        public void ARunningGradeCanBeFinishedForHardAndBlocksASecondTimedGrade()
+        {
+            Start();
+            OpenCategory("Computer");
+            Game.Run("click " + Window + "buttonNext");
+            Game.Run("click " + Window + "buttonUpgrade");
+            Game.Run("click " + Ui + "ImprovePanel(Clone)/SoftBuy");
+            Game.Run("click " + Window + "Rug");
+            Game.Run("click " + Window + "buttonNext");
+            Game.Run("click " + Window + "buttonUpgrade");
+            Game.Run("click " + Ui + "ImprovePanel(Clone)/SoftBuy");
+            Assert.Equal("computer_2", TextAt(Ui + "HaveGradeYet(Clone)/Text"));
+            Assert.Equal(20, Provider.Money.GetMoneyVal(Currencies.Soft));
+            Game.Run("click " + Ui + "HaveGradeYet(Clone)/buttonClose");
+            Game.Run("click " + Ui + "ImprovePanel(Clone)/buttonClose");
+
+            Game.Run("click " + Window + "Computer");
+            Game.Run("click " + Window + "TimeGrade");
+            Assert.Equal(7, Provider.Money.GetMoneyVal(Currencies.Hard));
+            Assert.Empty(State.UpgradeParams.TimeUpgrades);
+            Assert.True(State.UpgradeParams.AvailableItemsContains("computer_2"));
+            Assert.Empty(StandInHost.Errors);
+        }
+
+        [Fact]
+        public void AnItemAboveThePlayersLevelIsLockedAndCanBeBoughtWithTheSkippedLevels()
+        {
+            Start();
+            OpenCategory("Window");
+            Game.Run("click " + Window + "buttonNext");
+            Game.Run("click " + Window + "buttonNext");
+            Assert.Equal("window_gold", TextAt(Window + "DescriptionText"));
+            Assert.Equal("3", TextAt(Window + "Lock/Text"));
+
+            Game.Run("click " + Window + "Lock");
+            Assert.Equal("3", TextAt(Ui + "LevelBlock(Clone)/Level"));
+            Assert.Equal("10", TextAt(Ui + "LevelBlock(Clone)/Price"));
+            Game.Run("click " + Ui + "LevelBlock(Clone)/button");
+
+            Assert.Equal(0, Provider.Money.GetMoneyVal(Currencies.Hard));
+            Assert.True(State.UpgradeParams.AvailableItemsContains("window_gold"));
+            Assert.Empty(StandInHost.Errors);
+        }
+    }
+}
