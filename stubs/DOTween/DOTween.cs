@@ -300,8 +300,9 @@ namespace DG.Tweening
                 }
                 catch (Exception e)
                 {
+                    // Safe mode, as DOTween plays by default: a tween whose target is gone is killed with a warning.
                     t.active = false;
-                    Debug.LogException(e);
+                    Debug.LogWarning("DOTween safe mode killed a tween: " + e.Message);
                 }
             }
             tweens.RemoveAll(t => !t.active);
