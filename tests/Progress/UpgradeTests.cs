@@ -14,9 +14,10 @@ namespace Tests.Progress
     {
         private const string Window = Ui + "PlayRoomUpgradeUi(Clone)/";
 
+        // The item placed in a slot of the playroom (the one left once the frame's destroyed objects are gone).
         private static string InSlot(string slot)
         {
-            return GameHost.Find("Playroom/" + slot).transform.Cast<Transform>().Select(t => t.name).Last(n => n.EndsWith("(Clone)"));
+            return GameHost.Find("Playroom/" + slot).transform.Cast<Transform>().Select(t => t.name).Single(n => n.EndsWith("(Clone)"));
         }
 
         private void OpenCategory(string category)
@@ -34,6 +35,12 @@ namespace Tests.Progress
             Assert.Equal("window_blue(Clone)", InSlot("Window"));
             Assert.Equal("computer_1(Clone)", InSlot("Computer"));
             Assert.Equal("floor_wood(Clone)", InSlot("Floor"));
+            Assert.Equal("floor_wood_edge(Clone)", InSlot("FloorEdge"));
+
+            Game.Run("click " + Ui + "MainInterface(Clone)/Wardrobe");
+            Game.Run("click " + Ui + "CustomizationWindow(Clone)/buttonClose");
+            Game.Run("frames 1");
+            Assert.Equal("window_blue(Clone)", InSlot("Window"));
             Assert.Equal("floor_wood_edge(Clone)", InSlot("FloorEdge"));
             Assert.Empty(StandInHost.Errors);
         }
@@ -173,6 +180,24 @@ namespace Tests.Progress
 
             Assert.Equal(0, Provider.Money.GetMoneyVal(Currencies.Hard));
             Assert.True(State.UpgradeParams.AvailableItemsContains("window_gold"));
+            Assert.Empty(StandInHost.Errors);
+        }
+
+        [Fact]
+        public void AnAlbumRewardDecorationIsLockedAndItsLockLeadsToTheAlbum()
+        {
+            Start();
+            OpenCategory("Window");
+            for (var i = 0; i < 3; i++) Game.Run("click " + Window + "buttonNext");
+            Assert.Equal("window_star", TextAt(Window + "DescriptionText"));
+            Assert.NotNull(GameObject.Find(Window + "albumLockIcon"));
+            Assert.Null(GameObject.Find(Window + "Lock/Text"));
+
+            Game.Run("click " + Window + "Buy");
+            Assert.Equal(50, Provider.Money.GetMoneyVal(Currencies.Soft));
+            Game.Run("click " + Ui + "AlbumBlockSlots(Clone)/buttonOpenAlbum");
+            Assert.Null(GameObject.Find(Window));
+            Assert.Equal("2/2", TextAt(Ui + "AlbumView(Clone)/textPageIndex"));
             Assert.Empty(StandInHost.Errors);
         }
     }
