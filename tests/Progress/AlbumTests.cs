@@ -207,6 +207,9 @@ namespace Tests.Progress
             Assert.Equal(7, Provider.Money.GetMoneyVal(Currencies.Hard));
             Assert.True(Params.HasStickerHand("st2"));
             Assert.False(Params.IsSingleStickerAvailable);
+            Game.Run("wait 0.5");
+            Assert.NotNull(GameObject.Find(Store + "Single/canvasGroupCenter"));
+            Assert.Null(GameObject.Find(Store + "Single/canvasGroupLeft"));
             Game.Run("click " + Ui + "GetSticker(Clone)/Root/TurningSticker(Clone)");
             Game.Run("frames 2");
             Assert.True(GameHost.Find(Ui + "GetSticker(Clone)/textUncommon").activeSelf);

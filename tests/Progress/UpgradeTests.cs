@@ -97,6 +97,8 @@ namespace Tests.Progress
             Assert.True(State.UpgradeParams.AvailableItemsContains("computer_2"));
             Assert.Contains("SFX0100_UpgradeAction", StandInHost.PlayedSounds);
             Assert.True(Any("NewGradeEffectHandler").GetComponent<NewGradeEffectHandler>().GradeInProcess);
+            Assert.True(GameHost.Find("NewGradeEffectHandler/UpgradeFader/Fader").activeSelf);
+            Assert.True(Any("computer_1(Clone)").transform.Find("Effect/Start").gameObject.activeSelf);
             Game.Run("wait 2.1");
             Assert.False(Any("NewGradeEffectHandler").GetComponent<NewGradeEffectHandler>().GradeInProcess);
             Assert.Equal("computer_2(Clone)", InSlot("Computer"));
