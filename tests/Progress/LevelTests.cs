@@ -108,5 +108,21 @@ namespace Tests.Progress
             Assert.Null(GameObject.Find(Ui + "GetLevelWindow(Clone)"));
             Assert.Empty(StandInHost.Errors);
         }
+
+        [Fact]
+        public void ALevelThatAgesTheBearPlaysTheGrowUpBeforeTheMap()
+        {
+            Start(s => s.CharacterParams.Experience.Level = 3);
+            EarnXp(100);
+            Game.Run("wait 3");
+            var rooms = GameObject.Find("EnvironmentStateController").GetComponent<EnvironmentStateController>();
+            Assert.Equal(MyBear.Enums.EnviromentEnum.Grow, rooms.CurrentState);
+            Assert.Equal(2, Provider.Experience.Age);
+            Assert.Null(GameObject.Find(Ui + "Map(Clone)"));
+
+            Game.Run("wait 10");
+            Assert.NotEqual(MyBear.Enums.EnviromentEnum.Grow, rooms.CurrentState);
+            Assert.NotNull(GameObject.Find(Ui + "Map(Clone)"));
+        }
     }
 }
