@@ -202,5 +202,46 @@ namespace Tests.Progress
             Assert.Equal("2/2", TextAt(Ui + "AlbumView(Clone)/textPageIndex"));
             Assert.Empty(StandInHost.Errors);
         }
+
+        [Fact]
+        public void AGradeFinishedWhileThePlayerIsElsewherePopsUpOnComingBack()
+        {
+            Start();
+            OpenCategory("Computer");
+            Game.Run("click " + Window + "buttonNext");
+            Game.Run("click " + Window + "buttonUpgrade");
+            Game.Run("click " + Ui + "ImprovePanel(Clone)/SoftBuy");
+            Game.Run("click " + Window + "buttonClose");
+            Game.Run("click " + Ui + "MainInterface(Clone)/Wardrobe");
+            Game.Run("wait 11");
+            Assert.True(State.UpgradeParams.AvailableItemsContains("computer_2"));
+            Assert.Null(UiObject("PlayRoomUpgradeUi(Clone)"));
+
+            Game.Run("click " + Ui + "CustomizationWindow(Clone)/buttonClose");
+            Assert.Equal("computer_2", UiObject("PlayRoomUpgradeUi(Clone)/DescriptionText").GetComponent<UnityEngine.UI.Text>().text);
+            Game.Run("wait 2.1");
+            Assert.Equal("computer_2(Clone)", InSlot("Computer"));
+            Assert.DoesNotContain(StandInHost.Errors, e => e.Contains("Exception"));
+        }
+
+        [Fact]
+        public void GradesShowOnlyUpToOneAboveTheOwnedGrade()
+        {
+            Start();
+            OpenCategory("Computer");
+            Game.Run("click " + Window + "buttonNext");
+            Assert.Equal("computer_2", TextAt(Window + "DescriptionText"));
+            Game.Run("click " + Window + "buttonNext");
+            Assert.Equal("computer_1", TextAt(Window + "DescriptionText"));
+            Game.Run("click " + Window + "buttonPrevious");
+            Assert.Equal("computer_2", TextAt(Window + "DescriptionText"));
+
+            Game.Run("click " + Window + "buttonUpgrade");
+            Game.Run("click " + Ui + "ImprovePanel(Clone)/HardBuy");
+            Game.Run("wait 2.1");
+            Game.Run("click " + Window + "buttonNext");
+            Assert.Equal("computer_3", TextAt(Window + "DescriptionText"));
+            Assert.Equal("2", TextAt(Window + "Lock/Text"));
+        }
     }
 }
