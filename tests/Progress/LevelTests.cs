@@ -37,6 +37,16 @@ namespace Tests.Progress
         }
 
         [Fact]
+        public void TheXpBonusMultipliesEarnedXpButNotTheThresholdTakenAtALevelUp()
+        {
+            Start(s => s.CharacterParams.Experience.Bonus = 100);
+            EarnXp(15);
+
+            Assert.Equal(2, Provider.Experience.Level);
+            Assert.Equal(5, Provider.Experience.Value);
+        }
+
+        [Fact]
         public void AtTheLastLevelXpStopsCounting()
         {
             Start(s => s.CharacterParams.Experience.Level = 4);

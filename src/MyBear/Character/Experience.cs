@@ -50,7 +50,7 @@ namespace MyBear.Character
         {
             if (!IsLastLevel)
             {
-                Value += f + Bonus / 100f * f; 
+                Value += f > 0 ? f + Bonus / 100f * f : f;
             }
         }
         
