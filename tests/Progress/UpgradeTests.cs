@@ -168,7 +168,7 @@ namespace Tests.Progress
         [Fact]
         public void AnItemAboveThePlayersLevelIsLockedAndCanBeBoughtWithTheSkippedLevels()
         {
-            Start();
+            Start(s => s.Money.AddMoney(Currencies.Hard, 10));
             OpenCategory("Window");
             Game.Run("click " + Window + "buttonNext");
             Game.Run("click " + Window + "buttonNext");
@@ -177,7 +177,7 @@ namespace Tests.Progress
 
             Game.Run("click " + Window + "Lock");
             Assert.Equal("3", TextAt(Ui + "LevelBlock(Clone)/Level"));
-            Assert.Equal("10", TextAt(Ui + "LevelBlock(Clone)/Price"));
+            Assert.Equal("20", TextAt(Ui + "LevelBlock(Clone)/Price"));
             Game.Run("click " + Ui + "LevelBlock(Clone)/button");
 
             Assert.Equal(0, Provider.Money.GetMoneyVal(Currencies.Hard));

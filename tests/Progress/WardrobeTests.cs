@@ -102,14 +102,14 @@ namespace Tests.Progress
         [Fact]
         public void AnItemAboveThePlayersLevelIsSoldWithTheSkippedLevels()
         {
-            Start();
+            Start(s => s.Money.AddMoney(Currencies.Hard, 10));
             OpenHats();
             NextItem();
             NextItem();
             Assert.Equal("hat_crown", TextAt(Wardrobe + "textItemName"));
             Assert.Equal("3", TextAt(Wardrobe + "BlockLevel"));
             Game.Run("click " + Wardrobe + "buttonLevelBlocked");
-            Assert.Equal("10", TextAt(Ui + "LevelBlock(Clone)/Price"));
+            Assert.Equal("20", TextAt(Ui + "LevelBlock(Clone)/Price"));
             Game.Run("click " + Ui + "LevelBlock(Clone)/button");
 
             Assert.Equal(0, Provider.Money.GetMoneyVal(Currencies.Hard));
@@ -165,7 +165,7 @@ namespace Tests.Progress
                 }
             });
             OpenHats();
-            Game.Run("click " + Wardrobe + "buttonLeft");
+            for (var i = 0; i < 5; i++) NextItem();
             Assert.Equal("hat_gold", TextAt(Wardrobe + "textItemName"));
             Game.Run("click " + Wardrobe + "buttonStickersBlocked");
             Assert.Equal("1-2", TextAt(Ui + "AlbumBlockPages(Clone)/Text"));
