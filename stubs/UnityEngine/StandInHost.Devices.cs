@@ -19,7 +19,6 @@ namespace UnityEngine
             {
                 AndroidCalls.Clear();
                 Microphone.current = null;
-                MicrophoneWav = null;
             };
             return true;
         }

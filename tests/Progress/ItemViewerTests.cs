@@ -27,7 +27,7 @@ namespace Tests.Progress
             var rows = OpenLevel2Rewards();
             var icons = Any("ConfigProvider").GetComponent<MyBear.UI.ConfigProviderProxy>().ConfigProvider.CustomizationIconConfig.Icons;
 
-            Assert.Equal(new[] { "TX0334", "cap_red", "floor_carpet" }, rows.Select(r => r.Find("text").GetComponent<Text>().text));
+            Assert.Equal(new[] { "1 sticker pack", "cap_red", "floor_carpet" }, rows.Select(r => r.Find("text").GetComponent<Text>().text));
             Assert.Same(icons[(int)MyBear.ItemViewers.Categories.Hat], rows[1].Find("image").GetComponent<Image>().sprite);
             Assert.Same(icons[(int)MyBear.ItemViewers.Categories.Floor], rows[2].Find("image").GetComponent<Image>().sprite);
         }
