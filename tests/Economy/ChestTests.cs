@@ -76,7 +76,9 @@ namespace Tests.Economy
 
             PickChest(2);
             Assert.NotNull(Ui(Window + "/CloseButton"));
-            Assert.True(Soft > 20 || Hard > 10 || State.ItemsParams.FoodParams.AvailableEat.Any() || State.AlbumParams.StickerPackCount > 0);
+            // Whichever of the five prizes was drawn (soft, hard, a food, a sticker, a sticker pack) is given.
+            Assert.True(Soft > 20 || Hard > 10 || State.ItemsParams.FoodParams.AvailableEat.Any() || State.AlbumParams.StickerPackCount > 0
+                || State.AlbumParams.StickerCount > 0);
             Game.Run("wait 6");
             Assert.Null(Ui(Window));
             Game.Run("wait 1.5");
