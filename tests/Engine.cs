@@ -15,6 +15,8 @@ namespace Tests
         protected PlayerTest()
         {
             StandInHost.Reset();
+            // The host's microphone file is a setting of the machine, kept across players (GameHost resets the player).
+            StandInHost.MicrophoneWav = null;
             foreach (var field in typeof(MyBear.Game.GameDependency).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition)
                 .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 .Where(f => !f.IsLiteral && !f.IsInitOnly && !f.Name.Contains("<")))
