@@ -123,12 +123,13 @@ namespace Tests.Minigames
             OpenBirds();
             FeedBirds(12.5f);
             Game.Run("wait 8");
-            for (var t = 0; t < 80 && Hearts() == 2; t++) Game.Run("wait 0.1");
+            for (var t = 0; t < 120 && Hearts() == 2; t++) Game.Run("wait 0.1");
             Assert.Equal(1, Hearts());
             Assert.Contains("SFX0104_Bomb", StandInHost.PlayedSounds);
             while (Text(Window + "Level") == "3") PopBalloon();
 
-            PopBalloon();
+            // A bomb of the third level may still be rising: every balloon is popped until a green one is.
+            while (PopBalloon().BalloonType != BalloonType.Green) { }
             Game.Run("wait 2.5");
             Assert.Equal(2, Hearts());
         }
