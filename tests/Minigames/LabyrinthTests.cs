@@ -121,6 +121,9 @@ namespace Tests.Minigames
             CaughtByTheEnemy();
             Game.Run("click UiController/MiniGameGameOver(Clone)/buttonClose");
             Assert.Equal("3", Text("UiController/MiniGameResult(Clone)/textRounds"));
+            // The old maze's enemy walks on behind the windows; the player restarts while it is off the hero's start cell.
+            var enemy = Object.FindObjectOfType<EnemyMovement>().transform;
+            for (var i = 0; i < 40 && enemy.localPosition.x < 100; i++) Game.Run("wait 0.1");
             Game.Run("click UiController/MiniGameResult(Clone)/buttonRestart");
             Game.Run("wait 0.5");
 
