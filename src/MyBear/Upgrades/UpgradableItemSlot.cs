@@ -3,7 +3,6 @@ using Config.MyBearConfig.Items.UpgardableItems;
 using MyBear.Game;
 using UnityDI;
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 namespace MyBear.Upgrades
 {
@@ -18,15 +17,6 @@ namespace MyBear.Upgrades
         {
             base.Awake();
             ItemType = typeof(UpgradeItem);
-        }
-
-        // Clicks the slot from code: every click handler on the slot and its item gets the click.
-        public void OnPointerClick(PointerEventData eventData)
-        {
-            foreach (var handler in GetComponentsInChildren<IPointerClickHandler>())
-            {
-                handler.OnPointerClick(eventData);
-            }
         }
     }
 }
