@@ -17,8 +17,6 @@ namespace UnityEngine
 
         public Transform transform { get { return owner.transform; } }
 
-        public string tag { get { return owner.tag; } set { owner.tag = value; } }
-
         internal override string GetName() { return owner != null ? owner.name : base.GetName(); }
 
         internal override void SetName(string value) { if (owner != null) owner.name = value; else base.SetName(value); }
@@ -30,8 +28,6 @@ namespace UnityEngine
         public Component GetComponent(Type type) { return owner.GetComponent(type); }
 
         public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
-
-        public Component[] GetComponents(Type type) { return owner.GetComponents(type); }
 
         public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
 
@@ -97,8 +93,6 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine) { Coroutines.Stop(this, c => c == routine); }
 
         public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, c => c.Root == routine); }
-
-        public void StopAllCoroutines() { Coroutines.Stop(this, c => true); }
 
         public static void print(object message) { Debug.Log(message); }
     }

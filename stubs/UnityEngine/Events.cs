@@ -38,10 +38,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction<T0> call) { Listeners.Add(call); }
 
-        public void RemoveListener(UnityAction<T0> call) { Listeners.Remove(call); }
-
-        public void RemoveAllListeners() { Listeners.Clear(); }
-
         public void Invoke(T0 arg0)
         {
             foreach (var l in Listeners.ToList()) l(arg0);

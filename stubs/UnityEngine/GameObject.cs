@@ -33,8 +33,6 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
-        public Scene scene { get { return new Scene(transform.root.gameObject.sceneData); } }
-
         public bool activeSelf { get { return _activeSelf; } }
 
         public bool activeInHierarchy

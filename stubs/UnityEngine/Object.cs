@@ -82,14 +82,10 @@ namespace UnityEngine
             return (T)Cloner.Instantiate(original, parent, true, t => { t.position = position; t.rotation = rotation; });
         }
 
-        public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null, false, null); }
-
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 
         public static Object FindObjectOfType(Type type) { return Engine.FindObjects(type).FirstOrDefault(); }
 
         public static T[] FindObjectsOfType<T>() where T : Object { return Engine.FindObjects(typeof(T)).Cast<T>().ToArray(); }
-
-        public static Object[] FindObjectsOfType(Type type) { return Engine.FindObjects(type).ToArray(); }
     }
 }

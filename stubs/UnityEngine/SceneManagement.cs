@@ -34,8 +34,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(SceneData data) { this.data = data; }
 
         public string name { get { return data != null ? data.name : null; } }
-
-        public bool isLoaded { get { return data != null && data.isLoaded; } }
     }
 
     public static class SceneManager

@@ -25,7 +25,5 @@ namespace UnityEngine
         internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
 
         public string text { get { return Encoding.UTF8.GetString(m_Bytes); } }
-
-        public byte[] bytes { get { return m_Bytes; } }
     }
 }

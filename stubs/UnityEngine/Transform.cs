@@ -88,10 +88,6 @@ namespace UnityEngine
 
         public Vector3 forward { get { return rotation * Vector3.forward; } }
 
-        public Vector3 up { get { return rotation * Vector3.up; } }
-
-        public Vector3 right { get { return rotation * Vector3.right; } }
-
         public Vector3 TransformPoint(Vector3 point)
         {
             var p = m_LocalPosition + m_LocalRotation * Vector3.Scale(m_LocalScale, point);
@@ -168,8 +164,6 @@ namespace UnityEngine
         public Vector2 anchorMin { get { return m_AnchorMin; } set { m_AnchorMin = value; } }
 
         public Vector2 anchorMax { get { return m_AnchorMax; } set { m_AnchorMax = value; } }
-
-        public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; } }
 
         private Vector2 ParentSize
         {

@@ -12,7 +12,6 @@ namespace UnityEngine
     {
         public string name { get; set; }
         public AnimatorControllerParameterType type { get; set; }
-        public int nameHash { get { return Animator.StringToHash(name); } }
     }
 
     public struct AnimatorStateInfo

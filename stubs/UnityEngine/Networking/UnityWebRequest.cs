@@ -19,12 +19,12 @@ namespace UnityEngine.Networking
 
     public sealed class UnityWebRequestAsyncOperation : AsyncOperation { }
 
-    public sealed class UnityWebRequest : IDisposable
+    public sealed class UnityWebRequest
     {
         private static readonly HttpClient _client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         private static readonly List<UnityWebRequest> _pending = new List<UnityWebRequest>();
         private string _url;
-        private Task<(long code, byte[] data, string error)> _task;
+        private Task<(byte[] data, string error)> _task;
         private UnityWebRequestAsyncOperation _operation;
         private bool _done;
 
@@ -32,13 +32,7 @@ namespace UnityEngine.Networking
 
         public string error { get; private set; }
 
-        public long responseCode { get; private set; }
-
         public bool isDone { get { Poll(); return _done; } }
-
-        public bool isHttpError { get { return responseCode >= 400; } }
-
-        public bool isNetworkError { get { return error != null && !isHttpError; } }
 
         public static UnityWebRequest Get(string uri) { return new UnityWebRequest { _url = uri }; }
 
@@ -53,12 +47,6 @@ namespace UnityEngine.Networking
             return _operation;
         }
 
-        public void Dispose()
-        {
-            _pending.Remove(this);
-            downloadHandler = null;
-        }
-
         private static void PollAll()
         {
             foreach (var request in _pending.ToList()) request.Poll();
@@ -69,33 +57,32 @@ namespace UnityEngine.Networking
         {
             if (_done || _task == null || !_task.IsCompleted) return;
             var answer = _task.Result;
-            responseCode = answer.code;
-            if (downloadHandler != null) downloadHandler.data = answer.data ?? new byte[0];
+            downloadHandler.data = answer.data ?? new byte[0];
             error = answer.error;
             _done = true;
             _pending.Remove(this);
             _operation.Complete();
         }
 
-        private static Task<(long, byte[], string)> Fetch(string url)
+        private static Task<(byte[], string)> Fetch(string url)
         {
             if (Uri.TryCreate(url, UriKind.Absolute, out var uri) && uri.IsFile)
             {
                 try
                 {
-                    return Task.FromResult((0L, File.ReadAllBytes(uri.LocalPath), (string)null));
+                    return Task.FromResult((File.ReadAllBytes(uri.LocalPath), (string)null));
                 }
                 catch (Exception)
                 {
-                    return Task.FromResult((0L, (byte[])null, "Cannot connect to destination host"));
+                    return Task.FromResult(((byte[])null, "Cannot connect to destination host"));
                 }
             }
             if (uri == null || (uri.Scheme != "http" && uri.Scheme != "https"))
-                return Task.FromResult((0L, (byte[])null, "Unsupported Protocol"));
+                return Task.FromResult(((byte[])null, "Unsupported Protocol"));
             return Download(uri);
         }
 
-        private static async Task<(long, byte[], string)> Download(Uri uri)
+        private static async Task<(byte[], string)> Download(Uri uri)
         {
             try
             {
@@ -103,7 +90,7 @@ namespace UnityEngine.Networking
                 {
                     var data = await response.Content.ReadAsByteArrayAsync();
                     var code = (int)response.StatusCode;
-                    return (code, data, code >= 400 ? "HTTP/1.1 " + code + " " + response.ReasonPhrase : null);
+                    return (data, code >= 400 ? "HTTP/1.1 " + code + " " + response.ReasonPhrase : null);
                 }
             }
             catch (Exception e)
@@ -111,7 +98,7 @@ namespace UnityEngine.Networking
                 var failure = e is TaskCanceledException ? "Request timeout"
                     : (e as HttpRequestException)?.HttpRequestError == HttpRequestError.NameResolutionError ? "Cannot resolve destination host"
                     : "Cannot connect to destination host";
-                return (0L, null, failure);
+                return (null, failure);
             }
         }
     }
