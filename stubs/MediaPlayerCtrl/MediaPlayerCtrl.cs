@@ -15,7 +15,7 @@ public class MediaPlayerCtrl : MonoBehaviour
 
     private void Start()
     {
-        _texture = (Texture2D)Activator.CreateInstance(typeof(Texture2D), true);
+        _texture = new Texture2D();
         _state = MEDIAPLAYER_STATE.PLAYING;
     }
 
