@@ -1,22 +1,13 @@
-// Stand-in for the Spine runtime pieces the game's Spine folder refers to (Spine, Spine.Unity): a skeleton that keeps
-// its skin; nothing is drawn and no Spine animation is played by the game.
+// Stand-in for the Spine runtime pieces the game's Spine folder refers to (Spine, Spine.Unity): nothing is drawn,
+// so setting a skin changes nothing, and no Spine animation is played by the game.
 using Spine.Unity;
 using UnityEngine;
 
 namespace Spine
 {
-    public class Skin
-    {
-        public string Name { get; private set; }
-
-        public Skin(string name) { Name = name; }
-    }
-
     public class Skeleton
     {
-        public Skin Skin { get; private set; }
-
-        public void SetSkin(string skinName) { Skin = new Skin(skinName); }
+        public void SetSkin(string skinName) { }
     }
 
     public class AnimationState { }
