@@ -1,5 +1,5 @@
 // Stand-in for Master Audio (DarkTonic.MasterAudio): nothing is heard; it records which sound groups and playlists play
-// and at what volume, on game time. A sound plays for MasterAudio.SoundLength seconds (a looping one until stopped).
+// and at what volume, on game time. A sound plays for MasterAudio.SoundLength seconds (no group loops).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -146,9 +146,9 @@ namespace DarkTonic.MasterAudio
         {
             var list = Group(name).groupVariations;
             var v = list.FirstOrDefault(x => !x.IsPlaying);
-            if (v == null) list.Add(v = new SoundGroupVariation { AudioLoops = list[0].AudioLoops });
+            if (v == null) list.Add(v = new SoundGroupVariation());
             v.follow = follow;
-            v.until = v.AudioLoops ? float.PositiveInfinity : Time.time + delay + MasterAudio.SoundLength;
+            v.until = Time.time + delay + MasterAudio.SoundLength;
             played.Add(name);
             Console.WriteLine("[MasterAudio] sound " + name + (delay > 0 ? " after " + delay + " s" : ""));
         }
