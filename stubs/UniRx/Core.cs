@@ -34,7 +34,7 @@ namespace UniRx
         public static IDisposable Create(Action dispose) { return Rx.Disposable.Create(dispose); }
     }
 
-    public enum FrameCountType { Update, FixedUpdate, EndOfFrame }
+    public enum FrameCountType { Update, EndOfFrame }
 
     public static class DisposableExtensions
     {

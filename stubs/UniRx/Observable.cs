@@ -31,7 +31,7 @@ namespace UniRx
             return Rx.Select(Rx.Take(Rx.Where(Frames(frameCountType), f => f >= dueTimeFrameCount), 1), f => 0L);
         }
 
-        // Frames passed since subscription, on every tick of the phase (FixedUpdate counts as Update: one tick a frame).
+        // Frames passed since subscription, on every tick of the phase (one tick a frame).
         private static IObservable<long> Frames(FrameCountType type)
         {
             return Rx.Create<long>(o =>
