@@ -25,6 +25,9 @@ namespace Host
 {
     public class Assets
     {
+        // The instance fields a type declares itself, public or not.
+        private const System.Reflection.BindingFlags DeclaredFields = System.Reflection.BindingFlags.Instance
+            | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
         private readonly string _root;
         private readonly Dictionary<string, ScriptableObject> _configs = new Dictionary<string, ScriptableObject>();
         private readonly Dictionary<string, GameObject> _prefabs = new Dictionary<string, GameObject>();
@@ -39,7 +42,8 @@ namespace Host
             _root = root;
             _serializer = JsonSerializer.Create(new JsonSerializerSettings
             {
-                Converters = { new ReferenceConverter(this) }, ContractResolver = new UnityFields(), MissingMemberHandling = MissingMemberHandling.Error
+                Converters = { new ReferenceConverter(this) }, ContractResolver = new UnityFields(), MissingMemberHandling = MissingMemberHandling.Error,
+                TypeNameHandling = TypeNameHandling.Auto
             });
         }
 
@@ -61,7 +65,6 @@ namespace Host
 
         public void Load()
         {
-            _serializer.TypeNameHandling = TypeNameHandling.Auto;
             StandInHost.ResourcesFolder = Path.Combine(_root, "Resources");
             foreach (var file in Files("Animators"))
                 _animators[Path.GetFileNameWithoutExtension(file)] = StandInHost.LoadAnimatorController(File.ReadAllText(file));
@@ -152,11 +155,9 @@ namespace Host
 
         private static System.Reflection.FieldInfo FindField(Type type, string name)
         {
-            const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
-                | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
             for (var t = type; t != null; t = t.BaseType)
             {
-                var f = t.GetField(name, flags);
+                var f = t.GetField(name, DeclaredFields);
                 if (f != null) return f;
             }
             return null;
@@ -217,11 +218,9 @@ namespace Host
         {
             protected override IList<Newtonsoft.Json.Serialization.JsonProperty> CreateProperties(Type type, MemberSerialization memberSerialization)
             {
-                const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
-                    | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly;
                 var properties = new List<Newtonsoft.Json.Serialization.JsonProperty>();
                 for (var t = type; t != null && t != typeof(object); t = t.BaseType)
-                    foreach (var f in t.GetFields(flags))
+                    foreach (var f in t.GetFields(DeclaredFields))
                         if ((f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false))
                         {
                             var property = CreateProperty(f, memberSerialization);
