@@ -8,8 +8,9 @@ using Xunit;
 
 namespace Tests
 {
-    // Each test starts a fresh player: no objects, scenes or saved prefs, and the game's static state as a new process
-    // has it (static lists emptied, other static fields back to their defaults).
+    // Each test starts a fresh player: no objects, scenes or saved prefs, and the game's static fields reset (lists
+    // emptied, other fields back to their defaults). Readonly static fields and the compiler's own (lambda caches, the
+    // fields behind static auto-properties) are left as they are.
     public abstract class PlayerTest
     {
         protected PlayerTest()
