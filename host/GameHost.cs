@@ -1,14 +1,12 @@
 // The host: plays the Unity player's part for the game on the stand-in engine. It sets the player's folders, loads the
 // shipped data, registers a builder for each scene, builds the first scene and runs frames and commands.
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
-using Object = UnityEngine.Object;
 
 namespace Host
 {
@@ -55,8 +53,9 @@ namespace Host
                 case "key": StandInHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1])); StandInHost.Frame(); break;
                 case "call": return Call(Find(words[1]), words[2], words.Skip(3).ToArray());
                 case "tree": return Tree(words.Length > 1 ? Find(words[1]).transform : null);
-                case "prefs": return File.Exists(Path.Combine(StandInHost.PersistentDataPath, "PlayerPrefs.json"))
-                    ? File.ReadAllText(Path.Combine(StandInHost.PersistentDataPath, "PlayerPrefs.json")) : "{}";
+                case "prefs":
+                    var prefs = Path.Combine(StandInHost.PersistentDataPath, "PlayerPrefs.json");
+                    return File.Exists(prefs) ? File.ReadAllText(prefs) : "{}";
                 case "pause": StandInHost.Pause(); break;
                 case "resume": StandInHost.Resume(); break;
                 case "quit": StandInHost.Quit(); break;
