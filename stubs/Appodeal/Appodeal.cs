@@ -1,5 +1,5 @@
-// Stand-in for the Appodeal ads SDK client (AppodealAds.Unity): the game asks for a client and calls nothing on it;
-// no ad is ever shown.
+// Stand-in for the Appodeal ads SDK client (AppodealAds.Unity): the game's client factory can make one, but nothing
+// asks it for one or calls anything on it; no ad is ever shown.
 namespace AppodealAds.Unity.Common
 {
     public interface IAppodealAdsClient { }
