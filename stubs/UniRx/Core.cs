@@ -77,11 +77,3 @@ namespace UniRx.Triggers
         }
     }
 }
-
-namespace UniRx.Diagnostics
-{
-    // The game imports this namespace but uses nothing from it.
-    internal static class Anchor
-    {
-    }
-}

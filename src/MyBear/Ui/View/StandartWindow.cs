@@ -4,7 +4,6 @@ using MyBear.Store;
 using MyBear.Ui;
 using MyBear.UI.View.Currency;
 using UniRx;
-using UniRx.Diagnostics;
 using UnityDI;
 using UnityDI.SceneObjectBinding;
 using UnityEngine;
