@@ -9,8 +9,6 @@ namespace UnityEngine
 {
     internal sealed class SceneData
     {
-        private static int _nextHandle = 1;
-        internal readonly int handle = _nextHandle++;
         internal readonly string name;
         internal readonly List<GameObject> roots = new List<GameObject>();
         internal bool isLoaded = true;
