@@ -26,7 +26,7 @@ namespace UnityEngine
         private static readonly List<GameObject> _deferred = new List<GameObject>();
         private static float _fixedAccumulator;
 
-        internal static event Action UpdateTick, LateUpdateTick, EndOfFrameTick;
+        internal static event Action UpdateTick, EndOfFrameTick;
 
         internal static SceneData ActiveScene
         {
@@ -251,7 +251,6 @@ namespace UnityEngine
             Coroutines.Resume(CoroutinePhase.Update);
             Safe(UpdateTick);
             Broadcast(Message.LateUpdate);
-            Safe(LateUpdateTick);
             Coroutines.Resume(CoroutinePhase.EndOfFrame);
             Safe(EndOfFrameTick);
             ProcessDestroys();
@@ -378,7 +377,7 @@ namespace UnityEngine
             _deferDepth = 0;
             _fixedAccumulator = 0;
             Triggers.Reset();
-            UpdateTick = LateUpdateTick = EndOfFrameTick = null;
+            UpdateTick = EndOfFrameTick = null;
             Coroutines.Reset();
             Time.Reset();
         }
