@@ -230,7 +230,7 @@ namespace UnityEngine
         internal static void Frame(float dt)
         {
             Time.unscaledDeltaTime = dt;
-            Time.deltaTime = dt * Time.timeScale;
+            Time.deltaTime = dt;
             Time.unscaledTime += dt;
             Time.time += Time.deltaTime;
             Time.frameCount++;

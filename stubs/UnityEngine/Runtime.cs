@@ -11,14 +11,13 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        internal static float time, unscaledTime, timeScale = 1f;
+        internal static float time, unscaledTime;
         internal static int frameCount;
 
         internal static void Reset()
         {
             deltaTime = unscaledDeltaTime = time = unscaledTime = 0;
             frameCount = 0;
-            timeScale = 1f;
         }
     }
 
