@@ -10,17 +10,5 @@ namespace UnityEngine
 
         // The calls the game made into Android Java objects, in order ("Class.method(args)").
         public static readonly List<string> AndroidCalls = new List<string>();
-
-        private static readonly bool _devicesHooked = HookDevices();
-
-        private static bool HookDevices()
-        {
-            ResetHooks += () =>
-            {
-                AndroidCalls.Clear();
-                Microphone.current = null;
-            };
-            return true;
-        }
     }
 }

@@ -33,14 +33,6 @@ namespace UnityEngine
         public static readonly List<(string Service, string Name, Dictionary<string, object> Parameters)> AnalyticsEvents =
             new List<(string, string, Dictionary<string, object>)>();
 
-        private static readonly bool _pluginsHooked = HookPlugins();
-
-        private static bool HookPlugins()
-        {
-            ResetHooks += () => { AnalyticsEvents.Clear(); DeniedPermissions.Clear(); };
-            return true;
-        }
-
         internal static void RecordEvent(string service, string name, Dictionary<string, object> parameters)
         {
             AnalyticsEvents.Add((service, name, parameters ?? new Dictionary<string, object>()));

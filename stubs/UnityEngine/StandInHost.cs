@@ -190,6 +190,10 @@ namespace UnityEngine
             PlayerPrefs.Reload();
             Random.generator = new System.Random(0);
             Errors.Clear();
+            AndroidCalls.Clear();
+            Microphone.current = null;
+            AnalyticsEvents.Clear();
+            DeniedPermissions.Clear();
             ResetHooks?.Invoke();
         }
 
