@@ -62,8 +62,7 @@ namespace UnityEngine.EventSystems
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
             raycastResults.Clear();
-            var hits = Engine.Roots().SelectMany(r => GameObject.Hierarchy(r, false)).SelectMany(g => g.GetComponents<Graphic>())
-                .Where(g => g.isActiveAndEnabled && g.raycastTarget && g.Contains(eventData.position)).ToList();
+            var hits = FindObjectsOfType<Graphic>().Where(g => g.isActiveAndEnabled && g.raycastTarget && g.Contains(eventData.position)).ToList();
             raycastResults.AddRange(hits.Select((g, i) => new { g, i }).OrderByDescending(h => Canvas.OrderOf(h.g.transform))
                 .ThenByDescending(h => h.i).Select(h => new RaycastResult { gameObject = h.g.gameObject }));
             // Behind the UI, the 3D colliders the main camera sees, nearest first (a physics raycaster on the main camera).
