@@ -13,34 +13,30 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent
     {
-        [NonSerialized] private List<UnityAction> _listeners = new List<UnityAction>();
+        [NonSerialized] private readonly List<UnityAction> _listeners = new List<UnityAction>();
 
-        private List<UnityAction> Listeners { get { return _listeners ?? (_listeners = new List<UnityAction>()); } }
+        public void AddListener(UnityAction call) { _listeners.Add(call); }
 
-        public void AddListener(UnityAction call) { Listeners.Add(call); }
+        public void RemoveListener(UnityAction call) { _listeners.Remove(call); }
 
-        public void RemoveListener(UnityAction call) { Listeners.Remove(call); }
-
-        public void RemoveAllListeners() { Listeners.Clear(); }
+        public void RemoveAllListeners() { _listeners.Clear(); }
 
         public void Invoke()
         {
-            foreach (var l in Listeners.ToList()) l();
+            foreach (var l in _listeners.ToList()) l();
         }
     }
 
     [Serializable]
     public abstract class UnityEvent<T0>
     {
-        [NonSerialized] private List<UnityAction<T0>> _listeners = new List<UnityAction<T0>>();
+        [NonSerialized] private readonly List<UnityAction<T0>> _listeners = new List<UnityAction<T0>>();
 
-        private List<UnityAction<T0>> Listeners { get { return _listeners ?? (_listeners = new List<UnityAction<T0>>()); } }
-
-        public void AddListener(UnityAction<T0> call) { Listeners.Add(call); }
+        public void AddListener(UnityAction<T0> call) { _listeners.Add(call); }
 
         public void Invoke(T0 arg0)
         {
-            foreach (var l in Listeners.ToList()) l(arg0);
+            foreach (var l in _listeners.ToList()) l(arg0);
         }
     }
 }
