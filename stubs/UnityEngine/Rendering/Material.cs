@@ -7,16 +7,14 @@ namespace UnityEngine
     {
         // Floats, colours, textures and texture scale/offset, by property name.
         private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
-        internal readonly Shader shader;
 
         public Material() { }
 
-        public Material(Shader shader) { this.shader = shader; }
+        public Material(Shader shader) { }
 
         public Material(Material source)
         {
             name = source.name;
-            shader = source.shader;
             renderQueue = source.renderQueue;
             foreach (var p in source._values) _values[p.Key] = p.Value;
         }
