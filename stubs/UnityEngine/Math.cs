@@ -275,7 +275,7 @@ namespace UnityEngine
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
     }
 
-    // Seeded once, so runs repeat exactly.
+    // Seeded with 0, again on each StandInHost.Reset, so runs repeat exactly.
     public static class Random
     {
         internal static System.Random generator = new System.Random(0);

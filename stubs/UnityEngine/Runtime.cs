@@ -85,9 +85,9 @@ namespace UnityEngine
         public static void Quit() { quitRequested = true; }
     }
 
-    // A phone-sized device with no name of its own.
     public enum DeviceType { Unknown, Handheld, Console, Desktop }
 
+    // A handheld (phone-sized) device named after this machine, with a stand-in model name.
     public static class SystemInfo
     {
         public static string deviceName { get { return Environment.MachineName; } }
