@@ -37,7 +37,7 @@ namespace UnityEngine
         private static bool IsSerializableClass(Type t)
         {
             return t.IsClass && !t.IsAbstract && !typeof(Object).IsAssignableFrom(t) && IsSerializable(t) && !t.IsArray && !IsList(t)
-                && !typeof(Delegate).IsAssignableFrom(t) && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
+                && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
         }
 
         private static bool IsList(Type t) { return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>); }
