@@ -9,8 +9,6 @@ namespace UnityEngine
 {
     internal sealed class SceneData
     {
-        private static int _nextHandle = 1;
-        internal readonly int handle = _nextHandle++;
         internal readonly string name;
         internal readonly List<GameObject> roots = new List<GameObject>();
         internal bool isLoaded = true;
@@ -28,7 +26,7 @@ namespace UnityEngine
         private static readonly List<GameObject> _deferred = new List<GameObject>();
         private static float _fixedAccumulator;
 
-        internal static event Action UpdateTick, LateUpdateTick, EndOfFrameTick;
+        internal static event Action UpdateTick, EndOfFrameTick;
 
         internal static SceneData ActiveScene
         {
@@ -232,7 +230,7 @@ namespace UnityEngine
         internal static void Frame(float dt)
         {
             Time.unscaledDeltaTime = dt;
-            Time.deltaTime = dt * Time.timeScale;
+            Time.deltaTime = dt;
             Time.unscaledTime += dt;
             Time.time += Time.deltaTime;
             Time.frameCount++;
@@ -253,7 +251,6 @@ namespace UnityEngine
             Coroutines.Resume(CoroutinePhase.Update);
             Safe(UpdateTick);
             Broadcast(Message.LateUpdate);
-            Safe(LateUpdateTick);
             Coroutines.Resume(CoroutinePhase.EndOfFrame);
             Safe(EndOfFrameTick);
             ProcessDestroys();
@@ -380,7 +377,7 @@ namespace UnityEngine
             _deferDepth = 0;
             _fixedAccumulator = 0;
             Triggers.Reset();
-            UpdateTick = LateUpdateTick = EndOfFrameTick = null;
+            UpdateTick = EndOfFrameTick = null;
             Coroutines.Reset();
             Time.Reset();
         }
