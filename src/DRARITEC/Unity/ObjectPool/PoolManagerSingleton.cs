@@ -6,11 +6,10 @@ namespace DRARITEC.Unity.ObjectPool
 	/// <summary>
 	/// The shared object pool. Pop reuses a pushed instance of the original (making a new one when none is
 	/// left) and places it under the parent; Push deactivates an instance and keeps it for the next Pop,
-	/// under a heap object that outlives scene loads and, if asked, far out of sight.
+	/// under a heap object that outlives scene loads.
 	/// </summary>
 	public static class PoolManagerSingleton
 	{
-		private static readonly Vector3 ScrapyardLocation = new Vector3(-10000f, -10000f, -10000f);
 		private static readonly Dictionary<GameObject, Stack<GameObject>> Stacks = new Dictionary<GameObject, Stack<GameObject>>();
 		private static GameObject _heap;
 
@@ -37,7 +36,7 @@ namespace DRARITEC.Unity.ObjectPool
 			return new PoolObject(original, instance);
 		}
 
-		public static void Push(PoolObject poolObject, bool moveToHeap = true, bool moveToScrapyardLocation = false)
+		public static void Push(PoolObject poolObject, bool moveToHeap = true)
 		{
 			var instance = poolObject.Instance;
 			if (instance == null)
@@ -49,10 +48,6 @@ namespace DRARITEC.Unity.ObjectPool
 			if (moveToHeap)
 			{
 				instance.transform.SetParent(Heap.transform, false);
-			}
-			if (moveToScrapyardLocation)
-			{
-				instance.transform.position = ScrapyardLocation;
 			}
 
 			Stack<GameObject> stack;
