@@ -1,6 +1,6 @@
 /*
- * Marks a config entry whose Type string names a [ConfigParametr] class, so the editor offers those
- * classes to pick from.
+ * Marks a config entry whose Type string names a [ConfigParametr] class; nothing in the game reads
+ * the mark.
  */
 using System;
 
