@@ -36,7 +36,7 @@ namespace UnityDI
             RegisterProvider<TInterface>(new TransientProvider<TInterface, TImplementation>());
         }
 
-        internal object Resolve(Type type)
+        private object Resolve(Type type)
         {
             IProviderWrapper provider;
             return _providers.TryGetValue(type, out provider) ? provider.GetObject(this) : null;
