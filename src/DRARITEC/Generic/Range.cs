@@ -1,5 +1,5 @@
 /*
- * Ranges written in config cells as "min-max" (or a single number, min = max); anything else throws FormatException.
+ * Ranges written in config cells as "min-max" (or a single number, min = max); no number or more than two throws FormatException.
  */
 using System;
 
