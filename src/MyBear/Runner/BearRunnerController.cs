@@ -8,7 +8,6 @@ using MyBear.UI;
 using MyBear.UI.View;
 using UnityDI;
 using UnityDI.SceneObjectBinding;
-using UnityEngine;
 
 namespace MyBear.Runner
 {
