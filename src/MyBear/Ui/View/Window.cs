@@ -1,6 +1,7 @@
 /*
  * Base of every window UiController shows: Show makes it active and reports it shown, Hide raises
- * Close once and destroys it. The serialized flags tell a NavigationObject how to show it.
+ * Close once and destroys it. The serialized flags tell a NavigationObject or NavigationButton how
+ * to show it.
  */
 using System;
 using MyBear.Ui.Interfaces;
