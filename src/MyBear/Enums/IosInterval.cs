@@ -1,9 +1,9 @@
 namespace MyBear.Enums
 {
-    /// <summary>
-    /// How often an iOS local notification repeats.
-    /// </summary>
-    public enum IosInterval
-    {
-    }
+	/// <summary>
+	/// How often an iOS local notification repeats.
+	/// </summary>
+	public enum IosInterval
+	{
+	}
 }

@@ -8,11 +8,11 @@ using UnityEngine;
 
 namespace MyBear.Config.Album
 {
-    [Serializable]
-    public class Block
-    {
-        public List<Page> Pages;
-        public string RewardItem;
-        public Sprite Background;
-    }
+	[Serializable]
+	public class Block
+	{
+		public List<Page> Pages;
+		public string RewardItem;
+		public Sprite Background;
+	}
 }

@@ -7,12 +7,12 @@ using System.Collections.Generic;
 
 namespace MyBear.Config.Album
 {
-    [Serializable]
-    public class CollectibleImage
-    {
-        public List<Slot> Slots;
-        public string RewardItem;
-        public float Scale = 1f;
-        public bool Vertical;
-    }
+	[Serializable]
+	public class CollectibleImage
+	{
+		public List<Slot> Slots;
+		public string RewardItem;
+		public float Scale = 1f;
+		public bool Vertical;
+	}
 }

@@ -7,11 +7,11 @@ using MyBear.Store;
 
 namespace MyBear.Config.Album
 {
-    [Serializable]
-    public class Page
-    {
-        public List<CollectibleImage> Images;
-        public Currencies Currency;
-        public int RewardMoney;
-    }
+	[Serializable]
+	public class Page
+	{
+		public List<CollectibleImage> Images;
+		public Currencies Currency;
+		public int RewardMoney;
+	}
 }

@@ -6,13 +6,13 @@ using System;
 
 namespace MyBear.Config.Album
 {
-    [Serializable]
-    public class PurchaseSlot
-    {
-        public int Price;
-        public int StickerPackCount;
-        public bool ShowDiscount;
-        public int Discount;
-        public string EventName;
-    }
+	[Serializable]
+	public class PurchaseSlot
+	{
+		public int Price;
+		public int StickerPackCount;
+		public bool ShowDiscount;
+		public int Discount;
+		public string EventName;
+	}
 }

@@ -6,13 +6,13 @@ using System;
 
 namespace MyBear.Config.Album
 {
-    [Serializable]
-    public class Slot
-    {
-        public string Id;
-        public Rarity Rarity;
-        public bool Vertical;
-        public int x;
-        public int y;
-    }
+	[Serializable]
+	public class Slot
+	{
+		public string Id;
+		public Rarity Rarity;
+		public bool Vertical;
+		public int x;
+		public int y;
+	}
 }

@@ -4,10 +4,10 @@
  */
 namespace MyBear.Config.Album
 {
-    public class StickerFromPackResult
-    {
-        public Slot Slot;
-        public bool Original;
-        public int DublicateReward;
-    }
+	public class StickerFromPackResult
+	{
+		public Slot Slot;
+		public bool Original;
+		public int DublicateReward;
+	}
 }

@@ -3,17 +3,17 @@
  */
 namespace MyBear.Runner.Minigames
 {
-    public class CollisionType
-    {
-        public XCollisionType XType { get; private set; }
-        public YCollisionType YType { get; private set; }
-        public ZCollisionType ZType { get; private set; }
+	public class CollisionType
+	{
+		public XCollisionType XType { get; private set; }
+		public YCollisionType YType { get; private set; }
+		public ZCollisionType ZType { get; private set; }
 
-        public CollisionType(XCollisionType xType, YCollisionType yType, ZCollisionType zType)
-        {
-            XType = xType;
-            YType = yType;
-            ZType = zType;
-        }
-    }
+		public CollisionType(XCollisionType xType, YCollisionType yType, ZCollisionType zType)
+		{
+			XType = xType;
+			YType = yType;
+			ZType = zType;
+		}
+	}
 }
