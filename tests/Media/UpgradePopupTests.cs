@@ -17,7 +17,7 @@ namespace Tests.Media
         {
             SavedGame();
             Game.Run("click UpgradeButton");
-            Assert.Equal("TX0069", Find<Text>(Popup + "/Text").text);
+            Assert.Equal("Playroom", Find<Text>(Popup + "/Text").text);
             Assert.Equal("PlayRoomUpgradeUi", Find<NavigationButton>(Popup + "/Upgrade").Window.name);
             Assert.Empty(StandInHost.Errors);
             Game.Run("click " + Popup + "/Room1");

@@ -15,7 +15,7 @@ namespace Tests.Minigames
             Game.Run("click MinigamesConsole");
 
             var buttons = Object.FindObjectsOfType<MinigameButtonView>();
-            Assert.Equal(new[] { "MG_MEMORY", "MG_BIRDS", "MG_LABYRINTH", "MG_MORE_GAMES", "MG_RUNNER" }, buttons.Select(b => b.Text.text));
+            Assert.Equal(new[] { "Memory", "Birds", "Labyrinth", "More games", "Runner" }, buttons.Select(b => b.Text.text));
             Click(buttons[0].Button);
             Assert.NotNull(GameObject.Find("UiController/MinigameMemory(Clone)"));
             Assert.Empty(StandInHost.Errors);

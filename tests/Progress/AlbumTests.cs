@@ -85,7 +85,7 @@ namespace Tests.Progress
 
             Assert.True(Provider.ClothesParams.NewItemsContains("hat_star"));
             Assert.Contains("SFX0051_Confetti", StandInHost.PlayedSounds);
-            Assert.Equal("hat_star", TextAt(Ui + "AlbumImageReward(Clone)/textItemName"));
+            Assert.Equal("Star hat", TextAt(Ui + "AlbumImageReward(Clone)/textItemName"));
             Game.Run("click " + Ui + "AlbumImageReward(Clone)/buttonGetReward");
             Assert.Null(GameObject.Find(Album));
             Assert.NotNull(GameObject.Find(Ui + "CustomizationWindow(Clone)"));
@@ -109,7 +109,7 @@ namespace Tests.Progress
 
             Game.Run("click " + Ui + "PageReward(Clone)/buttonClose");
             Assert.Equal("1", TextAt(Ui + "BlockReward(Clone)/NewPages"));
-            Assert.Equal(new[] { "hat_gold", "window_star" }, GameHost.Find(Ui + "BlockReward(Clone)/Items").GetComponentsInChildren<MyBear.UI.View.RewardItemView>()
+            Assert.Equal(new[] { "Gold hat", "Star window" }, GameHost.Find(Ui + "BlockReward(Clone)/Items").GetComponentsInChildren<MyBear.UI.View.RewardItemView>()
                 .Select(v => v.transform.Find("textItemName").GetComponent<Text>().text));
             Game.Run("click " + Ui + "BlockReward(Clone)/buttonClose");
             Assert.Equal("2/3", TextAt(Album + "textPageIndex"));
@@ -201,7 +201,7 @@ namespace Tests.Progress
             Start(s => InAlbum(s, "st1", "st3", "st4", "st5"));
             OpenAlbum();
             Game.Run("click " + Album + "Deck");
-            Assert.Equal("hat_star", TextAt(Store + "Single/TextReward"));
+            Assert.Equal("Star hat", TextAt(Store + "Single/TextReward"));
 
             Game.Run("click " + Store + "Single/ButtonBuy");
             Assert.Equal(7, Provider.Money.GetMoneyVal(Currencies.Hard));

@@ -27,7 +27,7 @@ namespace Tests.Progress
             var rows = OpenLevel2Rewards();
             var icons = Any("ConfigProvider").GetComponent<MyBear.UI.ConfigProviderProxy>().ConfigProvider.CustomizationIconConfig.Icons;
 
-            Assert.Equal(new[] { "1 sticker pack", "cap_red", "floor_carpet" }, rows.Select(r => r.Find("text").GetComponent<Text>().text));
+            Assert.Equal(new[] { "1 sticker pack", "Red cap", "Carpet floor" }, rows.Select(r => r.Find("text").GetComponent<Text>().text));
             Assert.Same(icons[(int)MyBear.ItemViewers.Categories.Hat], rows[1].Find("image").GetComponent<Image>().sprite);
             Assert.Same(icons[(int)MyBear.ItemViewers.Categories.Floor], rows[2].Find("image").GetComponent<Image>().sprite);
         }
@@ -42,7 +42,7 @@ namespace Tests.Progress
 
             Assert.Null(GameObject.Find(LevelWindow));
             Assert.Null(GameObject.Find(Ui + "Map(Clone)"));
-            Assert.Equal("floor_carpet", TextAt(Ui + "PlayRoomUpgradeUi(Clone)/DescriptionText"));
+            Assert.Equal("Carpet floor", TextAt(Ui + "PlayRoomUpgradeUi(Clone)/DescriptionText"));
             Assert.Equal("2", TextAt(Ui + "PlayRoomUpgradeUi(Clone)/Lock/Text"));
             Assert.NotNull(GameObject.Find("Playroom/Floor/floor_carpet(Clone)"));
             Game.Run("click " + Ui + "PlayRoomUpgradeUi(Clone)/buttonClose");
@@ -59,7 +59,7 @@ namespace Tests.Progress
             Game.Run("frames 2");
 
             Assert.Equal(EnviromentEnum.Customroom, Any("EnvironmentStateController").GetComponent<MyBear.EnvironmentStateController>().CurrentState);
-            Assert.Equal("cap_red", TextAt(Ui + "CustomizationWindow(Clone)/textItemName"));
+            Assert.Equal("Red cap", TextAt(Ui + "CustomizationWindow(Clone)/textItemName"));
             Game.Run("click " + Ui + "CustomizationWindow(Clone)/buttonClose");
             Assert.Equal(EnviromentEnum.Playroom, Any("EnvironmentStateController").GetComponent<MyBear.EnvironmentStateController>().CurrentState);
             Assert.Empty(StandInHost.Errors);

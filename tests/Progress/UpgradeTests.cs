@@ -50,11 +50,11 @@ namespace Tests.Progress
         {
             Start(s => s.UpgradeParams.AddNewItem("window_blue"));
             OpenCategory("Window");
-            Assert.Equal("window_white", TextAt(Window + "DescriptionText"));
+            Assert.Equal("White window", TextAt(Window + "DescriptionText"));
             Assert.False(Any("Kesha").activeSelf);
 
             Game.Run("click " + Window + "buttonNext");
-            Assert.Equal("window_blue", TextAt(Window + "DescriptionText"));
+            Assert.Equal("Blue window", TextAt(Window + "DescriptionText"));
             Assert.Equal("window_blue(Clone)", InSlot("Window"));
             Assert.Equal("20", TextAt(Window + "Buy/Price"));
             Assert.False(State.UpgradeParams.NewItemContains("window_blue"));
@@ -91,6 +91,7 @@ namespace Tests.Progress
             Game.Run("click " + Window + "buttonUpgrade");
             Assert.Equal("5", TextAt(Ui + "ImprovePanel(Clone)/Hard"));
             Assert.Equal("30", TextAt(Ui + "ImprovePanel(Clone)/Soft"));
+            Assert.Equal("10 sec", TextAt(Ui + "ImprovePanel(Clone)/Time"));
             Game.Run("click " + Ui + "ImprovePanel(Clone)/HardBuy");
 
             Assert.Equal(5, Provider.Money.GetMoneyVal(Currencies.Hard));
@@ -133,7 +134,7 @@ namespace Tests.Progress
             Game.Run("wait 10");
             Assert.True(State.UpgradeParams.AvailableItemsContains("computer_2"));
             Assert.Empty(State.UpgradeParams.TimeUpgrades);
-            Assert.Equal("computer_2", UiObject("PlayRoomUpgradeUi(Clone)/DescriptionText").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal("New computer", UiObject("PlayRoomUpgradeUi(Clone)/DescriptionText").GetComponent<UnityEngine.UI.Text>().text);
             Game.Run("wait 2.1");
             Assert.Null(UiObject("PlayRoomUpgradeUi(Clone)"));
             Assert.Equal("computer_2(Clone)", InSlot("Computer"));
@@ -152,7 +153,7 @@ namespace Tests.Progress
             Game.Run("click " + Window + "buttonNext");
             Game.Run("click " + Window + "buttonUpgrade");
             Game.Run("click " + Ui + "ImprovePanel(Clone)/SoftBuy");
-            Assert.Equal("computer_2", TextAt(Ui + "HaveGradeYet(Clone)/Text"));
+            Assert.Equal("New computer", TextAt(Ui + "HaveGradeYet(Clone)/Text"));
             Assert.Equal(20, Provider.Money.GetMoneyVal(Currencies.Soft));
             Game.Run("click " + Ui + "HaveGradeYet(Clone)/buttonClose");
             Game.Run("click " + Ui + "ImprovePanel(Clone)/buttonClose");
@@ -172,7 +173,7 @@ namespace Tests.Progress
             OpenCategory("Window");
             Game.Run("click " + Window + "buttonNext");
             Game.Run("click " + Window + "buttonNext");
-            Assert.Equal("window_gold", TextAt(Window + "DescriptionText"));
+            Assert.Equal("Gold window", TextAt(Window + "DescriptionText"));
             Assert.Equal("3", TextAt(Window + "Lock/Text"));
 
             Game.Run("click " + Window + "Lock");
@@ -191,7 +192,7 @@ namespace Tests.Progress
             Start();
             OpenCategory("Window");
             for (var i = 0; i < 3; i++) Game.Run("click " + Window + "buttonNext");
-            Assert.Equal("window_star", TextAt(Window + "DescriptionText"));
+            Assert.Equal("Star window", TextAt(Window + "DescriptionText"));
             Assert.NotNull(GameObject.Find(Window + "albumLockIcon"));
             Assert.Null(GameObject.Find(Window + "Lock/Text"));
 
@@ -218,7 +219,7 @@ namespace Tests.Progress
             Assert.Null(UiObject("PlayRoomUpgradeUi(Clone)"));
 
             Game.Run("click " + Ui + "CustomizationWindow(Clone)/buttonClose");
-            Assert.Equal("computer_2", UiObject("PlayRoomUpgradeUi(Clone)/DescriptionText").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal("New computer", UiObject("PlayRoomUpgradeUi(Clone)/DescriptionText").GetComponent<UnityEngine.UI.Text>().text);
             Game.Run("wait 2.1");
             Assert.Equal("computer_2(Clone)", InSlot("Computer"));
             Assert.DoesNotContain(StandInHost.Errors, e => e.Contains("Exception"));
@@ -230,17 +231,17 @@ namespace Tests.Progress
             Start();
             OpenCategory("Computer");
             Game.Run("click " + Window + "buttonNext");
-            Assert.Equal("computer_2", TextAt(Window + "DescriptionText"));
+            Assert.Equal("New computer", TextAt(Window + "DescriptionText"));
             Game.Run("click " + Window + "buttonNext");
-            Assert.Equal("computer_1", TextAt(Window + "DescriptionText"));
+            Assert.Equal("Old computer", TextAt(Window + "DescriptionText"));
             Game.Run("click " + Window + "buttonPrevious");
-            Assert.Equal("computer_2", TextAt(Window + "DescriptionText"));
+            Assert.Equal("New computer", TextAt(Window + "DescriptionText"));
 
             Game.Run("click " + Window + "buttonUpgrade");
             Game.Run("click " + Ui + "ImprovePanel(Clone)/HardBuy");
             Game.Run("wait 2.1");
             Game.Run("click " + Window + "buttonNext");
-            Assert.Equal("computer_3", TextAt(Window + "DescriptionText"));
+            Assert.Equal("Super computer", TextAt(Window + "DescriptionText"));
             Assert.Equal("2", TextAt(Window + "Lock/Text"));
         }
     }

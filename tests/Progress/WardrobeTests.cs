@@ -55,7 +55,7 @@ namespace Tests.Progress
             Assert.Equal("1", TextAt(Wardrobe + "Face/New/Text"));
 
             Game.Run("click " + Wardrobe + "Hat");
-            Assert.Equal("cap_blue", TextAt(Wardrobe + "textItemName"));
+            Assert.Equal("Blue cap", TextAt(Wardrobe + "textItemName"));
             Assert.Equal("1", TextAt(Wardrobe + "Hat/New/Text"));
             NextItem();
             Assert.Null(GameObject.Find(Wardrobe + "Hat/New"));
@@ -106,7 +106,7 @@ namespace Tests.Progress
             OpenHats();
             NextItem();
             NextItem();
-            Assert.Equal("hat_crown", TextAt(Wardrobe + "textItemName"));
+            Assert.Equal("Crown", TextAt(Wardrobe + "textItemName"));
             Assert.Equal("3", TextAt(Wardrobe + "BlockLevel"));
             Game.Run("click " + Wardrobe + "buttonLevelBlocked");
             Assert.Equal("20", TextAt(Ui + "LevelBlock(Clone)/Price"));
@@ -126,7 +126,7 @@ namespace Tests.Progress
             NextItem();
             NextItem();
             NextItem();
-            Assert.Equal("hat_bundle", TextAt(Wardrobe + "textItemName"));
+            Assert.Equal("Beginner's hat", TextAt(Wardrobe + "textItemName"));
             Assert.NotNull(GameObject.Find(Wardrobe + "buttonPurchseBlocked"));
             Assert.Null(GameObject.Find(Wardrobe + "buttonBuy"));
         }
@@ -139,7 +139,7 @@ namespace Tests.Progress
             NextItem();
             NextItem();
             NextItem();
-            Assert.Equal("hat_star", TextAt(Wardrobe + "textItemName"));
+            Assert.Equal("Star hat", TextAt(Wardrobe + "textItemName"));
             Assert.NotNull(GameObject.Find(Wardrobe + "buttonsStickers0"));
             Assert.Null(GameObject.Find(Wardrobe + "buttonBuy"));
 
@@ -166,14 +166,14 @@ namespace Tests.Progress
             });
             OpenHats();
             for (var i = 0; i < 5; i++) NextItem();
-            Assert.Equal("hat_gold", TextAt(Wardrobe + "textItemName"));
+            Assert.Equal("Gold hat", TextAt(Wardrobe + "textItemName"));
             Game.Run("click " + Wardrobe + "buttonStickersBlocked");
             Assert.Equal("1-2", TextAt(Ui + "AlbumBlockPages(Clone)/Text"));
             Game.Run("click " + Ui + "AlbumBlockPages(Clone)/buttonClose");
 
             Game.Run("click " + Wardrobe + "buttonLeft");
             Game.Run("click " + Wardrobe + "buttonLeft");
-            Assert.Equal("hat_star", TextAt(Wardrobe + "textItemName"));
+            Assert.Equal("Star hat", TextAt(Wardrobe + "textItemName"));
             Assert.Equal("10", TextAt(Wardrobe + "Price"));
             Assert.Null(GameObject.Find(Wardrobe + "buttonStickersBlocked"));
             Assert.Empty(StandInHost.Errors);

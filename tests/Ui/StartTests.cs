@@ -20,7 +20,7 @@ namespace Tests.Ui
                 game.Run("frames 1");
 
             var logo = UiGame.Find<StartLogoView>("UiController/LogoRoot/StartLogo(Clone)");
-            Assert.Equal("HINT_STROKE_THE_BEAR", logo.Hint.text);
+            Assert.Equal("Stroke the bear to make him happy!", logo.Hint.text);
             Assert.Equal(1, fader.color.a);
             Assert.Null(GameObject.Find("UiController/MainInterface(Clone)"));
             game.Run("frames 1");

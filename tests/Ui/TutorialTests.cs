@@ -25,7 +25,7 @@ namespace Tests.Ui
         {
             var game = UiGame.Start();
             StandInHost.EnterText(GameHost.Find("UiController/EditName(Clone)"), "Teddy");
-            Assert.Equal("TUTORIAL_SWIPE", Bubble);
+            Assert.Equal("Stroke Kesha with your finger!", Bubble);
             Assert.Equal(19, UiGame.Find<Slider>(UiGame.Hud + "Hideable/Happiness/Slider").value);
             for (var i = 0; i < 5; i++)
             {
@@ -33,15 +33,15 @@ namespace Tests.Ui
                 game.Run("wait 1");
             }
 
-            Assert.Equal("TUTORIAL_KITCHEN", Bubble);
+            Assert.Equal("Kesha is hungry. Tap the hunger button to go to the kitchen!", Bubble);
             game.Run("click Playroom/BathroomDoor");
-            Assert.Equal("TUTORIAL_KITCHEN", Bubble);
+            Assert.Equal("Kesha is hungry. Tap the hunger button to go to the kitchen!", Bubble);
             game.Run("click " + UiGame.Hud + "Hideable/Hunger");
-            Assert.Equal("TUTORIAL_FEED", Bubble);
+            Assert.Equal("Drag the food to Kesha's mouth!", Bubble);
             DragTo(GameHost.Find("UiController/KitchenTableWindow(Clone)/Scroll/Content/KitchenPlate(Clone)/Eat"), Object.FindObjectOfType<InteractiveSlot.MouthSlot>().transform.position);
             game.Run("frames 1");
 
-            Assert.Equal("TUTORIAL_BATHROOM", Bubble);
+            Assert.Equal("Kesha is dirty. Tap the cleanliness button to go to the bathroom!", Bubble);
             game.Run("click " + UiGame.Hud + "Hideable/Purity");
             game.Run("click Bathroom/Washbasin");
             var face = GameHost.Find("Wath/Face").transform.position + new Vector3(0, 0.1f, 1.5f);
@@ -51,18 +51,18 @@ namespace Tests.Ui
             DragTo(Object.FindObjectOfType<Brush>().gameObject, face + new Vector3(0.3f, 0, 0));
             game.Run("click UiController/SubstateBack(Clone)/Back");
 
-            Assert.Equal("TUTORIAL_BATHTUB", Bubble);
+            Assert.Equal("Now tap the bathtub to give Kesha a bath!", Bubble);
             game.Run("click Bathroom/Bathtub");
             DragTo(Object.FindObjectOfType<Soap>().gameObject, new Vector3(-1, -1, 1.5f));
             DragTo(Object.FindObjectOfType<Shower>().gameObject, new Vector3(-1, 1, 2));
             game.Run("frames 1");
 
-            Assert.Equal("TUTORIAL_BEDROOM", Bubble);
+            Assert.Equal("Kesha is tired. Tap the energy button to go to the bedroom!", Bubble);
             game.Run("click UiController/SubstateBack(Clone)/Back");
-            Assert.Equal("TUTORIAL_BEDROOM", Bubble);
+            Assert.Equal("Kesha is tired. Tap the energy button to go to the bedroom!", Bubble);
             game.Run("click " + UiGame.Hud + "Hideable/Fatigue");
             game.Run("frames 1");
-            Assert.Equal("TUTORIAL_LAMP", Bubble);
+            Assert.Equal("Tap the lamp to put Kesha to sleep!", Bubble);
             Assert.True(UiGame.State.Fatigue.InBed);
             game.Run("click Bedroom/Lamp/Lamp_1(Clone)");
 
