@@ -59,6 +59,8 @@ namespace Host
                 case "pause": StandInHost.Pause(); break;
                 case "resume": StandInHost.Resume(); break;
                 case "quit": StandInHost.Quit(); break;
+                case "web": var shown = StandInHost.SendWebViewMessage(words[1]); StandInHost.Frame(); return shown == 0 ? "no web page is shown\n" : "";
+                case "network": StandInHost.Reachability = words[1] == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; break;
                 default: throw new ArgumentException("Unknown command " + words[0]);
             }
             return "";
