@@ -6,22 +6,15 @@ using Xunit;
 
 namespace Tests.Economy
 {
-    // The cross-promo showcase: its file set comes from a local folder standing in for the CDN.
+    // The cross-promo showcase: its file set comes from the promo server's files (stubs/Servers) read from a file:// root.
     public class MarketTests : EconomyTest
     {
-        private readonly string _cdn = Path.Combine(Path.GetTempPath(), "mybear-tests", System.Environment.ProcessId.ToString(), "cdn");
+        private static readonly string Servers = Path.Combine(System.AppContext.BaseDirectory, "Servers");
 
-        private string Market { get { return Path.Combine(_cdn, Application.bundleIdentifier, "Market"); } }
-
-        private void StartWithCdn()
+        private static void Root(string root)
         {
-            Directory.CreateDirectory(Path.Combine(Market, "en"));
-            File.WriteAllText(Path.Combine(Market, "android_files.json"), "{ \"index.html\": 1, \"logo.png\": 2 }");
-            File.WriteAllText(Path.Combine(Market, "index.html"), "<p class=\"ru\">games</p>");
-            File.WriteAllText(Path.Combine(Market, "en", "logo.png"), "png");
-            Start();
             typeof(LoadingMarket).GetField("_root", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                .SetValue(Controller<LoadingMarket>(), "file://" + _cdn);
+                .SetValue(Controller<LoadingMarket>(), "file://" + root);
         }
 
         // The showcase minigame's button.
@@ -36,16 +29,17 @@ namespace Tests.Economy
         [Fact]
         public void TheShowcaseDownloadsItsFilesShowsThePageAndOpensTheChosenGame()
         {
-            StartWithCdn();
+            Start();
+            Root(Servers);
             ShowMarket();
 
-            Assert.Equal("<p class=\"en\">games</p>", File.ReadAllText(Saved("index.html")));
-            Assert.Equal("png", File.ReadAllText(Saved("logo.png")));
+            Assert.Contains("<html class=\"en\">", File.ReadAllText(Saved("index.html")));
+            Assert.Equal(File.ReadAllBytes(Path.Combine(Servers, Application.bundleIdentifier, "Market", "en", "game.png")), File.ReadAllBytes(Saved("game.png")));
             var page = Object.FindObjectsOfType<UniWebView>().Single();
             Assert.Equal("file://" + Saved("index.html"), page.url);
             Assert.NotNull(Ui("MarketWindow(Clone)"));
 
-            Assert.Equal(1, StandInHost.SendWebViewMessage("com.studio.other"));
+            Game.Run("web com.studio.other");
             Game.Run("wait 0.2");
             Assert.Contains("market://details?id=com.studio.other", StandInHost.OpenedUrls);
             Assert.Null(Ui("MarketWindow(Clone)"));
@@ -55,10 +49,10 @@ namespace Tests.Economy
         [Fact]
         public void ClosingThePageClosesTheShowcase()
         {
-            StartWithCdn();
+            Start();
+            Root(Servers);
             ShowMarket();
-            StandInHost.SendWebViewMessage("close");
-            Game.Run("frames 2");
+            Game.Run("web close");
             Assert.Null(Ui("MarketWindow(Clone)"));
             Assert.Empty(Object.FindObjectsOfType<UniWebView>());
             Assert.Empty(StandInHost.OpenedUrls);
@@ -67,16 +61,18 @@ namespace Tests.Economy
         [Fact]
         public void FilesWhoseVersionDidNotRiseAreNotFetchedAgain()
         {
-            StartWithCdn();
+            Start();
+            Root(Servers);
             ShowMarket();
-            StandInHost.SendWebViewMessage("close");
-            File.WriteAllText(Path.Combine(Market, "android_files.json"), "{ \"index.html\": 2, \"logo.png\": 2 }");
-            File.WriteAllText(Path.Combine(Market, "index.html"), "<p>new</p>");
-            File.Delete(Path.Combine(Market, "en", "logo.png"));
+            Game.Run("web close");
+            var cdn = Path.Combine(StandInHost.PersistentDataPath, "cdn");
+            var market = Directory.CreateDirectory(Path.Combine(cdn, Application.bundleIdentifier, "Market")).FullName;
+            File.WriteAllText(Path.Combine(market, "android_files.json"), "{ \"index.html\": 2, \"game.png\": 1 }");
+            File.WriteAllText(Path.Combine(market, "index.html"), "<p>new</p>");
+            Root(cdn);
 
             ShowMarket();
             Assert.Equal("<p>new</p>", File.ReadAllText(Saved("index.html")));
-            Assert.Equal("png", File.ReadAllText(Saved("logo.png")));
             Assert.NotNull(Ui("MarketWindow(Clone)"));
             Assert.Empty(StandInHost.Errors);
         }
@@ -85,7 +81,7 @@ namespace Tests.Economy
         public void OfflineTheShowcaseSaysThereIsNoInternet()
         {
             Start();
-            StandInHost.Reachability = NetworkReachability.NotReachable;
+            Game.Run("network off");
             ShowMarket();
             Assert.Equal(UnityUi.Localization.Localization.Get("MESSAGE_NO_INTERNET"), Text("ErrorWindow(Clone)/Message"));
             Assert.Null(Ui("MarketWindow(Clone)"));

@@ -11,7 +11,6 @@ namespace Tests.Media
     public class AdsTests : MediaTest
     {
         private const string Banner = "UiController/BannerRoot/Banner(Clone)";
-        private const string Open = "{\"Enabled\":true,\"MaxBannersPerSession\":3}";
 
         private void GoTo(string room)
         {
@@ -19,49 +18,32 @@ namespace Tests.Media
         }
 
         [Fact]
-        public void TheAdServerLetsTheGameShowAds()
+        public void TheAdServersBannerShowsOnEveryRoomChangeButTheFirstAndOpensItsPageOrCloses()
         {
             SavedGame();
             Assert.False(QuaroLorMain.Instance.CanShowAnything());
-            AdServer(Open);
+            AdServer();
             Assert.True(QuaroLorMain.Instance.CanShowAnything());
             Assert.True(File.Exists(DataFile("QuaroLor/b1.png")));
-        }
-
-        [Fact]
-        public void AnAdShowsInTheBannerRootOnEveryRoomChangeButTheFirst()
-        {
-            SavedGame();
-            AdServer(Open);
             GoTo("Bedroom");
             Assert.Null(GameObject.Find(Banner));
             GoTo("Bathroom");
-            var picture = Find<RawImage>(Banner + "/Picture").texture;
-            Assert.Equal(4, picture.width);
-            Assert.Empty(StandInHost.Errors);
-        }
-
-        [Fact]
-        public void ABannerClickOpensItsPageAndItsCloseButtonTakesItAway()
-        {
-            SavedGame();
-            AdServer(Open);
-            GoTo("Bedroom");
-            GoTo("Bathroom");
+            Assert.Equal(4, Find<RawImage>(Banner + "/Picture").texture.width);
             Game.Run("click " + Banner + "/Picture");
             Assert.Contains("https://studio.example/b1", StandInHost.OpenedUrls);
             Game.Run("click " + Banner + "/Close");
             Assert.Null(GameObject.Find(Banner));
+            Assert.Empty(StandInHost.Errors);
         }
 
         [Fact]
         public void WithoutAConnectionABannerClickOpensNothing()
         {
             SavedGame();
-            AdServer(Open);
+            AdServer();
             GoTo("Bedroom");
             GoTo("Bathroom");
-            StandInHost.Reachability = NetworkReachability.NotReachable;
+            Game.Run("network off");
             Game.Run("click " + Banner + "/Picture");
             Assert.Empty(StandInHost.OpenedUrls);
         }
@@ -88,7 +70,7 @@ namespace Tests.Media
         public void NoAdsOnceTheServerTurnsThemOff()
         {
             SavedGame();
-            AdServer(Open);
+            AdServer();
             AdServer("{\"Enabled\":false}");
             Assert.False(QuaroLorMain.Instance.CanShowAnything());
             GoTo("Bedroom");

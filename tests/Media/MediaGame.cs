@@ -58,17 +58,15 @@ namespace Tests.Media
             return GameHost.Find(path).GetComponent<T>();
         }
 
-        // An ad server in the data folder answering the frequency settings and a list of one picture banner; the game's
-        // ad system is pointed at it (its server setting) and re-reads it when the player comes back to the game.
-        protected void AdServer(string frequency)
+        // The ad server's files (stubs/Servers/QuaroLor) in the data folder, with other frequency settings where given;
+        // the game's ad system is pointed at it (its server setting) and re-reads it when the player comes back to the game.
+        protected void AdServer(string frequency = null)
         {
             var folder = DataFile("adserver");
             Directory.CreateDirectory(folder);
-            File.WriteAllText(Path.Combine(folder, "frequency.json"), frequency);
-            File.WriteAllText(Path.Combine(folder, "banners.json"), "[{\"Id\":\"b1\",\"Picture\":\"b1.png\",\"Url\":\"https://studio.example/b1\"}]");
-            var png = new byte[33];
-            new byte[] { 137, 80, 78, 71, 13, 10, 26, 10, 0, 0, 0, 13, 73, 72, 68, 82, 0, 0, 0, 4, 0, 0, 0, 2 }.CopyTo(png, 0);
-            File.WriteAllBytes(Path.Combine(folder, "b1.png"), png);
+            foreach (var file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Servers", "QuaroLor")))
+                File.Copy(file, Path.Combine(folder, Path.GetFileName(file)), true);
+            if (frequency != null) File.WriteAllText(Path.Combine(folder, "frequency.json"), frequency);
             typeof(QuaroLor.QuaroLorMain).GetField("_serverUrl", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                 .SetValue(QuaroLor.QuaroLorMain.Instance, new Uri(folder).AbsoluteUri);
             Game.Run("pause");
