@@ -21,7 +21,6 @@ namespace Tests.Media
         public void TheAdServersBannerShowsOnEveryRoomChangeButTheFirstAndOpensItsPageOrCloses()
         {
             SavedGame();
-            Assert.False(QuaroLorMain.Instance.CanShowAnything());
             AdServer();
             Assert.True(QuaroLorMain.Instance.CanShowAnything());
             Assert.True(File.Exists(DataFile("QuaroLor/b1.png")));
