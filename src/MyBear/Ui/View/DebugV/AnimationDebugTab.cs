@@ -28,7 +28,7 @@ namespace MyBear.UI.View.DebugV {
             foreach (var triggerParam in triggerParams) {
                 var trigger = Instantiate(_triggerButton, _root);
                 var parameterName = triggerParam.name;
-                trigger.GetComponentInChildren<Text>().text = parameterName;
+                trigger.GetComponentInChildren<Text>(true).text = parameterName;
                 trigger.onClick.AddListener(() => { ActivateTrigger(parameterName); });
 
                 trigger.gameObject.SetActive(true);
@@ -43,7 +43,7 @@ namespace MyBear.UI.View.DebugV {
                 for (var i = 0; i < countTriggers; i++) {
                     var index = i;
                     var trigger = Instantiate(_triggerButton, _root);
-                    trigger.GetComponentInChildren<Text>().text = $"IBird event {i}";
+                    trigger.GetComponentInChildren<Text>(true).text = $"IBird event {i}";
                     trigger.onClick.AddListener(() => CallInteractiveBirdEvent(birdsController, index));
 
                     trigger.gameObject.SetActive(true);
