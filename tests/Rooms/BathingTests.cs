@@ -101,14 +101,23 @@ namespace Tests.Rooms
             Assert.Empty(StandInHost.Errors);
         }
 
+        private static bool BearIn(string state)
+        {
+            return Animator.StringToHash("Body_anim." + state) == Bear.Animator.GetCurrentAnimatorStateInfo(0).fullPathHash;
+        }
+
         [Fact]
         public void TappingTheLatheredBearShakesTheLatherOff()
         {
             StartInBathroom(40);
             Game.Run("click Bathroom/Bathtub");
             Soap();
+            Assert.True(BearIn("is_soaped"));
 
-            Game.Run("click Bath/AgeSlot1/Kesha/Belly");
+            // Once the soap is back in its place, a finger on the belly, below the middle of the screen.
+            Game.Run("wait 0.5");
+            Game.Run("touch 540 780");
+            Assert.True(BearIn("shaking"));
             Assert.True(Bear.Handler["Shaking"]);
             Assert.False(Bear.Handler["Is_soaped"]);
             Assert.Equal(0, Suds.Count);

@@ -86,6 +86,7 @@ namespace Tests.Rooms
             Feed(0);
             Assert.Equal(60, State.Hunger.Value);
             Assert.True(Bear.Handler["Eating"]);
+            Assert.Equal(Animator.StringToHash("Body_anim.eating"), Bear.Animator.GetCurrentAnimatorStateInfo(0).fullPathHash);
             Assert.Equal("apple", Assert.Single(Food).Id);
             Assert.Equal("", Plates[0].Eat.Text.text);
             Assert.Equal(3, Object.FindObjectsOfType<PlateEat>().Length);
