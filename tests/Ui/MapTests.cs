@@ -64,10 +64,12 @@ namespace Tests.Ui
             Assert.NotNull(GameObject.Find(Map + "L1/marker"));
             Assert.NotNull(GameObject.Find(Map + "L1/bgReceived"));
             Assert.Equal(levels.ColorTextReceived, UiGame.Find<Text>(Map + "L1/textLevel").color);
+            Assert.Equal("1", UiGame.Find<Text>(Map + "L1/textLevel").text);
             Assert.Null(GameObject.Find(Map + "L2/marker"));
             Assert.NotNull(GameObject.Find(Map + "L2/bgNotReceived"));
             Assert.Null(GameObject.Find(Map + "L2/bgReceived"));
             Assert.Equal(levels.ColorTextNonReceived, UiGame.Find<Text>(Map + "L2/textLevel").color);
+            Assert.Equal("2", UiGame.Find<Text>(Map + "L2/textLevel").text);
             Assert.NotNull(GameObject.Find(Map + "L2/SingleChest"));
         }
     }
