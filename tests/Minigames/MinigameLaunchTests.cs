@@ -12,7 +12,9 @@ namespace Tests.Minigames
         public void TheConsoleListsTheMinigamesByIndexGamesBeforeShowcasesAndAButtonStartsItsGame()
         {
             StartGame();
-            Game.Run("click MinigamesConsole");
+            // Once the start's fader is gone, a finger on the console, above the bear and to its right on the screen.
+            Game.Run("wait 1");
+            Game.Run("touch 872 1292");
 
             var buttons = Object.FindObjectsOfType<MinigameButtonView>();
             Assert.Equal(new[] { "MG_MEMORY", "MG_BIRDS", "MG_LABYRINTH", "MG_MORE_GAMES", "MG_RUNNER" }, buttons.Select(b => b.Text.text));

@@ -37,7 +37,7 @@ namespace Tests.Minigames
 
         protected void Open(string minigame)
         {
-            Game.Run("click MinigamesConsole");
+            Game.Run("click Playroom/Console");
             Click(UnityEngine.Object.FindObjectsOfType<MinigameButtonView>().First(b => b.Minigame.Name == minigame).Button);
         }
 
