@@ -162,6 +162,9 @@ namespace Tests.Progress
             Assert.Equal(7, Provider.Money.GetMoneyVal(Currencies.Hard));
             Assert.Empty(State.UpgradeParams.TimeUpgrades);
             Assert.True(State.UpgradeParams.AvailableItemsContains("computer_2"));
+            // The window follows at once: no timer mark on the category, no price on the finish button.
+            Assert.False(UiObject("PlayRoomUpgradeUi(Clone)/Computer/Time").activeSelf);
+            Assert.Equal("", UiObject("PlayRoomUpgradeUi(Clone)/TimeGrade/Text").GetComponent<UnityEngine.UI.Text>().text);
             Assert.Empty(StandInHost.Errors);
         }
 

@@ -3,7 +3,8 @@
  * of a running timed upgrade), the selected item's description, its on/off toggle that places it
  * in the room, the buy and upgrade buttons, its bonus, the level or album lock, and the timer of a
  * running timed upgrade with the button that finishes it for hard currency (the button stays shown, usable only
- * while an upgrade runs: the controller writes its price into it as soon as one starts). Browsing and buying go
+ * while an upgrade runs: the controller writes its price into it as soon as one starts, and it is emptied once the
+ * item runs none). The timer marks and the price follow every state the controller reports. Browsing and buying go
  * through EnviromentUpgradeController. Kesha, the chest and the hints are hidden while the window
  * is open; on close the saved items are put back in their slots.
  */
@@ -104,12 +105,6 @@ namespace MyBear.UI.View
         {
             _categorySelected = true;
             SetState(EnviromentUpgradeController.InitAfterLocViewOpen(this, category, id, showEffects, isNewWindow));
-            var timeGrade = EnviromentUpgradeController.GetLocTimeGrade();
-            foreach (var categoryView in _categories)
-            {
-                SetTimeGradeEffect(categoryView.Category, timeGrade != null && timeGrade.Category == categoryView.Category);
-            }
-
             SetNewItemsCounts();
         }
 
@@ -160,10 +155,21 @@ namespace MyBear.UI.View
             BuyButton.gameObject.SetActive(state.State == UpgradeStateEnum.NotAvailable && !upgrade);
             _buttonUpgrade.gameObject.SetActive(state.State == UpgradeStateEnum.NotAvailable && upgrade);
             TimeGradeButton.interactable = inProgress;
+            if (!inProgress)
+            {
+                TimeGradeButton.GetComponentInChildren<Text>(true).text = string.Empty;
+            }
+
             _timerView.gameObject.SetActive(inProgress);
             if (inProgress)
             {
                 EnviromentUpgradeController.InitTimer(_timerView);
+            }
+
+            var timeGrade = EnviromentUpgradeController.GetLocTimeGrade();
+            foreach (var categoryView in _categories)
+            {
+                SetTimeGradeEffect(categoryView.Category, timeGrade != null && timeGrade.Category == categoryView.Category);
             }
         }
 
