@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Config.MyBearConfig.DefferredOffer;
 using MyBear.Config.Purchases;
 using MyBear.DefferedOffer;
@@ -85,11 +86,35 @@ namespace Tests.Economy
         }
 
         [Fact]
+        public void TheWardrobesBeginnerPackFailsUnpaidAndGrantsNothing()
+        {
+            const string Gate = "ParentalRoot/ParentalWindow(Clone)/";
+            Start();
+            Click("MainInterface(Clone)/Wardrobe");
+            Click("CustomizationWindow(Clone)/Hat");
+            for (var i = 0; i < 4; i++) Click("CustomizationWindow(Clone)/buttonRight");
+            Click("CustomizationWindow(Clone)/buttonPurchseBlocked");
+            Assert.Equal("$0.99", Text("BeginnerPackWindow(Clone)/Price"));
+
+            Click("BeginnerPackWindow(Clone)/Buy");
+            var factors = Text(Gate + "question").Split(' ');
+            var product = (int.Parse(factors[0]) * int.Parse(factors[2])).ToString();
+            Click(Gate + new[] { "Answer1", "Answer2", "Answer3" }.First(a => Text(Gate + a + "/Text") == product));
+            Assert.Equal(UnityUi.Localization.Localization.Get("PURCHASE_FAILED"), Text("ErrorWindow(Clone)/Message"));
+            Assert.Null(Ui("BeginnerPackWindow(Clone)/Accept"));
+            Assert.Equal(10, Hard);
+            Assert.Equal(50, Soft);
+            Assert.DoesNotContain("hat_bundle", State.ItemsParams.ClothesParams.AvailableItems);
+            Assert.False(PlayerPrefs.HasKey("beginner_pack"));
+            Assert.Empty(StandInHost.Errors);
+        }
+
+        [Fact]
         public void NothingIsRestoredFromTheUnpaidStoreAtStart()
         {
             Start();
             Assert.Equal(1f, State.MinigamesParams.SoftMultiplier);
-            Assert.DoesNotContain("hat_star", State.ItemsParams.ClothesParams.AvailableItems);
+            Assert.DoesNotContain("hat_bundle", State.ItemsParams.ClothesParams.AvailableItems);
         }
 
         [Fact]
