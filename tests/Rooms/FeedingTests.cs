@@ -63,6 +63,35 @@ namespace Tests.Rooms
         }
 
         [Fact]
+        public void AFoodIsBoughtInAStoreOfTheFoodSquare()
+        {
+            const string Square = "UiController/FoodSquareWindow(Clone)/";
+            Start(s =>
+            {
+                s.CharacterParams.Experience.Level = 2;
+                s.ItemsParams.FoodParams.AddNewStore("bakery");
+            });
+            Game.Run("click Playroom/KitchenDoor");
+            Click(Plates[1].Eat.gameObject);
+            var stores = Get<MyBear.UI.ConfigProviderProxy>("ConfigProvider").ConfigProvider.EatConfig.FoodStores;
+            Assert.Same(stores[1].StoreSprite, Get<UnityEngine.UI.Image>(Square + "bakery").sprite);
+            Assert.Same(stores[2].LockSprite, Get<UnityEngine.UI.Image>(Square + "pharmacy").sprite);
+            Assert.NotNull(GameObject.Find(Square + "bakery/New"));
+            Assert.Null(GameObject.Find(Square + "fruits/New"));
+
+            Game.Run("click " + Square + "bakery");
+            Assert.False(State.GameState.ItemsParams.FoodParams.NewStoresContains("bakery"));
+            Assert.Equal("bakery", Get<UnityEngine.UI.Text>("UiController/FoodMarketWindow(Clone)/Title").text);
+            Game.Run("click UiController/FoodMarketWindow(Clone)/Products/Product(Clone)");
+            Assert.Equal("pizza", Assert.Single(Food).Id);
+            Assert.Equal(0, State.GameState.Money.GetMoneyVal(MyBear.Store.Currencies.Hard));
+            Game.Run("click UiController/FoodMarketWindow(Clone)/buttonClose");
+            Assert.NotNull(GameObject.Find(Square + "bakery"));
+            Assert.Null(GameObject.Find(Square + "bakery/New"));
+            Assert.Empty(StandInHost.Errors);
+        }
+
+        [Fact]
         public void MoreFoodsThanPlatesScrollWithTheTableButtons()
         {
             StartInKitchen(40, "apple", "pizza", "milk", "cake");
