@@ -27,9 +27,9 @@ namespace Tests.Progress
             var rows = OpenLevel2Rewards();
             var icons = Any("ConfigProvider").GetComponent<MyBear.UI.ConfigProviderProxy>().ConfigProvider.CustomizationIconConfig.Icons;
 
-            Assert.Equal(new[] { "1 sticker pack", "cap_red", "floor_carpet" }, rows.Select(r => r.Find("text").GetComponent<Text>().text));
-            Assert.Same(icons[(int)MyBear.ItemViewers.Categories.Hat], rows[1].Find("image").GetComponent<Image>().sprite);
-            Assert.Same(icons[(int)MyBear.ItemViewers.Categories.Floor], rows[2].Find("image").GetComponent<Image>().sprite);
+            Assert.Equal(new[] { "1 sticker pack", "bakery", "cap_red", "floor_carpet" }, rows.Select(r => r.Find("text").GetComponent<Text>().text));
+            Assert.Same(icons[(int)MyBear.ItemViewers.Categories.Hat], rows[2].Find("image").GetComponent<Image>().sprite);
+            Assert.Same(icons[(int)MyBear.ItemViewers.Categories.Floor], rows[3].Find("image").GetComponent<Image>().sprite);
         }
 
         [Fact]
@@ -37,7 +37,7 @@ namespace Tests.Progress
         {
             Start();
             var rows = OpenLevel2Rewards();
-            StandInHost.Click(rows[2].gameObject);
+            StandInHost.Click(rows[3].gameObject);
             Game.Run("frames 2");
 
             Assert.Null(GameObject.Find(LevelWindow));
@@ -55,7 +55,7 @@ namespace Tests.Progress
         {
             Start();
             var rows = OpenLevel2Rewards();
-            StandInHost.Click(rows[1].gameObject);
+            StandInHost.Click(rows[2].gameObject);
             Game.Run("frames 2");
 
             Assert.Equal(EnviromentEnum.Customroom, Any("EnvironmentStateController").GetComponent<MyBear.EnvironmentStateController>().CurrentState);
