@@ -25,9 +25,9 @@ namespace Tests
                 if (field.GetValue(null) is IList list) list.Clear();
                 else field.SetValue(null, field.FieldType.IsValueType ? System.Activator.CreateInstance(field.FieldType) : null);
             }
-            StandInHost.PersistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "mybear-tests", System.Environment.ProcessId.ToString(), GetType().Name);
-            if (System.IO.Directory.Exists(StandInHost.PersistentDataPath))
-                System.IO.Directory.Delete(StandInHost.PersistentDataPath, true);
+            var data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "mybear-tests", System.Environment.ProcessId.ToString(), GetType().Name);
+            if (System.IO.Directory.Exists(data)) System.IO.Directory.Delete(data, true);
+            StandInHost.PersistentDataPath = data;
         }
     }
 }

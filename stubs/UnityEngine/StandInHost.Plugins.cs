@@ -42,7 +42,8 @@ namespace UnityEngine
 
         // ---- the unbiased clock ----
 
-        // The UTC instant the player started (now, on each Reset); UnbiasedTime.Now() adds game time and AdvanceClock.
+        // The UTC instant the player started (now, on each Reset, or the reading kept in the data folder when that is later);
+        // UnbiasedTime.Now() adds game time and AdvanceClock.
         public static DateTime ClockStart
         {
             get { return UnbiasedTime.start; }

@@ -36,9 +36,15 @@ namespace UnityEngine
             for (int i = 0; i < count && !QuitRequested; i++) Frame();
         }
 
-        // Runs frames until the given span of game time has passed.
+        // Runs frames until the given span of game time has passed; while the player is paused (a phone in the background)
+        // it runs none and only moves the device clock forward.
         public static void Wait(float seconds)
         {
+            if (_paused)
+            {
+                AdvanceClock(TimeSpan.FromSeconds(seconds));
+                return;
+            }
             var until = UnityEngine.Time.time + seconds - FrameTime / 2;
             while (UnityEngine.Time.time < until && !QuitRequested) Frame();
         }
@@ -55,7 +61,7 @@ namespace UnityEngine
         public static string PersistentDataPath
         {
             get { return Application.persistentDataPath; }
-            set { Application.persistentDataPath = value; PlayerPrefs.Reload(); }
+            set { Application.persistentDataPath = value; PlayerPrefs.Reload(); UnbiasedTime.Restore(); }
         }
 
         public static string StreamingAssetsPath { get { return Application.streamingAssetsPath; } set { Application.streamingAssetsPath = value; } }
@@ -72,14 +78,27 @@ namespace UnityEngine
 
         public static bool QuitRequested { get { return Application.quitRequested; } }
 
-        public static void Pause() { Engine.ApplicationPause(true); }
+        private static bool _paused;
 
-        public static void Resume() { Engine.ApplicationPause(false); }
+        // Pausing and quitting keep the device clock's reading in the data folder (see UnbiasedTime).
+        public static void Pause()
+        {
+            _paused = true;
+            Engine.ApplicationPause(true);
+            UnbiasedTime.Keep();
+        }
+
+        public static void Resume()
+        {
+            _paused = false;
+            Engine.ApplicationPause(false);
+        }
 
         // The player quits: OnApplicationQuit, every object destroyed, PlayerPrefs saved.
         public static void Quit()
         {
             Engine.ApplicationQuit();
+            UnbiasedTime.Keep();
             Application.quitRequested = true;
         }
 
@@ -186,6 +205,7 @@ namespace UnityEngine
             Resources.registered.Clear();
             Application.openedUrls.Clear();
             Application.quitRequested = false;
+            _paused = false;
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             PlayerPrefs.Reload();
             Random.generator = new System.Random(0);

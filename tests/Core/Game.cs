@@ -30,16 +30,15 @@ namespace Tests.Core
         }
 
         // A game whose tutorial is done: a new game marks it done (as its last step does), the player quits (the game
-        // saves) and starts again on that save right away. 'change' alters the state before the quit.
+        // saves) and starts again on that save right away, the device clock going on from the quit. 'change' alters the
+        // state before the quit.
         public static GameHost AfterTutorial(Action<GameState> change = null)
         {
             Start();
             State.TuttorialComplete = true;
             change?.Invoke(State);
-            var quitAt = UnbiasedTime.Instance.Now();
             StandInHost.Quit();
             var game = new GameHost(StandInHost.PersistentDataPath);
-            StandInHost.ClockStart = quitAt;
             game.Run("frames 90");
             return game;
         }

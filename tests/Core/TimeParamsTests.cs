@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using Xunit;
 
@@ -62,10 +61,11 @@ namespace Tests.Core
             Assert.False(PlayerPrefs.HasKey("TimeKey"));
         }
 
+        // The game in the background: no frames run while paused, only the device clock moves on.
         private static void Away(Host.GameHost game, int minutes)
         {
             game.Run("pause");
-            StandInHost.AdvanceClock(TimeSpan.FromMinutes(minutes));
+            game.Run("wait " + minutes * 60);
             game.Run("resume");
         }
     }

@@ -113,7 +113,7 @@ namespace Tests.Economy
             Assert.Equal(2, Chests.AvailableTimeChest.Count);
 
             Game.Run("pause");
-            StandInHost.AdvanceClock(TimeSpan.FromMinutes(61));
+            Game.Run("wait 3660");
             Game.Run("resume");
             Assert.Equal(3, Chests.AvailableTimeChest.Count);
         }
