@@ -1,5 +1,6 @@
 // Stand-in for Master Audio (DarkTonic.MasterAudio): nothing is heard; it records which sound groups and playlists play
-// and at what volume, on game time. A sound plays for MasterAudio.SoundLength seconds (no group loops).
+// and at what volume, on game time. A sound plays for MasterAudio.SoundLength seconds (no group loops). A muted mixer
+// plays no sound group and a muted playlist no music (PersistentAudioSettings).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -84,7 +85,7 @@ namespace DarkTonic.MasterAudio
         {
             PlaylistName = playlistName;
             playing = true;
-            Console.WriteLine("[MasterAudio] playlist " + playlistName);
+            if (PersistentAudioSettings.MusicMuted != true) Console.WriteLine("[MasterAudio] playlist " + playlistName);
         }
 
         public void FadeToVolume(float targetVolume, float fadeTime, Action callback)
@@ -96,9 +97,9 @@ namespace DarkTonic.MasterAudio
     // Mute switches kept in PlayerPrefs; unset reads as null.
     public static class PersistentAudioSettings
     {
-        public static bool? MusicMuted { get { return Get("MasterAudio.MusicMuted"); } set { Set("MasterAudio.MusicMuted", value); } }
+        public static bool? MusicMuted { get { return Get("MasterAudio.MusicMuted"); } set { Set("MasterAudio.MusicMuted", value, "playlist"); } }
 
-        public static bool? MixerMuted { get { return Get("MasterAudio.MixerMuted"); } set { Set("MasterAudio.MixerMuted", value); } }
+        public static bool? MixerMuted { get { return Get("MasterAudio.MixerMuted"); } set { Set("MasterAudio.MixerMuted", value, "mixer"); } }
 
         private static bool? Get(string key)
         {
@@ -106,7 +107,11 @@ namespace DarkTonic.MasterAudio
             return v < 0 ? (bool?)null : v == 1;
         }
 
-        private static void Set(string key, bool? value) { PlayerPrefs.SetInt(key, value == null ? -1 : value.Value ? 1 : 0); }
+        private static void Set(string key, bool? value, string what)
+        {
+            PlayerPrefs.SetInt(key, value == null ? -1 : value.Value ? 1 : 0);
+            Console.WriteLine("[MasterAudio] " + what + (value == true ? " muted" : " unmuted"));
+        }
     }
 
     // The record the stand-in keeps: groups by name, running volume fades and every sound started.
@@ -144,6 +149,7 @@ namespace DarkTonic.MasterAudio
 
         internal static void Play(string name, float delay, Transform follow)
         {
+            if (PersistentAudioSettings.MixerMuted == true) return;
             var list = Group(name).groupVariations;
             var v = list.FirstOrDefault(x => !x.IsPlaying);
             if (v == null) list.Add(v = new SoundGroupVariation());

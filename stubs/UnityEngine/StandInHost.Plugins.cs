@@ -21,12 +21,12 @@ namespace UnityEngine
 
         public static float SoundGroupVolume(string group) { return Sounds.Group(group).volume; }
 
-        // The playlist playing (null when none) and its volume.
+        // The playlist playing (null when none or muted) and its volume.
         public static string Playlist { get { return PlaylistPlaying()?.PlaylistName; } }
 
         public static float PlaylistVolume { get { return PlaylistPlaying()?._playlistVolume ?? 0f; } }
 
-        private static PlaylistController PlaylistPlaying() { return Object.FindObjectsOfType<PlaylistController>().FirstOrDefault(p => p.playing); }
+        private static PlaylistController PlaylistPlaying() { return Object.FindObjectsOfType<PlaylistController>().FirstOrDefault(p => p.playing && PersistentAudioSettings.MusicMuted != true); }
 
         // ---- analytics (AppMetrica, Flurry) ----
 

@@ -2,7 +2,6 @@ using System.Linq;
 using DarkTonic.MasterAudio;
 using UnityEngine;
 using Xunit;
-using AudioSettings = DRARITEC.Audio.AudioSettings;
 
 namespace Tests.Media
 {
@@ -54,18 +53,6 @@ namespace Tests.Media
             Assert.True(Until(() => GameObject.Find("Movie/Particles")));
             Game.Run("frames 1");
             Assert.True(Playing("SFX0078_Crash"));
-        }
-
-        [Fact]
-        public void WithTheSoundSwitchedOffTheRocketLandsSilently()
-        {
-            PersistentAudioSettings.MixerMuted = true;
-            PlayerPrefs.Save();
-            NewGame();
-            Assert.True(Until(() => GameObject.Find("UiController/MainInterface(Clone)")));
-            Assert.False(AudioSettings.IsSoundOn());
-            Assert.True(AudioSettings.IsMusicOn());
-            Assert.DoesNotContain(Engine, StandInHost.PlayedSounds);
         }
 
         [Fact]

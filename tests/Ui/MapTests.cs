@@ -10,6 +10,7 @@ namespace Tests.Ui
     {
         private const string Map = "UiController/Map(Clone)/";
 
+        // Switched off, the sound plays no more (not even the game scene's opening sound), and the music stops.
         [Fact]
         public void TheOptionsTabSwitchesTheSoundOffForGood()
         {
@@ -25,6 +26,10 @@ namespace Tests.Ui
             game.Run("click " + UiGame.Hud + "Level");
             Assert.False(UiGame.Find<Toggle>(Map + "OptionsTab/Sound").isOn);
             Assert.True(UiGame.Find<Toggle>(Map + "OptionsTab/Music").isOn);
+            Assert.Empty(StandInHost.PlayedSounds);
+            Assert.Equal("Default", StandInHost.Playlist);
+            game.Run("click " + Map + "OptionsTab/Music");
+            Assert.Null(StandInHost.Playlist);
         }
 
         [Fact]
