@@ -5,6 +5,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -30,10 +31,16 @@ namespace Host
             StandInHost.LoadScene(FirstScene);
         }
 
+        // An active object at a hierarchy path as GameObject.Find takes it, where a part Name[N] is the N-th (from 0) active
+        // child of that name.
         public static GameObject Find(string path)
         {
-            var go = GameObject.Find(path);
-            if (go == null) throw new ArgumentException("No active object at " + path);
+            var m = Regex.Match(path, @"^(?:(.*)/)?([^/]+)\[(\d+)\](?:/(.*))?$");
+            var go = !m.Success ? GameObject.Find(path)
+                : (m.Groups[1].Success ? Find(m.Groups[1].Value).transform.Cast<Transform>().Select(t => t.gameObject) : StandInHost.RootObjects)
+                    .Where(g => g.activeInHierarchy && g.name == m.Groups[2].Value).ElementAtOrDefault(int.Parse(m.Groups[3].Value));
+            if (go != null && m.Groups[4].Success) go = go.transform.Find(m.Groups[4].Value)?.gameObject;
+            if (go == null || !go.activeInHierarchy) throw new ArgumentException("No active object at " + path);
             return go;
         }
 
@@ -50,6 +57,8 @@ namespace Host
                 case "click": StandInHost.Click(Find(words[1])); StandInHost.Frame(); break;
                 case "drag": StandInHost.Drag(Find(words[1]), new Vector2(number(2), number(3))); break;
                 case "touch": Touch(new Vector2(number(1), number(2))); break;
+                case "swipe": StandInHost.Swipe(new Vector2(number(1), number(2)), new Vector2(number(3), number(4))); break;
+                case "type": StandInHost.EnterText(Find(words[1]), string.Join(" ", words.Skip(2))); StandInHost.Frame(); break;
                 case "key": StandInHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1])); StandInHost.Frame(); break;
                 case "call": return Call(Find(words[1]), words[2], words.Skip(3).ToArray());
                 case "tree": return Tree(words.Length > 1 ? Find(words[1]).transform : null);

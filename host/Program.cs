@@ -1,5 +1,6 @@
 // The start: runs the game on the stand-in engine, reading commands (one a line) from a file named on the command line
-// or from standard input, and printing what they answer. The saved game lives in ./save (or --data DIR).
+// or from standard input, and printing what they answer. The saved game lives in ./save (or --data DIR); the microphone
+// hears a 16-bit PCM WAV file named by --mic FILE, or silence.
 using System;
 using System.IO;
 using UnityEngine;
@@ -15,6 +16,7 @@ namespace Host
             for (var i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--data") dataPath = Path.GetFullPath(args[++i]);
+                else if (args[i] == "--mic") StandInHost.MicrophoneWav = Path.GetFullPath(args[++i]);
                 else script = args[i];
             }
             var game = new GameHost(dataPath);

@@ -81,8 +81,23 @@ namespace UnityEngine
         // The drag events go to the nearest IDragHandler; true when there is one.
         public static bool Drag(GameObject go, Vector2 delta, int steps = 5)
         {
-            if (go == null || !go.activeInHierarchy) return false;
-            var start = ScreenPoint(go);
+            return go != null && go.activeInHierarchy && Drag(go, ScreenPoint(go), delta, steps, null);
+        }
+
+        // A finger put down at a screen position, moved by delta over `steps` frames and lifted: the game's touch input
+        // sees it Began, Moved and Ended, and the UI under it a drag.
+        public static bool Swipe(Vector2 position, Vector2 delta, int steps = 5)
+        {
+            SetTouch(0, position, TouchPhase.Began);
+            Frame();
+            var dragged = Drag(PointerAt(position), position, delta, steps, p => SetTouch(0, p, TouchPhase.Moved));
+            SetTouch(0, position + delta, TouchPhase.Ended);
+            Frame();
+            return dragged;
+        }
+
+        private static bool Drag(GameObject go, Vector2 start, Vector2 delta, int steps, Action<Vector2> move)
+        {
             PointerDown(go, start);
             var es = EventSystem.current;
             var data = es.pointer;
@@ -94,6 +109,7 @@ namespace UnityEngine
                 data.delta = delta / steps;
                 data.position += data.delta;
                 Execute<IDragHandler>(target, h => h.OnDrag(data));
+                move?.Invoke(data.position);
                 Frame();
             }
             PointerUp(go, data.position);

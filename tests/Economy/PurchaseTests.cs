@@ -72,8 +72,7 @@ namespace Tests.Economy
             PlayerPrefs.SetInt("hard_500", 1);
             Start();
             OpenTheHardStore();
-            StandInHost.Click(Ui(Store + "/Root").transform.GetChild(1).gameObject);
-            Game.Run("frames 1");
+            Click(Store + "/Root/HardStoreOffer(Clone)[1]");
             // The smallest larger pack not bought yet goes beside it.
             Assert.Equal("500", Text("SpecialOffer(Clone)/Offer0/Count"));
             Assert.Equal("1200", Text("SpecialOffer(Clone)/Offer1/Count"));

@@ -1,5 +1,8 @@
+using System;
+using System.IO;
 using Animation.Character;
 using Controllers.Ui;
+using Host;
 using UnityEngine;
 using Xunit;
 
@@ -47,6 +50,21 @@ namespace Tests.Media
             Assert.True(Until(() => Flag("StopTalking")));
             Assert.False(Output.isPlaying);
             Assert.Empty(StandInHost.Errors);
+        }
+
+        // The start's --mic names the file the microphone hears: Kesha is talking three seconds in.
+        [Fact]
+        public void TheStartHearsTheMicrophoneFileItIsGiven()
+        {
+            SavedGame().Run("quit");
+            var script = DataFile("commands.txt");
+            File.WriteAllText(script, "wait 3.2\ncall VoiceListener/audioSourceOutput AudioSource.get_isPlaying\n");
+            var output = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut(output);
+            try { Program.Main(new[] { script, "--data", StandInHost.PersistentDataPath, "--mic", Wav((1f, 0f, 0f), (1.5f, 0.3f, 400f), (8f, 0f, 0f)) }); }
+            finally { Console.SetOut(console); }
+            Assert.EndsWith("True", output.ToString());
         }
 
         [Fact]

@@ -30,16 +30,11 @@ namespace Tests.Minigames
         }
 
         // A finger put down, moved one way and lifted before the hero has taken its step.
-        private void Swipe(float dx, float dy, int times = 1)
+        private void Swipe(int dx, int dy, int times = 1)
         {
             for (var i = 0; i < times; i++)
             {
-                var start = new Vector2(300, 300);
-                StandInHost.SetTouch(0, start, TouchPhase.Began);
-                Game.Run("frames 1");
-                StandInHost.SetTouch(0, start + new Vector2(dx, dy), TouchPhase.Moved);
-                Game.Run("frames 1");
-                StandInHost.SetTouch(0, start + new Vector2(dx, dy), TouchPhase.Ended);
+                Game.Run("swipe 300 300 " + dx + " " + dy);
                 Game.Run("wait 0.5");
             }
         }
@@ -51,6 +46,14 @@ namespace Tests.Minigames
             Swipe(0, 50, 2);
             Swipe(50, 0, 4);
             Game.Run("wait 2");
+        }
+
+        [Fact]
+        public void ASwipeWalksTheHeroOneCellItsWay()
+        {
+            OpenLabyrinth();
+            Swipe(50, 0);
+            Assert.Equal(new Vector3(100, 0, 0), Hero());
         }
 
         [Fact]

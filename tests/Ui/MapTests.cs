@@ -41,8 +41,7 @@ namespace Tests.Ui
             Assert.Equal("Kesha", UiGame.Find<Text>(Map + "Info/Name").text);
             game.Run("click " + Map + "Info/NameEditButton");
 
-            StandInHost.EnterText(GameHost.Find("UiController/EditName(Clone)"), "Maximilianus");
-            game.Run("frames 1");
+            game.Run("type UiController/EditName(Clone) Maximilianus");
             Assert.Null(GameObject.Find("UiController/EditName(Clone)"));
             Assert.Equal("Maximilian", UiGame.Find<Text>(Map + "Info/Name").text);
             Assert.Equal("Maximilian", UiGame.State.Name);
@@ -53,8 +52,7 @@ namespace Tests.Ui
         public void AnEmptyNameLeavesTheBearsNameAsItWas()
         {
             var game = UiGame.Start();
-            StandInHost.EnterText(GameHost.Find("UiController/EditName(Clone)"), "");
-            game.Run("frames 1");
+            game.Run("type UiController/EditName(Clone)");
             Assert.Null(GameObject.Find("UiController/EditName(Clone)"));
             Assert.Equal("Kesha", UiGame.State.Name);
         }

@@ -24,7 +24,7 @@ namespace Tests.Ui
         public void APlayerTaughtEveryCareFinishesTheTutorialAndReachesTheSecondLevel()
         {
             var game = UiGame.Start();
-            StandInHost.EnterText(GameHost.Find("UiController/EditName(Clone)"), "Teddy");
+            game.Run("type UiController/EditName(Clone) Teddy");
             Assert.Equal("TUTORIAL_SWIPE", Bubble);
             Assert.Equal(19, UiGame.Find<Slider>(UiGame.Hud + "Hideable/Happiness/Slider").value);
             for (var i = 0; i < 5; i++)
