@@ -10,6 +10,7 @@ namespace Tests.Ui
     {
         private const string Map = "UiController/Map(Clone)/";
 
+        // Switched off, the sound plays no more (not even the game scene's opening sound), and the music stops.
         [Fact]
         public void TheOptionsTabSwitchesTheSoundOffForGood()
         {
@@ -25,6 +26,10 @@ namespace Tests.Ui
             game.Run("click " + UiGame.Hud + "Level");
             Assert.False(UiGame.Find<Toggle>(Map + "OptionsTab/Sound").isOn);
             Assert.True(UiGame.Find<Toggle>(Map + "OptionsTab/Music").isOn);
+            Assert.Empty(StandInHost.PlayedSounds);
+            Assert.Equal("Default", StandInHost.Playlist);
+            game.Run("click " + Map + "OptionsTab/Music");
+            Assert.Null(StandInHost.Playlist);
         }
 
         [Fact]
@@ -36,8 +41,7 @@ namespace Tests.Ui
             Assert.Equal("Kesha", UiGame.Find<Text>(Map + "Info/Name").text);
             game.Run("click " + Map + "Info/NameEditButton");
 
-            StandInHost.EnterText(GameHost.Find("UiController/EditName(Clone)"), "Maximilianus");
-            game.Run("frames 1");
+            game.Run("type UiController/EditName(Clone) Maximilianus");
             Assert.Null(GameObject.Find("UiController/EditName(Clone)"));
             Assert.Equal("Maximilian", UiGame.Find<Text>(Map + "Info/Name").text);
             Assert.Equal("Maximilian", UiGame.State.Name);
@@ -48,8 +52,7 @@ namespace Tests.Ui
         public void AnEmptyNameLeavesTheBearsNameAsItWas()
         {
             var game = UiGame.Start();
-            StandInHost.EnterText(GameHost.Find("UiController/EditName(Clone)"), "");
-            game.Run("frames 1");
+            game.Run("type UiController/EditName(Clone)");
             Assert.Null(GameObject.Find("UiController/EditName(Clone)"));
             Assert.Equal("Kesha", UiGame.State.Name);
         }
