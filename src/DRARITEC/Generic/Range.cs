@@ -1,5 +1,6 @@
 /*
- * Ranges written in config cells as "min-max" (or a single number, min = max); no number or more than two throws FormatException.
+ * Ranges written in config cells as "min-max" (or a single number, min = max), either number with its own sign ("-5--3");
+ * no number, an empty side or more than two numbers throws FormatException.
  */
 using System;
 
@@ -13,9 +14,12 @@ namespace DRARITEC.Generic {
             return new Range { Min = int.Parse(parts[0]), Max = int.Parse(parts[parts.Length - 1]) };
         }
 
+        // The separator is the first '-' after the first character: a leading minus, and one right after the separator, is a sign.
         internal static string[] Bounds(string s) {
-            var parts = s.Trim().Split(new[] { '-' }, StringSplitOptions.RemoveEmptyEntries);
-            if (parts.Length < 1 || parts.Length > 2) throw new FormatException("'" + s + "' is not min-max");
+            var t = s.Trim();
+            var i = t.IndexOf('-', Math.Min(1, t.Length));
+            var parts = i < 0 ? new[] { t } : new[] { t.Substring(0, i), t.Substring(i + 1) };
+            if (Array.Exists(parts, p => p.Trim().Length == 0)) throw new FormatException("'" + s + "' is not min-max");
             return parts;
         }
     }
