@@ -1,13 +1,12 @@
-using System.Linq;
 using MyBear.Minigames;
 using UnityEngine;
 using Xunit;
 
 namespace Tests.Minigames
 {
-    // The labyrinth: the hero walks a maze one cell a swipe (a cell is 100 x 100). The first level's maze: the hero at
-    // the top left, a corridor right through a gate to the exit, and below the start a life, then the gate's key. The
-    // second level's: a corridor to the exit with an enemy coming up from below.
+    // The labyrinth: the hero walks a maze one cell a swipe. Each level has its own mazes, played in a random order, two
+    // of them before the next level; the first level's have no enemy, a gate next to the start and its key below, the
+    // second level's an enemy walking up and down a corridor that crosses the hero's way.
     public class LabyrinthTests : MinigameTest
     {
         private const string Window = "UiController/LabyrinthGame(Clone)/";
@@ -17,6 +16,11 @@ namespace Tests.Minigames
             StartGame();
             Open("Labyrinth");
             Game.Run("wait 0.5");
+        }
+
+        private static Labyrinth Labyrinth()
+        {
+            return Object.FindObjectOfType<Labyrinth>();
         }
 
         private static Vector3 Hero()
@@ -29,27 +33,59 @@ namespace Tests.Minigames
             return GameObject.Find(Window + "Hearts").GetComponentsInChildren<Transform>().Length - 1;
         }
 
-        // A finger put down, moved one way and lifted before the hero has taken its step.
-        private void Swipe(float dx, float dy, int times = 1)
+        // The way through the maze on screen, one letter a step (Right, Left, Up, Down); '!' waits for the enemy to
+        // leave the cell of the next step. Each level's mazes are told apart by one cell.
+        private static string Way()
         {
-            for (var i = 0; i < times; i++)
+            var cells = Labyrinth().LabLevelData;
+            if (Labyrinth().LevelIndex == 1) return cells[0, 1].IsFree ? "DDUURRRR" : "RDDLRUURRDDUUR";
+            return cells[2, 0].IsFree ? "RRDDLLRRR!RRRUU" : "RDR!RRRDDR";
+        }
+
+        private static Vector2 Step(char move)
+        {
+            return move == 'R' ? new Vector2(1, 0) : move == 'L' ? new Vector2(-1, 0) : move == 'U' ? new Vector2(0, 1) : new Vector2(0, -1);
+        }
+
+        // A finger put down, moved one way and lifted before the hero has taken its step.
+        private void Swipe(Vector2 direction)
+        {
+            var start = new Vector2(300, 300);
+            StandInHost.SetTouch(0, start, TouchPhase.Began);
+            Game.Run("frames 1");
+            StandInHost.SetTouch(0, start + direction * 50, TouchPhase.Moved);
+            Game.Run("frames 1");
+            StandInHost.SetTouch(0, start + direction * 50, TouchPhase.Ended);
+            Game.Run("wait 0.5");
+        }
+
+        private void Walk(string way)
+        {
+            for (var i = 0; i < way.Length; i++)
             {
-                var start = new Vector2(300, 300);
-                StandInHost.SetTouch(0, start, TouchPhase.Began);
-                Game.Run("frames 1");
-                StandInHost.SetTouch(0, start + new Vector2(dx, dy), TouchPhase.Moved);
-                Game.Run("frames 1");
-                StandInHost.SetTouch(0, start + new Vector2(dx, dy), TouchPhase.Ended);
-                Game.Run("wait 0.5");
+                if (way[i] == '!') WaitForTheEnemyToLeave(Step(way[i + 1]));
+                else Swipe(Step(way[i]));
             }
         }
 
-        private void WalkFirstMaze()
+        // Frame by frame until the enemy, walking away from the cell next to the hero, is a cell and a half from it.
+        private void WaitForTheEnemyToLeave(Vector2 step)
         {
-            Swipe(0, -50, 2);
-            Game.Run("wait 2");
-            Swipe(0, 50, 2);
-            Swipe(50, 0, 4);
+            var cell = new Vector2(Hero().x / Labyrinth().StepRow + step.x, -Hero().y / Labyrinth().StepColumn - step.y);
+            var last = 0f;
+            for (var i = 0; i < 300; i++)
+            {
+                var enemy = Object.FindObjectOfType<EnemyMovement>().transform.localPosition;
+                var distance = Mathf.Max(Mathf.Abs(enemy.x / Labyrinth().StepRow - cell.x), Mathf.Abs(-enemy.y / Labyrinth().StepColumn - cell.y));
+                if (distance >= 1.5f && distance > last) return;
+                last = distance;
+                Game.Run("frames 1");
+            }
+        }
+
+        private void PassMaze()
+        {
+            Walk(Way());
             Game.Run("wait 2");
         }
 
@@ -57,7 +93,7 @@ namespace Tests.Minigames
         public void WalkingTheHeroPastTheGateToTheExitScoresAndBringsTheNextMaze()
         {
             OpenLabyrinth();
-            WalkFirstMaze();
+            PassMaze();
 
             Assert.Equal("10", Text(Window + "Score"));
             Assert.Equal("2", Text(Window + "Money"));
@@ -71,24 +107,42 @@ namespace Tests.Minigames
         public void AClosedGateStopsTheHeroAndShowsTheKeyItNeeds()
         {
             OpenLabyrinth();
-            Swipe(50, 0, 3);
+            Walk("RRR");
 
             Assert.Equal(new Vector3(100, 0, 0), Hero());
             Assert.NotNull(GameObject.Find(Window + "Labyrinth/Field/Hero(Clone)/Bubble/Key1"));
         }
 
+        [Fact]
+        public void TheSecondLevelsMazesArePassedByCrossingTheEnemysCorridorBehindItsBack()
+        {
+            OpenLabyrinth();
+            PassMaze();
+            PassMaze();
+            Assert.Equal(2, Labyrinth().LevelIndex);
+            PassMaze();
+            PassMaze();
+
+            Assert.Equal(3, Labyrinth().LevelIndex);
+            Assert.Equal("40", Text(Window + "Score"));
+            Assert.Empty(StandInHost.Errors);
+        }
+
+        // The hero walks into the cell the enemy's corridor crosses and waits there.
         private void CaughtByTheEnemy()
         {
             var hearts = Hearts();
-            for (var i = 0; i < 40 && Hearts() == hearts; i++) Swipe(50, 0);
+            var way = Way();
+            Walk(way.Substring(0, way.IndexOf('!') + 2).Replace("!", ""));
+            for (var i = 0; i < 40 && Hearts() == hearts; i++) Game.Run("wait 0.1");
         }
 
         [Fact]
         public void AnEnemyThatCatchesTheHeroCostsAHeartAndSendsItBackToTheStart()
         {
             OpenLabyrinth();
-            WalkFirstMaze();
-            WalkFirstMaze();
+            PassMaze();
+            PassMaze();
             Assert.Equal(2, Hearts());
 
             CaughtByTheEnemy();
@@ -101,9 +155,10 @@ namespace Tests.Minigames
         public void CaughtWithTheLastHeartTheGameOffersAContinueThatGivesFiveHearts()
         {
             OpenLabyrinth();
-            WalkFirstMaze();
-            WalkFirstMaze();
+            PassMaze();
+            PassMaze();
             CaughtByTheEnemy();
+            Game.Run("wait 1.1");
             CaughtByTheEnemy();
 
             Assert.NotNull(GameObject.Find("UiController/MiniGameGameOver(Clone)"));
@@ -115,15 +170,13 @@ namespace Tests.Minigames
         public void RestartingFromTheResultsStartsAgainFromTheFirstMaze()
         {
             OpenLabyrinth();
-            WalkFirstMaze();
-            WalkFirstMaze();
+            PassMaze();
+            PassMaze();
             CaughtByTheEnemy();
+            Game.Run("wait 1.1");
             CaughtByTheEnemy();
             Game.Run("click UiController/MiniGameGameOver(Clone)/buttonClose");
             Assert.Equal("3", Text("UiController/MiniGameResult(Clone)/textRounds"));
-            // The old maze's enemy walks on behind the windows; the player restarts while it is off the hero's start cell.
-            var enemy = Object.FindObjectOfType<EnemyMovement>().transform;
-            for (var i = 0; i < 40 && enemy.localPosition.x < 100; i++) Game.Run("wait 0.1");
             Game.Run("click UiController/MiniGameResult(Clone)/buttonRestart");
             Game.Run("wait 0.5");
 
