@@ -12,7 +12,7 @@ namespace Host
 {
     public class GameHost
     {
-        public const string FirstScene = "_Start";
+        public const string FirstScene = "Splash";
 
         public GameHost(string dataPath)
         {

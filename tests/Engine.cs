@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Linq;
 using System.Reflection;
+using Host;
 using UnityEngine;
 using Xunit;
 
@@ -28,6 +29,16 @@ namespace Tests
             StandInHost.PersistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "mybear-tests", System.Environment.ProcessId.ToString(), GetType().Name);
             if (System.IO.Directory.Exists(StandInHost.PersistentDataPath))
                 System.IO.Directory.Delete(StandInHost.PersistentDataPath, true);
+        }
+    }
+
+    // The host opens on the splash video, whose end loads the start scene: the tests' games begin there.
+    public static class Splash
+    {
+        public static GameHost PastSplash(this GameHost game)
+        {
+            for (var i = 0; i < 300 && !StandInHost.LoadedScenes.Contains("_Start"); i++) game.Run("frames 1");
+            return game;
         }
     }
 }

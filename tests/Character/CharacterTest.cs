@@ -21,7 +21,7 @@ namespace Tests.Character
             PlayerPrefsSerializer.Save(state);
             PlayerPrefs.SetInt("Movie", 1);
             PlayerPrefs.Save();
-            Game = new GameHost(StandInHost.PersistentDataPath);
+            Game = new GameHost(StandInHost.PersistentDataPath).PastSplash();
             Game.Run("frames 30");
         }
 

@@ -24,7 +24,7 @@ namespace Tests.Core
         {
             PlayerPrefs.SetInt("Movie", 1);
             PlayerPrefs.Save();
-            var game = new GameHost(StandInHost.PersistentDataPath);
+            var game = new GameHost(StandInHost.PersistentDataPath).PastSplash();
             game.Run("frames 90");
             return game;
         }
@@ -40,7 +40,7 @@ namespace Tests.Core
             StandInHost.Quit();
             var game = new GameHost(StandInHost.PersistentDataPath);
             StandInHost.ClockStart = quitAt;
-            game.Run("frames 90");
+            game.PastSplash().Run("frames 90");
             return game;
         }
 

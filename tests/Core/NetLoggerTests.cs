@@ -29,7 +29,7 @@ namespace Tests.Core
                     new BinaryWriter(client.GetStream()).Write("ready");
                     return (greeting, reader);
                 });
-                var game = new Host.GameHost(StandInHost.PersistentDataPath);
+                var game = new Host.GameHost(StandInHost.PersistentDataPath).PastSplash();
                 StandInHost.RootObjects.First(g => g.name == "NetLogger").SetActive(true);
                 game.Run("frames 1");
                 var (greeting, log) = await hello;

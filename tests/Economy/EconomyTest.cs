@@ -35,7 +35,7 @@ namespace Tests.Economy
 
         protected void Restart()
         {
-            Game = new GameHost(StandInHost.PersistentDataPath);
+            Game = new GameHost(StandInHost.PersistentDataPath).PastSplash();
             Game.Run("frames 30");
         }
 

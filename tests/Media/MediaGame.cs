@@ -23,7 +23,7 @@ namespace Tests.Media
 
         protected GameHost NewGame()
         {
-            return Game = new GameHost(StandInHost.PersistentDataPath);
+            return Game = new GameHost(StandInHost.PersistentDataPath).PastSplash();
         }
 
         protected GameHost SavedGame(Action<GameState> arrange = null)

@@ -36,7 +36,7 @@ namespace Tests.Media
             NewGame();
             Assert.True(Until(() => Playing(Engine)));
             var start = StandInHost.SoundGroupVolume(Engine);
-            Game.Run("wait 0.5");
+            Game.Run("wait 0.6");
             Assert.True(start < 0.5f && StandInHost.SoundGroupVolume(Engine) == 1f);
             Assert.True(Until(() => !GameObject.Find("Movie/RocketMovie")));
             Game.Run("wait 0.6");

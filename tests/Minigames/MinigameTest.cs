@@ -31,7 +31,7 @@ namespace Tests.Minigames
             PlayerPrefsSerializer.Save(provider.GameState);
             PlayerPrefs.SetInt("Movie", 1);
             PlayerPrefs.Save();
-            Game = new GameHost(StandInHost.PersistentDataPath);
+            Game = new GameHost(StandInHost.PersistentDataPath).PastSplash();
             Game.Run("frames 30");
         }
 

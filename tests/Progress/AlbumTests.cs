@@ -308,7 +308,7 @@ namespace Tests.Progress
             var hand = Params.StickerHandCount;
             Game.Run("quit");
 
-            Game = new GameHost(StandInHost.PersistentDataPath);
+            Game = new GameHost(StandInHost.PersistentDataPath).PastSplash();
             Game.Run("frames 60");
             Assert.Equal(0, Params.StickerPackCount);
             Assert.Equal(hand, Params.StickerHandCount);

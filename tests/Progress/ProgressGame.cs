@@ -47,7 +47,7 @@ namespace Tests.Progress
             PlayerPrefsSerializer.Save(state);
             PlayerPrefs.SetInt("Movie", 1);
             PlayerPrefs.Save();
-            Game = new GameHost(StandInHost.PersistentDataPath);
+            Game = new GameHost(StandInHost.PersistentDataPath).PastSplash();
             Game.Run("frames 60");
         }
 

@@ -106,7 +106,7 @@ namespace Tests.Progress
             Assert.NotNull(GameObject.Find(Window));
             Game.Run("quit");
 
-            Game = new GameHost(StandInHost.PersistentDataPath);
+            Game = new GameHost(StandInHost.PersistentDataPath).PastSplash();
             Game.Run("frames 60");
             Assert.Equal("computer_2(Clone)", InSlot("Computer"));
             Assert.IsType<UpgradeItem>(State.UpgradeParams.GetAvailableItemsOfCategory(Categories.Computer_Playroom).Single());

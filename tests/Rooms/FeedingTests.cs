@@ -142,7 +142,7 @@ namespace Tests.Rooms
             Feed(0);
             Game.Run("quit");
 
-            Game = new GameHost(StandInHost.PersistentDataPath);
+            Game = new GameHost(StandInHost.PersistentDataPath).PastSplash();
             Game.Run("frames 30");
             Assert.Equal("apple", Assert.Single(Food).Id);
             Game.Run("click Playroom/KitchenDoor");

@@ -19,7 +19,7 @@ namespace Tests.Rooms
             arrange?.Invoke(state);
             PlayerPrefs.SetInt("Movie", 1);
             PlayerPrefsSerializer.Save(state);
-            Game = new GameHost(StandInHost.PersistentDataPath);
+            Game = new GameHost(StandInHost.PersistentDataPath).PastSplash();
             Game.Run("frames 30");
         }
 

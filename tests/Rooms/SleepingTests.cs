@@ -67,7 +67,7 @@ namespace Tests.Rooms
             Game.Run("click " + Lamp);
             Game.Run("quit");
 
-            Game = new Host.GameHost(StandInHost.PersistentDataPath);
+            Game = new Host.GameHost(StandInHost.PersistentDataPath).PastSplash();
             Game.Run("frames 30");
             Assert.True(State.Fatigue.InBed && State.Fatigue.Sleeping);
             AssertTint(Night);

@@ -20,7 +20,7 @@ namespace Tests.Ui
             Assert.False(DRARITEC.Audio.AudioSettings.IsSoundOn());
             game.Run("quit");
 
-            game = new GameHost(StandInHost.PersistentDataPath);
+            game = new GameHost(StandInHost.PersistentDataPath).PastSplash();
             game.Run("wait 3");
             game.Run("click " + UiGame.Hud + "Level");
             Assert.False(UiGame.Find<Toggle>(Map + "OptionsTab/Sound").isOn);

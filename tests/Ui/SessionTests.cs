@@ -24,7 +24,7 @@ namespace Tests.Ui
             game.Run("click " + UiGame.Hud + "VoiceToggle");
             Assert.Equal(0, PlayerPrefs.GetInt("VoiceToogle"));
             game.Run("quit");
-            new GameHost(StandInHost.PersistentDataPath).Run("wait 3");
+            new GameHost(StandInHost.PersistentDataPath).PastSplash().Run("wait 3");
             Assert.False(UiGame.Find<ToggleWithClick>(UiGame.Hud + "VoiceToggle").isOn);
             Assert.Empty(StandInHost.Errors);
         }

@@ -14,7 +14,7 @@ namespace Tests.Ui
         {
             PlayerPrefs.SetInt("Movie", 1);
             PlayerPrefs.Save();
-            var game = new GameHost(StandInHost.PersistentDataPath);
+            var game = new GameHost(StandInHost.PersistentDataPath).PastSplash();
             var fader = UiGame.Find<Image>("UiController/Fader");
             for (var i = 0; i < 60 && GameObject.Find("UiController/LogoRoot/StartLogo(Clone)") == null; i++)
                 game.Run("frames 1");

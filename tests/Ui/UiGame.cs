@@ -12,7 +12,7 @@ namespace Tests.Ui
 
         public static GameHost Start()
         {
-            var game = new GameHost(StandInHost.PersistentDataPath);
+            var game = new GameHost(StandInHost.PersistentDataPath).PastSplash();
             game.Run("frames 90");
             game.Run("wait 5");
             return game;
@@ -36,7 +36,7 @@ namespace Tests.Ui
             PlayerPrefsSerializer.Save(state);
             PlayerPrefs.SetInt("Movie", 1);
             PlayerPrefs.Save();
-            var game = new GameHost(StandInHost.PersistentDataPath);
+            var game = new GameHost(StandInHost.PersistentDataPath).PastSplash();
             game.Run("wait 3");
             return game;
         }
