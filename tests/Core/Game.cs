@@ -24,7 +24,7 @@ namespace Tests.Core
         {
             PlayerPrefs.SetInt("Movie", 1);
             PlayerPrefs.Save();
-            var game = new GameHost(StandInHost.PersistentDataPath);
+            var game = new GameHost(StandInHost.PersistentDataPath).PastSplash();
             game.Run("frames 90");
             return game;
         }
@@ -39,7 +39,7 @@ namespace Tests.Core
             change?.Invoke(State);
             StandInHost.Quit();
             var game = new GameHost(StandInHost.PersistentDataPath);
-            game.Run("frames 90");
+            game.PastSplash().Run("frames 90");
             return game;
         }
 

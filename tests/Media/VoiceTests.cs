@@ -52,13 +52,13 @@ namespace Tests.Media
             Assert.Empty(StandInHost.Errors);
         }
 
-        // The start's --mic names the file the microphone hears: Kesha is talking three seconds in.
+        // The start's --mic names the file the microphone hears: Kesha is talking three seconds after the splash video.
         [Fact]
         public void TheStartHearsTheMicrophoneFileItIsGiven()
         {
             SavedGame().Run("quit");
             var script = DataFile("commands.txt");
-            File.WriteAllText(script, "wait 3.2\ncall VoiceListener/audioSourceOutput AudioSource.get_isPlaying\n");
+            File.WriteAllText(script, "wait 6.2\ncall VoiceListener/audioSourceOutput AudioSource.get_isPlaying\n");
             var output = new StringWriter();
             var console = Console.Out;
             Console.SetOut(output);
