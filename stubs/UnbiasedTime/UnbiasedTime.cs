@@ -1,5 +1,5 @@
 // Stand-in for the UnbiasedTime plugin (a cheat-proof device clock), made deterministic: the UTC instant the player
-// started (the host may set it) plus the game time since then plus what the host moved the clock forward. Like a
+// started plus the game time since then plus what the host moved the clock forward. Like a
 // device's clock it never runs back between two players on one data folder: its reading is kept there on pause and
 // quit, and a player starts from the later of that reading and the real time.
 using System;

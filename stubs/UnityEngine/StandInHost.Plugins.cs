@@ -42,14 +42,7 @@ namespace UnityEngine
 
         // ---- the unbiased clock ----
 
-        // The UTC instant the player started (now, on each Reset, or the reading kept in the data folder when that is later);
-        // UnbiasedTime.Now() adds game time and AdvanceClock.
-        public static DateTime ClockStart
-        {
-            get { return UnbiasedTime.start; }
-            set { UnbiasedTime.start = DateTime.SpecifyKind(value, DateTimeKind.Utc); }
-        }
-
+        // Moves the device clock forward (UnbiasedTime.Now() adds it to the start instant and the game time).
         public static void AdvanceClock(TimeSpan span) { UnbiasedTime.offset += span; }
 
         // ---- devices ----

@@ -86,14 +86,13 @@ namespace UnityEngine
 
         // A finger put down at a screen position, moved by delta over `steps` frames and lifted: the game's touch input
         // sees it Began, Moved and Ended, and the UI under it a drag.
-        public static bool Swipe(Vector2 position, Vector2 delta, int steps = 5)
+        public static void Swipe(Vector2 position, Vector2 delta, int steps = 5)
         {
             SetTouch(0, position, TouchPhase.Began);
             Frame();
-            var dragged = Drag(PointerAt(position), position, delta, steps, p => SetTouch(0, p, TouchPhase.Moved));
+            Drag(PointerAt(position), position, delta, steps, p => SetTouch(0, p, TouchPhase.Moved));
             SetTouch(0, position + delta, TouchPhase.Ended);
             Frame();
-            return dragged;
         }
 
         private static bool Drag(GameObject go, Vector2 start, Vector2 delta, int steps, Action<Vector2> move)
