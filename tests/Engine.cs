@@ -17,6 +17,8 @@ namespace Tests
         protected PlayerTest()
         {
             StandInHost.Reset();
+            // The player's build holds its resources (the localization table) before any save is made, as the host loads them.
+            StandInHost.ResourcesFolder = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Assets", "Resources");
             // The host's microphone file is a setting of the machine, kept across players (GameHost resets the player).
             StandInHost.MicrophoneWav = null;
             foreach (var field in typeof(MyBear.Game.GameDependency).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition)

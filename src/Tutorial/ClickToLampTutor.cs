@@ -44,9 +44,9 @@ namespace Tutorial
 							unit =>
 							{
 								UpgradableItemSlot item = UnityEngine.Object.FindObjectsOfType<UpgradableItemSlot>().First(x => x.Category == UpgardableItems.Categories.Lamp_Bedroom);
-								// The tutorial taps the slot's lamp once itself; the player's own tap ends the step.
+								// The finger points at the slot's lamp; the player's tap puts the bear to bed and ends the step.
 								lamp = item.GetComponentInChildren<BedroomLamp>();
-								lamp.OnPointerClick(null);
+								ShowObjectOnButton(tutorObject, lamp.transform.position, true);
 								lamp.LampClick += observer.OnCompleted;
 							});
 					

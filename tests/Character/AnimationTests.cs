@@ -41,7 +41,9 @@ namespace Tests.Character
         public void TapsOnTheHeadPlayInTurnAndTheFourthInARowTickles()
         {
             Start();
-            Game.Run("click Playroom/AgeSlot1/Kesha/Head");
+            Game.Run("wait 1");
+            // A finger on the middle of the screen, where the head is, with nothing of the interface over it.
+            Game.Run("touch 540 960");
             Assert.True(Plays("tap_head"));
             Game.Run("click Playroom/AgeSlot1/Kesha/Head");
             Assert.True(Plays("tap_ear"));

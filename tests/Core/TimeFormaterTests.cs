@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests.Core
 {
-    public class TimeFormaterTests
+    public class TimeFormaterTests : PlayerTest
     {
         [Theory]
         [InlineData(45f, "45", null, "TX0119_UPG_SEC")]

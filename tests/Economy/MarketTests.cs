@@ -47,9 +47,11 @@ namespace Tests.Economy
         }
 
         [Fact]
-        public void ClosingThePageClosesTheShowcase()
+        public void ClosingThePageClosesTheShowcaseShownAfterAFailedLoad()
         {
             Start();
+            Root(Path.Combine(Servers, "down"));
+            ShowMarket();
             Root(Servers);
             ShowMarket();
             Game.Run("web close");

@@ -85,6 +85,7 @@ namespace Tests.Rooms
             Game.Run("click UiController/FoodMarketWindow(Clone)/Products/Product(Clone)");
             Assert.Equal("pizza", Assert.Single(Food).Id);
             Assert.Equal(0, State.GameState.Money.GetMoneyVal(MyBear.Store.Currencies.Hard));
+            Assert.Contains(StandInHost.AnalyticsEvents, e => e.Name == "Hard_Spend" && e.Parameters.ContainsKey("Hard_Spend_pizza"));
             Game.Run("click UiController/FoodMarketWindow(Clone)/buttonClose");
             Assert.NotNull(GameObject.Find(Square + "bakery"));
             Assert.Null(GameObject.Find(Square + "bakery/New"));

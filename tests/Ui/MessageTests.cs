@@ -18,7 +18,7 @@ namespace Tests.Ui
 
             var message = UiGame.Find<ErrorView>("UiController/ErrorWindow(Clone)");
             Assert.Equal("", message.Title.text);
-            Assert.Equal("Kesha cannot hear you. Please allow the microphone in your device's settings.", message.Message.text);
+            Assert.Equal("Your bear cannot hear you. Please allow the microphone in your device's settings.", message.Message.text);
             Assert.False(UiGame.Find<Controllers.Ui.ToggleWithClick>(UiGame.Hud + "VoiceToggle").isOn);
             game.Run("click UiController/ErrorWindow(Clone)/buttonClose");
             Assert.Null(GameObject.Find("UiController/ErrorWindow(Clone)"));

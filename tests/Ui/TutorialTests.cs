@@ -25,7 +25,7 @@ namespace Tests.Ui
         {
             var game = UiGame.Start();
             game.Run("type UiController/EditName(Clone) Teddy");
-            Assert.Equal("Stroke Kesha with your finger!", Bubble);
+            Assert.Equal("Stroke your bear with your finger!", Bubble);
             Assert.Equal(19, UiGame.Find<Slider>(UiGame.Hud + "Hideable/Happiness/Slider").value);
             for (var i = 0; i < 5; i++)
             {
@@ -33,15 +33,15 @@ namespace Tests.Ui
                 game.Run("wait 1");
             }
 
-            Assert.Equal("Kesha is hungry. Tap the hunger button to go to the kitchen!", Bubble);
+            Assert.Equal("Your bear is hungry. Tap the hunger button to go to the kitchen!", Bubble);
             game.Run("click Playroom/BathroomDoor");
-            Assert.Equal("Kesha is hungry. Tap the hunger button to go to the kitchen!", Bubble);
+            Assert.Equal("Your bear is hungry. Tap the hunger button to go to the kitchen!", Bubble);
             game.Run("click " + UiGame.Hud + "Hideable/Hunger");
-            Assert.Equal("Drag the food to Kesha's mouth!", Bubble);
+            Assert.Equal("Drag the food to your bear's mouth!", Bubble);
             DragTo(GameHost.Find("UiController/KitchenTableWindow(Clone)/Scroll/Content/KitchenPlate(Clone)/Eat"), Object.FindObjectOfType<InteractiveSlot.MouthSlot>().transform.position);
             game.Run("frames 1");
 
-            Assert.Equal("Kesha is dirty. Tap the cleanliness button to go to the bathroom!", Bubble);
+            Assert.Equal("Your bear is dirty. Tap the cleanliness button to go to the bathroom!", Bubble);
             game.Run("click " + UiGame.Hud + "Hideable/Purity");
             game.Run("click Bathroom/Washbasin");
             var face = GameHost.Find("Wath/Face").transform.position + new Vector3(0, 0.1f, 1.5f);
@@ -51,20 +51,21 @@ namespace Tests.Ui
             DragTo(Object.FindObjectOfType<Brush>().gameObject, face + new Vector3(0.3f, 0, 0));
             game.Run("click UiController/SubstateBack(Clone)/Back");
 
-            Assert.Equal("Now tap the bathtub to give Kesha a bath!", Bubble);
+            Assert.Equal("Now tap the bathtub to give your bear a bath!", Bubble);
             game.Run("click Bathroom/Bathtub");
             DragTo(Object.FindObjectOfType<Soap>().gameObject, new Vector3(-1, -1, 1.5f));
             DragTo(Object.FindObjectOfType<Shower>().gameObject, new Vector3(-1, 1, 2));
             game.Run("frames 1");
 
-            Assert.Equal("Kesha is tired. Tap the energy button to go to the bedroom!", Bubble);
+            Assert.Equal("Your bear is tired. Tap the energy button to go to the bedroom!", Bubble);
             game.Run("click UiController/SubstateBack(Clone)/Back");
-            Assert.Equal("Kesha is tired. Tap the energy button to go to the bedroom!", Bubble);
+            Assert.Equal("Your bear is tired. Tap the energy button to go to the bedroom!", Bubble);
             game.Run("click " + UiGame.Hud + "Hideable/Fatigue");
             game.Run("frames 1");
-            Assert.Equal("Tap the lamp to put Kesha to sleep!", Bubble);
-            Assert.True(UiGame.State.Fatigue.InBed);
+            Assert.Equal("Tap the lamp to put your bear to sleep!", Bubble);
+            Assert.False(UiGame.State.Fatigue.InBed);
             game.Run("click Bedroom/Lamp/Lamp_1(Clone)");
+            Assert.True(UiGame.State.Fatigue.Sleeping);
 
             Assert.Null(Bubble);
             Assert.True(UiGame.State.GameState.TuttorialComplete);
@@ -74,6 +75,9 @@ namespace Tests.Ui
             game.Run("wait 12");
             Assert.NotNull(GameObject.Find("UiController/GetLevelWindow(Clone)"));
             Assert.Equal(2, UiGame.State.Experience.Level);
+            Assert.True(UiGame.State.Fatigue.Sleeping);
+            Assert.Null(GameObject.Find("Bedroom/Lamp/Lamp_1(Clone)/Fx_Light_On"));
+            Assert.NotEqual(Color.white, Shader.GetGlobalColor("_ColorToApply"));
             Assert.Empty(StandInHost.Errors);
         }
     

@@ -54,6 +54,7 @@ namespace DRARITEC.Market
             }
             
             LoadMarket();
+            _loadMarket.Done -= Create;
             _loadMarket.Done += Create;
         }
 
