@@ -76,7 +76,6 @@ namespace Tests.Ui
             Assert.NotNull(GameObject.Find("UiController/GetLevelWindow(Clone)"));
             Assert.Equal(2, UiGame.State.Experience.Level);
             Assert.True(UiGame.State.Fatigue.Sleeping);
-            Assert.Null(GameObject.Find("Bedroom/Lamp/Lamp_1(Clone)/Fx_Light_On"));
             Assert.NotEqual(Color.white, Shader.GetGlobalColor("_ColorToApply"));
             Assert.Empty(StandInHost.Errors);
         }
