@@ -54,8 +54,11 @@ public class FileManager
 		// Throws if the file is already there, so this never overwrites an existing file.
 		ValidateFileDoesNotExist(fileName);
 
-		// The directory is created first because File.Create fails when the folder is missing.
-		CreateDirectory(Path.GetDirectoryName(fileName));
+		// The directory is created first because File.Create fails when the folder is missing; a plain
+		// file name has no folder part to create.
+		string directoryName = Path.GetDirectoryName(fileName);
+		if (!string.IsNullOrEmpty(directoryName))
+			CreateDirectory(directoryName);
 
 		FileStream fileStream = File.Create(fileName);
 		// Closes the stream at once so the new empty file is not left open.

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using DarkTonic.MasterAudio;
 using UnityEngine;
@@ -88,6 +89,38 @@ namespace Tests.Media
             Assert.Equal(1f, StandInHost.PlaylistVolume);
             Game.Run("call Music VolumeController.StopAllSound");
             Assert.Null(StandInHost.Playlist);
+        }
+
+        [Fact]
+        public void AClipPlayedAgainWhileItFadesOutPlaysOnAtFullVolume()
+        {
+            var player = new GameObject("Player").AddComponent<MyBear.Audio.AudioPlayer>();
+            var clip = AudioClip.Create("Tap", 44100 * 5, 1, 44100, false);
+            player.Play(clip);
+            player.FadeOut(clip, 1f);
+            StandInHost.Wait(0.5f);
+            player.Play(clip);
+            StandInHost.Wait(1f);
+            var source = player.GetComponent<AudioSource>();
+            Assert.True(source.isPlaying);
+            Assert.Equal(1f, source.volume);
+        }
+
+        // The sound list's source file is made with its folder; a name without a folder is made in the working folder.
+        [Fact]
+        public void AFileNamedWithoutAFolderIsMadeInTheWorkingFolder()
+        {
+            var folder = Directory.GetCurrentDirectory();
+            Directory.SetCurrentDirectory(Path.GetDirectoryName(DataFile("Sound.cs")));
+            try
+            {
+                FileManager.CreateFile("Sound.cs");
+                Assert.True(File.Exists(DataFile("Sound.cs")));
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(folder);
+            }
         }
     }
 }

@@ -29,6 +29,8 @@ namespace MyBear.Audio
             source.clip = clip;
             source.volume = volume;
             source.time = 0;
+            // A fade-out left from the source's last playback would lower and stop this one.
+            _activeFadeOuts.RemoveAll(e => e.source == source);
 
             source.Play();
         }
