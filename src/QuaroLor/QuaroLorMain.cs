@@ -330,7 +330,7 @@ namespace QuaroLor
             // throws.
             _videoTimer.Reset();
 
-            // These handlers stay attached to this banner until OnBannerClosed removes them.
+            // These handlers stay attached to this banner until OnBannerClosed removes them, or a failed Show.
             _banner.Closed += OnBannerClosed;
             _banner.InternetNotReachable += OnInternetNotReachable;
             _banner.PageOpened += OnPageOpened;
@@ -351,6 +351,11 @@ namespace QuaroLor
                 {
                     Destroy(bannerRoot);
                 }
+                // Nothing was shown: the handlers leave the banner and no shown event is raised.
+                _banner.Closed -= OnBannerClosed;
+                _banner.InternetNotReachable -= OnInternetNotReachable;
+                _banner.PageOpened -= OnPageOpened;
+                return false;
             }
 
             BannerShown?.Invoke(_banner.Id);            
@@ -406,6 +411,10 @@ namespace QuaroLor
                 {
                     Destroy(bannerRoot);
                 }
+                _banner.Closed -= OnBannerClosed;
+                _banner.InternetNotReachable -= OnInternetNotReachable;
+                _banner.PageOpened -= OnPageOpened;
+                return false;
             }
 
             BannerShown?.Invoke(_banner.Id);

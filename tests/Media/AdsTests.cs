@@ -65,6 +65,25 @@ namespace Tests.Media
             Assert.Null(GameObject.Find(Banner));
         }
 
+        // A video and a banner that cannot be shown, the banner prefab having lost its view: the request says nothing
+        // was shown and nothing is reported shown.
+        [Fact]
+        public void AnAdThatFailsToShowIsNotReportedShown()
+        {
+            SavedGame();
+            AdServer("{\"Enabled\":true,\"MaxBannersPerSession\":3,\"MaxVideosPerSession\":3}");
+            File.WriteAllText(DataFile("adserver/banners.json"), "[{\"Id\":\"v1\",\"Picture\":\"b1.png\",\"Video\":true},{\"Id\":\"b2\",\"Picture\":\"b2.png\"}]");
+            Game.Run("pause");
+            Game.Run("resume");
+            Game.Run("wait 1");
+            UnityEngine.Object.DestroyImmediate((Component)QuaroLorMain.Instance.BannerPrefab.GetComponent<IBannerView>());
+            var shown = 0;
+            QuaroLorMain.Instance.BannerShown += id => shown++;
+
+            Assert.False(QuaroLorMain.Instance.ShowBannerIfPossible(null));
+            Assert.Equal(0, shown);
+        }
+
         [Fact]
         public void NoAdsOnceTheServerTurnsThemOff()
         {
