@@ -1,3 +1,4 @@
+using System.Linq;
 using MyBear.Minigames;
 using UnityEngine;
 using Xunit;
@@ -152,6 +153,7 @@ namespace Tests.Minigames
             Assert.Equal(1, Hearts());
             Game.Run("wait 1.1");
             Assert.Equal(Vector3.zero, Hero());
+            Assert.Single(Labyrinth().LabLevelData.Cast<CellInfo>(), c => c.isHeroCurrentCell);
         }
 
         [Fact]

@@ -97,6 +97,7 @@ namespace MyBear.Minigames
             yield return new WaitForSeconds(1f);
 
             gameObject.transform.localPosition = new Vector3(_startPosX, _startPosY);
+            Labyrinth.LabLevelData[_arrayPosX, _arrayPosY].isHeroCurrentCell = false;
             Init(_startArrayPosX, _startArrayPosY);
 
             _amin.SetBool("fight", false);
