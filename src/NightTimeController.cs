@@ -16,6 +16,8 @@ public class NightTimeController : MonoBehaviour
     
     [SerializeField] private float _TweenTime = 2;
 
+    private Coroutine _tween;
+
     private void Start()
     {
         Debug.Log("Change of time has started");
@@ -90,7 +92,13 @@ public class NightTimeController : MonoBehaviour
         }
         else
         {
-            StartCoroutine(TweenShaderColor(CurrentColor, DayColor, time));
+            // A tween still running is stopped, and the new one goes on from the colour it reached.
+            if (_tween != null)
+            {
+                StopCoroutine(_tween);
+                CurrentColor = Shader.GetGlobalColor("_ColorToApply");
+            }
+            _tween = StartCoroutine(TweenShaderColor(CurrentColor, DayColor, time));
         }
     }
 
@@ -107,5 +115,7 @@ public class NightTimeController : MonoBehaviour
             //заставляем подождать до фиксированного апдейта
             yield return new WaitForFixedUpdate();
         }
+        Shader.SetGlobalColor("_ColorToApply", NewColor);
+        _tween = null;
     }
 }

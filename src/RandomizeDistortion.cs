@@ -58,6 +58,8 @@ public class RandomizeDistortion : MonoBehaviour
             //заставляем подождать до фиксированного апдейта
             yield return new WaitForFixedUpdate();
         }
+        Shader.SetGlobalFloat("distortionAmountX", _HorisontalDistortionTarget);
+        Shader.SetGlobalFloat("distortionAmountY", _VerticalDistortionTarget);
 
         _TransitionFinished = true;
     }

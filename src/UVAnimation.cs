@@ -40,7 +40,7 @@ public class UVAnimation : MonoBehaviour {
         } 
 
         var value = GetValue() * _posXScale;
-        var index = (int)(_indexOffset + value + 0.5f);
+        var index = (int)Mathf.Floor(_indexOffset + value + 0.5f);
         var offset = GetCellOffset(index);
 
         if (offset.x - _prevOffset.x > _cellSize.x/2f || offset.x - _prevOffset.x < -_cellSize.x / 2f ||

@@ -9,13 +9,13 @@ namespace Config.MyBearConfig
     [Serializable]
     public class BearAction
     {
-        private const string ActionRegex = @"^[A-z]+$";
+        private const string ActionRegex = @"^[A-Za-z]+$";
 
         public string Description;
         public string ActionName;
         /// <summary>
-        /// Returns false for null, then accepts only non-empty names made solely of characters in
-        /// the ASCII range A through z; spaces and digits fail.
+        /// Returns false for null, then accepts only non-empty names made solely of the ASCII
+        /// letters A-Z and a-z; spaces, digits and other symbols fail.
         /// </summary>
         public bool IsValid() 
         {
