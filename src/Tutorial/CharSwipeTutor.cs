@@ -43,13 +43,14 @@ namespace Tutorial
 
 				GameStateProvider.Happiness.Subject.Subscribe(f =>
 				{
-					if (TutorView.HappinesButton.GetComponentInChildren<Slider>().value >= StepCompleteSliderValue)
+					// The finger is hidden the first time the slider is full, so the step waits for the experience only once.
+					if (tutorObject.activeSelf && TutorView.HappinesButton.GetComponentInChildren<Slider>().value >= StepCompleteSliderValue)
 					{
 						HideTutorObject(tutorObject);
 						TutorView.Slider.ExpStapSubject.Subscribe(unit =>
 						{
 							observer.OnCompleted();
-						});
+						}).AddTo(tutorObject);
 					}
 				}).AddTo(tutorObject);
 				return Disposable.Create(() =>

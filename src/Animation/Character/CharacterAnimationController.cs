@@ -38,8 +38,8 @@ namespace Animation.Character
         public ConfigProviderProxy ConfigProviderProxy { get; set; }
         private void Start()
         {
-            GameStateProvider.Happiness.Subject.Subscribe(f => CheckBaseParametrs());
-            GameStateProvider.Fatigue.Subject.Subscribe(f => CheckBaseParametrs());
+            GameStateProvider.Happiness.Subject.Subscribe(f => CheckBaseParametrs()).AddTo(this);
+            GameStateProvider.Fatigue.Subject.Subscribe(f => CheckBaseParametrs()).AddTo(this);
             int quality = ConfigProviderProxy.ConfigProvider.ParametrHintConfig.PurityHint.CritValue;
             int power = ConfigProviderProxy.ConfigProvider.ParametrHintConfig.HungerHint.CritValue;
             _parametrAnimations.Enqueue(new ParametrAnimation(GameStateProvider.Hunger, "Hungry", power, this));

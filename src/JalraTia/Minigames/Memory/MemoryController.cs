@@ -264,6 +264,7 @@ namespace MyBear.Minigames.Memory
 			SendGameEndedEvent();
 			
 			DestroyAllCards();
+			DestroyMinicards();
 			
 			if (_tutorialPointer != null)
 			{
