@@ -80,6 +80,39 @@ namespace Tests.Economy
         }
 
         [Fact]
+        public void AFileThatFailedToDownloadIsFetchedAtTheNextShow()
+        {
+            Start();
+            var cdn = Path.Combine(StandInHost.PersistentDataPath, "cdn");
+            var market = Path.Combine(cdn, Application.bundleIdentifier, "Market");
+            Directory.CreateDirectory(Path.Combine(market, "en"));
+            File.Copy(Path.Combine(Servers, Application.bundleIdentifier, "Market", "android_files.json"), Path.Combine(market, "android_files.json"));
+            File.Copy(Path.Combine(Servers, Application.bundleIdentifier, "Market", "index.html"), Path.Combine(market, "index.html"));
+            Root(cdn);
+            ShowMarket();
+            Game.Run("web close");
+            Assert.False(File.Exists(Saved("game.png")));
+
+            File.WriteAllText(Path.Combine(market, "en", "game.png"), "png");
+            ShowMarket();
+            Assert.Equal("png", File.ReadAllText(Saved("game.png")));
+        }
+
+        [Fact]
+        public void AShowcaseReopenedAfterAPauseOpensTheChosenGameOnce()
+        {
+            Start();
+            Root(Servers);
+            ShowMarket();
+            Game.Run("pause");
+            Game.Run("resume");
+            ShowMarket();
+            Game.Run("web com.studio.other");
+            Game.Run("wait 0.2");
+            Assert.Equal(new[] { "market://details?id=com.studio.other" }, StandInHost.OpenedUrls);
+        }
+
+        [Fact]
         public void OfflineTheShowcaseSaysThereIsNoInternet()
         {
             Start();

@@ -55,9 +55,9 @@ namespace DRARITEC.Market
                 var jObj = www.text;
                 var files = JsonConvert.DeserializeObject<Dictionary<string, int>>(jObj);
                 StartCoroutine(DownLoadFiles(files,
-                    () =>
+                    saved =>
                     {
-                        PlayerPrefs.SetString("marketFiles_" + Language, jObj);
+                        PlayerPrefs.SetString("marketFiles_" + Language, JsonConvert.SerializeObject(saved));
                         Done?.Invoke(fileHtml);
                     }));
             }
@@ -67,7 +67,7 @@ namespace DRARITEC.Market
             }
         }
 
-        private IEnumerator DownLoadFiles(Dictionary<string, int> files, Action callback)
+        private IEnumerator DownLoadFiles(Dictionary<string, int> files, Action<Dictionary<string, int>> callback)
         {
             var marketFiles = new Dictionary<string, int>();
             if (PlayerPrefs.HasKey("marketFiles_" + Language))
@@ -83,7 +83,7 @@ namespace DRARITEC.Market
                     Debug.LogWarning(string.Format("File {0} not change", key));
                     if (i >= files.Count)
                     {
-                        callback.Invoke();
+                        callback.Invoke(marketFiles);
                     }
 
                     continue;
@@ -117,7 +117,7 @@ namespace DRARITEC.Market
                     Debug.LogError(www.error);
                     if (i >= files.Count)
                     {
-                        callback.Invoke();
+                        callback.Invoke(marketFiles);
                     }
                     continue;
                 }
@@ -150,7 +150,7 @@ namespace DRARITEC.Market
                     Debug.LogError(string.Format("File {0} is outside of the data folder", key));
                     if (i >= files.Count)
                     {
-                        callback.Invoke();
+                        callback.Invoke(marketFiles);
                     }
                     continue;
                 }
@@ -159,10 +159,11 @@ namespace DRARITEC.Market
                 var file = File.Create(pathSave);
                 file.Write(htmlByte, 0, htmlByte.Length);
                 file.Close();
+                marketFiles[key] = files[key];
 
                 if (i >= files.Count)
                 {
-                    callback.Invoke();
+                    callback.Invoke(marketFiles);
                 }
             }
         }

@@ -85,6 +85,7 @@ namespace DRARITEC.Market
             _webView.openLinksInExternalBrowser = _openLinksInExternalBrowser;
             if (!_openLinksInExternalBrowser)
             {
+                _webView.OnReceivedMessage -= OnReceivedMessage;
                 _webView.OnReceivedMessage += OnReceivedMessage;   
             }
             
