@@ -22,7 +22,13 @@ namespace DRARITEC.Crafties.Animation
         {
             if (this._anim != null)
             {
-                this._anim.Handler.AddLeaveHandler("Base Layer.Action", onAnimationEnd);
+                Action onLeave = null;
+                onLeave = () =>
+                {
+                    this._anim.Handler.RemoveLeaveHandler("Base Layer.Action", onLeave);
+                    onAnimationEnd();
+                };
+                this._anim.Handler.AddLeaveHandler("Base Layer.Action", onLeave);
                 this._anim.Play();                
             }
         }

@@ -90,7 +90,7 @@ namespace DRARITEC.Unity.AnimationUtils {
         }
 
         public void Enter() {
-            foreach (var handler in _enterHandlers) {
+            foreach (var handler in _enterHandlers.ToArray()) {
                 handler();
             }
         }
@@ -110,7 +110,7 @@ namespace DRARITEC.Unity.AnimationUtils {
         }
 
         public void Leave() {
-            foreach (var handler in _leaveHandlers) {
+            foreach (var handler in _leaveHandlers.ToArray()) {
                 handler();
             }
             // Resetting to 0 makes the next activation fire its set points from the start.
@@ -141,10 +141,9 @@ namespace DRARITEC.Unity.AnimationUtils {
         }
 
         private void FireStateEventsNoLoop(float startTime, float endTime) {
-            // Count is read once, so handlers that a handler adds during this pass wait for the
-            // next pass.
-            for (int i = 0, count = _entries.Count; i < count; i++) {
-                var entry = _entries[i];
+            // A copy is walked, so handlers that a handler adds or removes during this pass count
+            // from the next pass.
+            foreach (var entry in _entries.ToArray()) {
                 if (entry.NormalizedTime < 0.0f) {
                     entry.Handler();
                 } else if (startTime <= entry.NormalizedTime && entry.NormalizedTime < endTime) {

@@ -162,10 +162,10 @@ namespace DRARITEC.Unity.AnimationUtils
 		{
 			for (int i = 0; i < _animator.layerCount; ++i)
 			{
-				AnimatorState current = GetCurrentAnimatorState(i);
 				AnimatorState next = GetNextAnimatorState(i);
+				AnimatorState current = GetCurrentAnimatorState(i);
 				List<AnimatorState> all = new List<AnimatorState>(2) { current };
-				if (next != null)
+				if (next != null && next != current)
 				{
 					all.Add(next);
 					UpdateSpeed(next);
