@@ -1,6 +1,12 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Serialization;
+using DRARITEC.Animation;
 using DRARITEC.Crafties.Animation;
 using DRARITEC.DormeNo;
+using DRARITEC.Unity;
 using DRARITEC.Unity.AnimationUtils;
 using UnityDI.SceneObjectBinding;
 using UnityEngine;
@@ -9,7 +15,7 @@ using Xunit;
 namespace Tests.Character
 {
     // The frame event that minigame animators carry: once per entry of its state, at its frame or else when the state ends.
-    // The state handler and the one-action effect built on animators.
+    // The state handler and the one-action effect built on animators; effects played on mount points, and their backups.
     public class MechanimEventTests : PlayerTest
     {
         private static int[] Play(float frame, float seconds)
@@ -76,6 +82,69 @@ namespace Tests.Character
             StandInHost.Wait(1);
             Assert.Equal(new[] { 1, 1 }, calls);
             Assert.Empty(StandInHost.Errors);
+        }
+
+        // An effect container under the owner with one entry: a stretch between two mount points.
+        private static FXContainer Container(GameObject owner)
+        {
+            var prefab = new GameObject("Stretch");
+            prefab.AddComponent<PrefabFX>();
+            prefab.AddComponent<StretchFX>();
+            prefab.SetActive(false);
+            var container = new GameObject("FX").AddComponent<FXContainer>();
+            container.transform.SetParent(owner.transform, false);
+            container.AddNewEntry();
+            container.ContainerEntries.Last().EntryName = "Stretch";
+            container.ContainerEntries.Last().PrefabFX = prefab.GetComponent<PrefabFX>();
+            return container;
+        }
+
+        private static GameObject Child(GameObject owner, string name)
+        {
+            var child = new GameObject(name);
+            child.transform.SetParent(owner.transform, false);
+            return child;
+        }
+
+        [Fact]
+        public void AnEffectIsMountedOnTheMountPointsOfEachPlay()
+        {
+            var owner = new GameObject("Owner");
+            var container = Container(owner);
+            var points = new[] { Child(owner, "A"), Child(owner, "B"), Child(owner, "C"), Child(owner, "D") };
+            container.Play("Stretch", new[] { points[0], points[1] });
+            StandInHost.Frame();
+            container.Play("Stretch", new[] { points[2], points[3] });
+            var effect = UnityEngine.Object.FindObjectsOfType<StretchFX>().Single(fx => fx.gameObject.activeInHierarchy);
+            Assert.Equal(new[] { points[2].transform, points[3].transform }, new[] { effect.GetMountPoint(0), effect.GetMountPoint(1) });
+
+            container.Play("Stretch", new[] { null, points[3] });
+            Assert.True(UnityEngine.Object.FindObjectsOfType<PrefabFX>().Single(fx => fx.gameObject.activeInHierarchy).IsPlaying);
+        }
+
+        [Fact]
+        public void ABackupOfCompositeEffectsRestoresTheirMountPoints()
+        {
+            new SceneObjectBuilder();
+            var bear = new GameObject("Bear");
+            bear.AddComponent<Animator>();
+            BaseAnimationController controller = bear.AddComponent<BaseAnimationController>();
+            var container = Container(bear);
+            var hands = new[] { Child(bear, "Left Hand"), Child(bear, "Right Hand") };
+            var mounted = new CompositeFXEvent { FXName = "Stretch", AnimationName = "Base Layer.Idle", FXContainer = container };
+            mounted.SetMountPoint(0, hands[0]);
+            mounted.SetMountPoint(1, hands[1]);
+            var unmounted = new CompositeFXEvent { FXName = "Stretch", AnimationName = "Base Layer.Idle", FXContainer = container };
+            controller.AnimationEvents = new List<IAnimationEvent> { mounted, unmounted };
+
+            var xml = new XmlSerializer(typeof(CharacterAnimationControllerXmlProxy));
+            var text = new StringWriter();
+            xml.Serialize(text, new CharacterAnimationControllerXmlProxy("Bear", controller));
+            ((CharacterAnimationControllerXmlProxy)xml.Deserialize(new StringReader(text.ToString()))).LoadSettings(ref controller);
+
+            var restored = controller.AnimationEvents.Cast<CompositeFXEvent>().ToList();
+            Assert.Equal(new[] { hands[0], hands[1], null, null },
+                new[] { restored[0].GetMountPoint(0), restored[0].GetMountPoint(1), restored[1].GetMountPoint(0), restored[1].GetMountPoint(1) });
         }
     }
 }

@@ -58,7 +58,7 @@ namespace DRARITEC.Animation
         {
             foreach (var soundAnimationEvent in events)
             {
-                if (soundAnimationEvent.SubStateName == null)
+                if (string.IsNullOrEmpty(soundAnimationEvent.SubStateName))
                 {
                     AudioEvents.Add(new AudioEventProxy(soundAnimationEvent));
                 }
@@ -98,7 +98,7 @@ namespace DRARITEC.Animation
         {
             foreach (var compositeFxEvent in events)
             {
-                if (compositeFxEvent.SubStateName == null)
+                if (string.IsNullOrEmpty(compositeFxEvent.SubStateName))
                 {
                     CompositeFXEvents.Add(new CompositeFXProxy(compositeFxEvent));
                 }

@@ -19,7 +19,7 @@ namespace DRARITEC.Animation
         public bool StayOnScene;
         [XmlAttribute("FXName")]
         public string FXName;
-        [XmlAttribute("MountPoints")]
+        [XmlArray("MountPoints")]
         public string[] MountPoints;
 
         public CompositeFXProxy()
@@ -38,7 +38,7 @@ namespace DRARITEC.Animation
             MountPoints = new string[parent.MountPointsCount];
             for (int i = 0; i < parent.MountPointsCount; i++)
             {
-                MountPoints[i] = parent.GetMountPoint(i).name;
+                MountPoints[i] = parent.GetMountPoint(i) != null ? parent.GetMountPoint(i).name : null;
             }
         }
 
@@ -50,12 +50,12 @@ namespace DRARITEC.Animation
             target.TimeToStop = this.TimeToStop;
             target.StayOnScene = StayOnScene;
             target.FXName = FXName;
+            target.FXContainer = controllerTransform.GetComponentInChildren<FXContainer>();
             var i = 0;
             foreach (var mp in MountPoints)
             {
                 target.SetMountPoint(i++, controllerTransform.gameObject.FindChildRecoursively(mp));
             }
-            target.FXContainer = controllerTransform.GetComponentInChildren<FXContainer>();
         }
     }
 }

@@ -65,7 +65,16 @@ namespace DRARITEC.Animation
                 return;
             }
 
-            var fx = GetMountableFX(entry);
+            PlayingFX playingFx;
+
+            if (_playingFxs.TryGetValue(entryName, out playingFx))
+            {
+                playingFx.Stop();
+                _playingFxs.Remove(entryName);
+            }
+
+            var poolObject = PoolManagerSingleton.Pop(entry.PrefabFX.gameObject, Vector3.zero, mountPoints.First() != null ? mountPoints.First().transform : null, true);
+            var fx = poolObject.Instance.GetComponent(typeof(IMountableFX)) as IMountableFX;
             if (fx != null)
             {
                 var i = 0;
@@ -87,15 +96,7 @@ namespace DRARITEC.Animation
                 }
             }
 
-            PlayingFX playingFx;
-
-            if (_playingFxs.TryGetValue(entryName, out playingFx))
-            {
-                playingFx.Stop();
-                _playingFxs.Remove(entryName);
-            }
-
-            playingFx = new PlayingFX(PoolManagerSingleton.Pop(entry.PrefabFX.gameObject, Vector3.zero, mountPoints.First().transform, true));
+            playingFx = new PlayingFX(poolObject);
             _playingFxs.Add(entryName, playingFx.Play());
         }
 
