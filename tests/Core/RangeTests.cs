@@ -1,10 +1,14 @@
+using System;
+using System.Linq;
 using FloatRange = DRARITEC.Generic.FloatRange;
 using Range = DRARITEC.Generic.Range;
+using StringID = DRARITEC.Generic.StringID;
 using Xunit;
 
 namespace Tests.Core
 {
     // Config cells written as "min-max" or one number: a leading minus, and one right after the separator, is a sign.
+    // The generic helpers beside them: ids of config cells and the switch on a value's type.
     public class RangeTests
     {
         [Theory]
@@ -29,6 +33,31 @@ namespace Tests.Core
         {
             Assert.Throws<System.FormatException>(() => Range.Parse(cell));
             Assert.Throws<System.FormatException>(() => FloatRange.Parse(cell));
+        }
+
+        [Fact]
+        public void AnUnsetIdIsTheEmptyId()
+        {
+            var unset = new StringID[1].Single();
+            Assert.True(unset.IsEmpty());
+            Assert.True(unset == new StringID(""));
+            Assert.Equal("", unset.ToString());
+            Assert.Equal(new StringID("").GetHashCode(), unset.GetHashCode());
+            Assert.True(unset.CompareTo(new StringID("Jump")) < 0);
+        }
+
+        [Fact]
+        public void ATypedCaseGetsTheValueSwitchedOn()
+        {
+            var typeSwitch = typeof(StringID).Assembly.GetType("DRARITEC.Generic.TypeSwitch");
+            var caseInfo = typeSwitch.GetNestedType("CaseInfo");
+            var typedCase = typeSwitch.GetMethods().Single(m => m.Name == "Case" && m.GetParameters()[0].ParameterType.IsGenericType);
+            string got = null;
+            var cases = Array.CreateInstance(caseInfo, 2);
+            cases.SetValue(typedCase.MakeGenericMethod(typeof(int)).Invoke(null, new object[] { (Action<int>)(i => got = "int") }), 0);
+            cases.SetValue(typedCase.MakeGenericMethod(typeof(string)).Invoke(null, new object[] { (Action<string>)(s => got = s) }), 1);
+            typeSwitch.GetMethod("Do").Invoke(null, new object[] { "jump", cases });
+            Assert.Equal("jump", got);
         }
     }
 }

@@ -17,7 +17,14 @@ namespace DRARITEC.Generic {
 
         private static readonly Dictionary<string, Entry> Registry;
         private static readonly Entry NullEntry;
-        private readonly Entry _id;
+        private readonly Entry _entry;
+
+        /// <summary>
+        /// A default StringID, such as an unset field, has no entry and stands for the empty string.
+        /// </summary>
+        private Entry _id {
+            get { return _entry ?? NullEntry; }
+        }
 
         public StringID(string str) {
             // Null, empty and whitespace-only input all map to the empty key, which the static
@@ -25,8 +32,8 @@ namespace DRARITEC.Generic {
             // "Jump " and "JUMP" share one entry, and ToString returns whichever spelling was seen
             // first, untrimmed.
             var lowcase_str = (str == null) ? string.Empty : str.ToLower(CultureInfo.InvariantCulture).Trim();
-            if (!Registry.TryGetValue(lowcase_str, out _id)) {
-                Registry[lowcase_str] = _id = new Entry() {OrigStr = str, LowcaseStr = lowcase_str};
+            if (!Registry.TryGetValue(lowcase_str, out _entry)) {
+                Registry[lowcase_str] = _entry = new Entry() {OrigStr = str, LowcaseStr = lowcase_str};
             }
         }
 

@@ -1,5 +1,5 @@
 /*
- * Picks one action based on a Type. Each case names a target type or is a default, and Do runs the
+ * Picks one action based on a value's type. Each case names a target type or is a default, and Do runs the
  * first case that fits. Case and Default build the entries, and CaseInfo holds the target together
  * with the wrapped action.
  */
@@ -10,11 +10,11 @@ namespace DRARITEC.Generic {
         /// <summary>
         /// Cases are tried in order and only the first match runs, so a Default placed early hides
         /// every later case. A source that matches no case runs nothing. A case matches when its
-        /// target is the source type itself, or a base type or interface of it.
+        /// target is the source's type itself, or a base type or interface of it.
         /// </summary>
-        public static void Do(Type source, params CaseInfo[] cases) {
+        public static void Do(object source, params CaseInfo[] cases) {
             foreach (var entry in cases) {
-                if (entry.IsDefault || entry.Target.IsAssignableFrom(source)) {
+                if (entry.IsDefault || entry.Target.IsAssignableFrom(source.GetType())) {
                     entry.Action(source);
                     break;
                 }
