@@ -1,5 +1,7 @@
+using System.IO;
 using System.Linq;
 using DarkTonic.MasterAudio;
+using DRARITEC.Audio;
 using UnityEngine;
 using Xunit;
 
@@ -88,6 +90,19 @@ namespace Tests.Media
             Assert.Equal(1f, StandInHost.PlaylistVolume);
             Game.Run("call Music VolumeController.StopAllSound");
             Assert.Null(StandInHost.Playlist);
+        }
+
+        [Fact]
+        public void TheSoundEnumKeepsTheNumbersOfAFileWrittenWithOtherLineEndsAndTabs()
+        {
+            var file = Path.Combine(Directory.CreateDirectory(StandInHost.PersistentDataPath).FullName, "Sound.cs");
+            File.WriteAllText(file, "namespace DRARITEC.Audio\n{\n\tpublic enum Sound\n\t{\n\t\tNone = -1,\n\t\tTap = 5,\n\t\tJump = 7\n\t};\n}");
+            MasterAudio.GrabGroup("Tap", false);
+            MasterAudio.GrabGroup("Jump", false);
+            var builder = new GameObject("MasterAudio").AddComponent<MasterAudio>().gameObject.AddComponent<SoundBuilder>();
+            typeof(SoundBuilder).GetField("_fullPathName", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(builder, file);
+            builder.BuildSoundsEnum();
+            Assert.Equal(new[] { "None=-1", "Tap=5", "Jump=7" }, File.ReadAllText(file).Split('{', '}')[2].Split(',').Select(m => m.Trim()));
         }
     }
 }

@@ -81,15 +81,15 @@ namespace DRARITEC.Audio
 
         private void ParseContent()
         {
-            // Takes the text from the None entry up to the last '};', strips CRLF pairs and
-            // spaces, and splits on commas. Example: 'None = -1,\r\n Tap=0' gives None/-1 and
-            // Tap/0. Each piece must be key=integer, or indexing or int.Parse throws.
+            // Takes the text from the None entry up to the last '};', strips all whitespace (line
+            // ends, spaces, tabs), and splits on commas. Example: 'None = -1,\r\n Tap=0' gives None/-1
+            // and Tap/0. Each piece must be key=integer, or indexing or int.Parse throws.
             string contentPart = Regex.Match(_content, _patern).Value;
             int startIndex = _content.IndexOf(contentPart);
             int endIndex = _content.LastIndexOf("};");
             string res = _content.Substring(startIndex, endIndex - startIndex);
 
-            string processedContent = res.Replace("\r\n", string.Empty).Replace(" ", string.Empty);
+            string processedContent = Regex.Replace(res, @"\s", string.Empty);
             var enumStr = processedContent.Split(',');
             _baseSound.Clear();
             foreach (var s in enumStr)
