@@ -8,14 +8,17 @@ using DRARITEC.Crafties.Animation;
 using DRARITEC.DormeNo;
 using DRARITEC.Unity;
 using DRARITEC.Unity.AnimationUtils;
+using MyBear.Minigames;
 using UnityDI.SceneObjectBinding;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests.Character
 {
     // The frame event that minigame animators carry: once per entry of its state, at its frame or else when the state ends.
-    // The state handler and the one-action effect built on animators; effects played on mount points, and their backups.
+    // The state handler and the one-action effect built on animators; effects played on mount points, and their backups;
+    // the alpha tween and the shake.
     public class MechanimEventTests : PlayerTest
     {
         private static int[] Play(float frame, float seconds)
@@ -145,6 +148,46 @@ namespace Tests.Character
             var restored = controller.AnimationEvents.Cast<CompositeFXEvent>().ToList();
             Assert.Equal(new[] { hands[0], hands[1], null, null },
                 new[] { restored[0].GetMountPoint(0), restored[0].GetMountPoint(1), restored[1].GetMountPoint(0), restored[1].GetMountPoint(1) });
+        }
+
+        private static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(target, value);
+        }
+
+        [Fact]
+        public void TheAlphaTweenFadesToItsTargetAgainAfterAReverse()
+        {
+            var image = new GameObject("Fader").AddComponent<Image>();
+            image.color = new Color(1, 1, 1, 1);
+            var tween = image.gameObject.AddComponent<TweenAlpha>();
+            Set(tween, "_tweenTime", 0.5f);
+            StandInHost.Frame();
+            var alphas = new List<float>();
+            foreach (var play in new Action[] { tween.Play, tween.PlayReverse, tween.Play })
+            {
+                play();
+                StandInHost.Wait(1);
+                alphas.Add(image.color.a);
+            }
+            Assert.Equal(new[] { 0f, 1f, 0f }, alphas);
+        }
+
+        [Fact]
+        public void AShakeAskedForDuringAnotherRunsWholeAndLeavesTheObjectAtRest()
+        {
+            var shaking = new GameObject("Camera").AddComponent<ShakingObject>();
+            var curve = ScriptableObject.CreateInstance<StorableAnimationCurve>();
+            curve.Curve = new AnimationCurve { keys = new[] { new Keyframe { time = 0, value = 0.1f }, new Keyframe { time = 1, value = 0.1f } } };
+            Set(shaking, "_shakingCameraCurveY", curve);
+            StandInHost.Frame();
+            shaking.IsShakingCamera(0, 1, 0);
+            StandInHost.Wait(0.5f);
+            shaking.IsShakingCamera(0, 1, 0);
+            StandInHost.Wait(0.9f);
+            Assert.NotEqual(0f, shaking.transform.localPosition.y);
+            StandInHost.Wait(0.5f);
+            Assert.Equal(Vector3.zero, shaking.transform.localPosition);
         }
     }
 }

@@ -87,7 +87,9 @@ namespace DRARITEC.DormeNo
 		/// </summary>
 		public void IsShakingCamera(float koeffScaleX = 0f, float koeffScaleY = 0f, float koeffScaleZ = 0f)
 		{
-			_defaultPos = transform.localPosition;
+			if (!_isShakingCamera)
+				_defaultPos = transform.localPosition;
+			_timeShakingCamera = 0;
 			_isShakingCamera = true;
 			_koeffScaleX = koeffScaleX;
 			_koeffScaleY = koeffScaleY;

@@ -10,6 +10,7 @@ namespace DRARITEC.Crafties.Animation
         [SerializeField, Range(0, 1)]
         private float _toAlpha;
         private float _fromAlpha;
+        private float _targetAlpha;
 
         [SerializeField, Range(0.3f, 2f)]
         private float _tweenTime;
@@ -32,6 +33,7 @@ namespace DRARITEC.Crafties.Animation
 
             this._initialСolor = this._image.color;
             this._fromAlpha = this._toAlpha;
+            this._targetAlpha = this._toAlpha;
             this._deltaTime = Time.fixedDeltaTime / this._tweenTime;
         }
 
@@ -45,6 +47,7 @@ namespace DRARITEC.Crafties.Animation
             yield return new WaitForSeconds(this._tweenDelay);
 
             this._fromAlpha = this._initialСolor.a;
+            this._toAlpha = this._targetAlpha;
             this.enabled = true;
             this._time = 0f;
         }
