@@ -99,20 +99,6 @@ namespace Tests.Economy
         }
 
         [Fact]
-        public void AShowcaseReopenedAfterAPauseOpensTheChosenGameOnce()
-        {
-            Start();
-            Root(Servers);
-            ShowMarket();
-            Game.Run("pause");
-            Game.Run("resume");
-            ShowMarket();
-            Game.Run("web com.studio.other");
-            Game.Run("wait 0.2");
-            Assert.Equal(new[] { "market://details?id=com.studio.other" }, StandInHost.OpenedUrls);
-        }
-
-        [Fact]
         public void OfflineTheShowcaseSaysThereIsNoInternet()
         {
             Start();

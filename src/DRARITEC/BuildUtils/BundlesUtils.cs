@@ -58,7 +58,7 @@ public class BundlesUtils
 			case UnityEngine.RuntimePlatform.LinuxPlayer:
 				return "pc";
 			default:
-				throw new NotSupportedException("platform=" + UnityEngine.Application.platform);
+				throw new NotSupportedException("platform=" + platform);
 
 			}
 		}
