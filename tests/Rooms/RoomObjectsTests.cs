@@ -22,6 +22,10 @@ namespace Tests.Rooms
             Game.Run("click Playroom/KitchenDoor");
             Game.Run("wait 2");
             Assert.Equal("ConsoleImages0", screen.sprite.name);
+            // Back in the playroom, the pictures turn again.
+            Game.Run("click Kitchen/Door");
+            Game.Run("wait 2.1");
+            Assert.Equal("ConsoleImages1", screen.sprite.name);
         }
 
         [Fact]

@@ -1,6 +1,6 @@
 /*
- * Registers itself as the PlayroomConsoleController's console on Start and clears that reference
- * when disabled, so the controller does not keep a disabled console.
+ * Registers itself as the PlayroomConsoleController's console whenever it is enabled and clears that
+ * reference when disabled, so the controller does not keep a disabled console.
  */
 using DRARITEC.Audio;
 using MyBear.Controllers;
@@ -17,7 +17,7 @@ namespace MyBear.Environment
 
 		public SpriteRenderer SpriteRendererFront;
 
-	    void Start ()
+	    void OnEnable ()
 		{
 		    PlayroomConsoleController.PlayroomConsole = this;
 		}
