@@ -229,7 +229,7 @@ namespace Tests.Progress
         }
 
         [Fact]
-        public void GradesShowOnlyUpToOneAboveTheOwnedGrade()
+        public void GradesShowOnlyUpToOneAboveTheOwnedGradeAndALockedOneSellsForItsHardPrice()
         {
             Start();
             OpenCategory("Computer");
@@ -246,6 +246,9 @@ namespace Tests.Progress
             Game.Run("click " + Window + "buttonNext");
             Assert.Equal("Super computer", TextAt(Window + "DescriptionText"));
             Assert.Equal("2", TextAt(Window + "Lock/Text"));
+            // Its lock sells it for its hard price (8) and the skipped level's hard value (5).
+            Game.Run("click " + Window + "Lock");
+            Assert.Equal("13", TextAt(Ui + "LevelBlock(Clone)/Price"));
         }
     }
 }

@@ -61,7 +61,7 @@ namespace MyBear.Extension
 		{
 			if (item is UpgradeItem)
 			{
-				return new LevelInfo(item.Level, new MyBear.Store.Purchase((item as UpgradeItem).FastPrice.Price,Currencies.Soft));
+				return new LevelInfo(item.Level, new MyBear.Store.Purchase((item as UpgradeItem).FastPrice.Price,(item as UpgradeItem).FastPrice.Currency));
 			}
 			if (item is CustomizationItem)
 			{
