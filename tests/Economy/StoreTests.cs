@@ -62,6 +62,20 @@ namespace Tests.Economy
         }
 
         [Fact]
+        public void AFoodBoughtWithEnoughMoneyRunsTheBuyersSuccessCallback()
+        {
+            Start();
+            var store = Controller<MyBear.Upgrades.EnviromentUpgradeController>().BaseStoreController.FoodStore;
+            var apple = Controller<MyBear.UI.ConfigProviderProxy>().ConfigProvider.EatablesConfig.Eatables[0];
+            var succeeded = false;
+
+            Assert.True(store.Buy(apple, null, () => succeeded = true).Succed);
+            Assert.True(succeeded);
+            Assert.Equal(40, Soft);
+            Assert.Equal("apple", Assert.Single(State.ItemsParams.FoodParams.AvailableEat).Id);
+        }
+
+        [Fact]
         public void ASoftShortfallIsPaidInHardAndTheBuyGoesOn()
         {
             StartAtLevel2(10, 50);

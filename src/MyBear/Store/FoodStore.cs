@@ -42,7 +42,7 @@ namespace MyBear.Store
                 OnPurchaseSuccess(purchaseable);
                 softByHardCallback.SafeInvoke();
             };
-            return base.Buy(purchaseable, action);
+            return base.Buy(purchaseable, action, succedCallback);
         }
 
         protected override void OnPurchaseSuccess(IPurchaseable purchaseable)
