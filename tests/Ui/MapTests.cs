@@ -75,5 +75,18 @@ namespace Tests.Ui
             Assert.Equal("2", UiGame.Find<Text>(Map + "L2/textLevel").text);
             Assert.NotNull(GameObject.Find(Map + "L2/SingleChest"));
         }
+
+        [Fact]
+        public void ALevelWithNoChestIconsShowsNoChest()
+        {
+            var game = UiGame.Skipped();
+            UiGame.Find<MyBear.UI.ConfigProviderProxy>("ConfigProvider").ConfigProvider.LevelsConfig.Levels[1].ChestIcons = new Sprite[0];
+            game.Run("click " + UiGame.Hud + "Level");
+
+            Assert.NotNull(GameObject.Find(Map + "L2/textLevel"));
+            Assert.Null(GameObject.Find(Map + "L2/SingleChest"));
+            Assert.NotNull(GameObject.Find(Map + "L3/SingleChest"));
+            Assert.Empty(StandInHost.Errors);
+        }
     }
 }

@@ -232,8 +232,8 @@ namespace MyBear.Map
                 {
                     view.FirstChest.gameObject.SetActive(false);
                     view.SecondChest.gameObject.SetActive(false);
-                    view.SingleChest.gameObject.SetActive(true);
-                    view.SingleChest.sprite = chestSprites[0];
+                    view.SingleChest.gameObject.SetActive(chestSprites.Length > 0);
+                    view.SingleChest.sprite = chestSprites.FirstOrDefault();
                 }
                 else
                 {
