@@ -149,6 +149,8 @@ namespace Tests.Progress
             Assert.True(Params.StickerHandCount > 0);
             Assert.NotNull(GameObject.Find(Album + "Hand/HandSticker(Clone)"));
             Assert.False(Params.HasNewStickers);
+            // The pack button, pulsing while the hand was empty, stops at its own size.
+            Assert.Equal(Vector3.one, GameHost.Find(Album + "buttonStickerPack").transform.localScale);
             Assert.Empty(StandInHost.Errors);
         }
 

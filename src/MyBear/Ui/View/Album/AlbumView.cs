@@ -444,6 +444,7 @@ namespace MyBear.UI.View.Album
                 _tweenerScalingButtonPack.Kill();
             }
             
+            _buttonStickerPack.transform.localScale = Vector3.one;
             _tweenerScalingButtonPack = null;
         }
 
