@@ -77,6 +77,23 @@ namespace Tests.Progress
         }
 
         [Fact]
+        public void AStickerLyingStraightInTheHandGoesBackAndCanBeDraggedAgain()
+        {
+            Start(s => s.AlbumParams.AddNewSticker("st3"));
+            OpenAlbum();
+            var prefab = (MyBear.UI.View.Album.HandSticker)typeof(MyBear.UI.View.Album.AlbumView)
+                .GetField("_prefabHandStickerVertical", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .GetValue(Find<MyBear.UI.View.Album.AlbumView>(Ui + "AlbumView(Clone)"));
+            prefab.transform.rotation = Quaternion.identity;
+            Game.Run("click " + Album + "buttonClose");
+            OpenAlbum();
+
+            DragHandSticker(0.3f);
+            DragHandSticker(1);
+            Assert.True(Params.HasStickerAlbum("st3"));
+        }
+
+        [Fact]
         public void CompletingAnImageGivesItsItemAndShowsIt()
         {
             Start(s => { InAlbum(s, "st1"); s.AlbumParams.AddNewSticker("st2"); });

@@ -207,7 +207,8 @@ namespace MyBear.UI.View.Album
                     });
             }
             _imageFrame.gameObject.SetActive(true);
-            DOTween.ToAlpha(() => _imageFrame.color, c => _imageFrame.color = c, 1, duration);
+            DOTween.ToAlpha(() => _imageFrame.color, c => _imageFrame.color = c, 1, duration)
+                .OnComplete(() => _state = HandStickerStates.Idle);
         }
 
         public void PlaySound(Sound sound)
