@@ -66,6 +66,17 @@ namespace Tests.Progress
         }
 
         [Fact]
+        public void TheWindowStartsOnTheDefaultItemOfItsOwnRoom()
+        {
+            Start();
+            Find<MyBear.UI.ConfigProviderProxy>("ConfigProvider").ConfigProvider.UpgradableItemsConfig.CustomizationItems.Insert(0,
+                new CustomizationItem { Id = "window_other", Category = Categories.Window_Playroom, EnviromentType = EnviromentEnum.Kitchen, AvailableOnStart = true });
+            OpenCategory("Window");
+            Assert.Equal("White window", TextAt(Window + "DescriptionText"));
+            Assert.Empty(StandInHost.Errors);
+        }
+
+        [Fact]
         public void BuyingADecorationPaysItsPricePlacesItAndAddsItsBonus()
         {
             Start();

@@ -280,7 +280,8 @@ namespace MyBear.Upgrades
         {
             var startSaveItem = _stateInSavedProgress.CategoryParams.First(x => x.Category == _upgrItemSlot.Category);
             var startDefaultItem =
-                _config.EnviromentItems.First(x => x.AvailableOnStart && x.Category == _currentCategory);
+                _config.EnviromentItems.First(x => x.AvailableOnStart && x.Category == _currentCategory &&
+                    x.EnviromentType == EnvironmentStateController.CurrentState);
             _itemsDescription = new LinkedList<EnvironmentItem>(items);
             _currentItemNode = startSaveItem.EnvironmentItem != null
                 ? _itemsDescription.Find(items.FirstOrDefault(x => x.Id == startSaveItem.EnvironmentItem.Id))
