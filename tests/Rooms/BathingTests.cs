@@ -99,6 +99,12 @@ namespace Tests.Rooms
             Assert.True(Bear.Handler["Finish_shower"]);
             Assert.Empty(GameHost.Find("Bath/Soapsuds/Body").GetComponentsInChildren<Soapsud>());
             Assert.Empty(StandInHost.Errors);
+
+            var reports = StandInHost.AnalyticsEvents.Count(e => e.Name == "Soft_Plus");
+            // Showering the clean bear again pays and reports nothing more.
+            DragTo(Object.FindObjectOfType<Shower>().gameObject, new Vector3(-1, 1, 2));
+            Assert.Equal(50 + 6 + 6, Money);
+            Assert.Equal(reports, StandInHost.AnalyticsEvents.Count(e => e.Name == "Soft_Plus"));
         }
 
         private static bool BearIn(string state)

@@ -2,11 +2,12 @@
  * Drives the shower head the player drags over the pet and pays one coin reward once the lather is
  * gone. The first drag turns on the ShowerSweeper child and the soapsud zones, keeps the head at
  * or above a height border, and arms the reward. When every non-fading soapsud is gone, the reward
- * pays the purity gained since Init. The sweeper reports entering and leaving a ShowerZone through
- * ShowerTaken, which feeds TakeShower and FinishShower; these set the character's "Taking_shower",
- * "Is_soaped" and "Finish_shower" flags. Leaving the zone clears "Taking_shower" only after the
- * finish delay, and a finish asked for during that delay waits for the timer. Init must run before
- * any drag, because it finds the scene objects and creates the sweeper.
+ * pays the purity gained since Init or the last paid reward. The sweeper reports entering and
+ * leaving a ShowerZone through ShowerTaken, which feeds TakeShower and FinishShower; these set the
+ * character's "Taking_shower", "Is_soaped" and "Finish_shower" flags. Leaving the zone clears
+ * "Taking_shower" only after the finish delay, and a finish asked for during that delay waits for
+ * the timer. Init must run before any drag, because it finds the scene objects and creates the
+ * sweeper.
  */
 using Config.MyBearConfig.Coins;
 using DRARITEC.Audio;
@@ -65,8 +66,7 @@ namespace MyBear.UI.View.Bathroom
 			_showerSweeper = Instantiate<ShowerSweeper>(showerFxPrefab, transform, false);
 			_showerSweeper.ShowerTaken = OnShowerTaken;
 			_showerSweeper.gameObject.SetActive(false);
-			// Captured only here, so every reward is measured against purity at scene setup, not
-			// at the start of each drag.
+			// Captured here and moved on by each paid reward, not at the start of each drag.
 			_startPurity = GameStateProvider.Purity.Value;
 			Init(InitType.Moveable);
 		}
@@ -120,6 +120,7 @@ namespace MyBear.UI.View.Bathroom
 					_cleanEffect.ShowCleanEffect(true);
 					RewardCallback.SafeInvoke(CoinsReward.Type.Shower, diff);
 					StatSender.SendEvent(GameEvents.Soft_Plus, new StatEvent(ShowerEvent));
+					_startPurity = endPurity;
 				}
 			}
 		}
