@@ -53,7 +53,7 @@ namespace MyBear.ItemViewers
             _obs?.Dispose();
             _obs = Observable.TimerFrame(1, FrameCountType.EndOfFrame).Subscribe(l =>
             {
-                if(!UiController.IsUiBlockingNewLevel)
+                if(!UiController.IsUiBlockingNewLevel && UpgradeItem != null)
                     ViewItem(UpgradeItem, true);
             });
         }
