@@ -703,7 +703,7 @@ namespace MyBear.UI.View.Album
             if (isCompletePage)
             {
                 Money.AddMoney(page.Currency, page.RewardMoney);
-                StatSender.SendEvent(GameEvents.Hard_Plus, new StatEvent("Album"));
+                StatSender.SendEvent(page.Currency == Currencies.Soft ? GameEvents.Soft_Plus : GameEvents.Hard_Plus, new StatEvent("Album"));
                 ActionsHandler.Subject.OnNext(ActionEnum.AlbumPageFinished);
                 _rewardPage = page;
                 var block = _selectedHandSticker.Block;
