@@ -63,7 +63,8 @@ namespace MyBear.UI.View.Currency
         {
             _timer = Observable.Timer(TimeSpan.FromSeconds(_addedNumber * AddDuration + WaitingDuration))
                 .DoOnCompleted(CheckIfCompleted)
-                .Subscribe();
+                .Subscribe()
+                .AddTo(this);
 
             _addedNumber = 0;
         }
