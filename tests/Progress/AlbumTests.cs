@@ -77,6 +77,23 @@ namespace Tests.Progress
         }
 
         [Fact]
+        public void AStickerLyingStraightInTheHandGoesBackAndCanBeDraggedAgain()
+        {
+            Start(s => s.AlbumParams.AddNewSticker("st3"));
+            OpenAlbum();
+            var prefab = (MyBear.UI.View.Album.HandSticker)typeof(MyBear.UI.View.Album.AlbumView)
+                .GetField("_prefabHandStickerVertical", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .GetValue(Find<MyBear.UI.View.Album.AlbumView>(Ui + "AlbumView(Clone)"));
+            prefab.transform.rotation = Quaternion.identity;
+            Game.Run("click " + Album + "buttonClose");
+            OpenAlbum();
+
+            DragHandSticker(0.3f);
+            DragHandSticker(1);
+            Assert.True(Params.HasStickerAlbum("st3"));
+        }
+
+        [Fact]
         public void CompletingAnImageGivesItsItemAndShowsIt()
         {
             Start(s => { InAlbum(s, "st1"); s.AlbumParams.AddNewSticker("st2"); });
@@ -149,6 +166,8 @@ namespace Tests.Progress
             Assert.True(Params.StickerHandCount > 0);
             Assert.NotNull(GameObject.Find(Album + "Hand/HandSticker(Clone)"));
             Assert.False(Params.HasNewStickers);
+            // The pack button, pulsing while the hand was empty, stops at its own size.
+            Assert.Equal(Vector3.one, GameHost.Find(Album + "buttonStickerPack").transform.localScale);
             Assert.Empty(StandInHost.Errors);
         }
 

@@ -66,6 +66,17 @@ namespace Tests.Progress
         }
 
         [Fact]
+        public void TheWindowStartsOnTheDefaultItemOfItsOwnRoom()
+        {
+            Start();
+            Find<MyBear.UI.ConfigProviderProxy>("ConfigProvider").ConfigProvider.UpgradableItemsConfig.CustomizationItems.Insert(0,
+                new CustomizationItem { Id = "window_other", Category = Categories.Window_Playroom, EnviromentType = EnviromentEnum.Kitchen, AvailableOnStart = true });
+            OpenCategory("Window");
+            Assert.Equal("White window", TextAt(Window + "DescriptionText"));
+            Assert.Empty(StandInHost.Errors);
+        }
+
+        [Fact]
         public void BuyingADecorationPaysItsPricePlacesItAndAddsItsBonus()
         {
             Start();
@@ -229,7 +240,7 @@ namespace Tests.Progress
         }
 
         [Fact]
-        public void GradesShowOnlyUpToOneAboveTheOwnedGrade()
+        public void GradesShowOnlyUpToOneAboveTheOwnedGradeAndALockedOneSellsForItsHardPrice()
         {
             Start();
             OpenCategory("Computer");
@@ -246,6 +257,9 @@ namespace Tests.Progress
             Game.Run("click " + Window + "buttonNext");
             Assert.Equal("Super computer", TextAt(Window + "DescriptionText"));
             Assert.Equal("2", TextAt(Window + "Lock/Text"));
+            // Its lock sells it for its hard price (8) and the skipped level's hard value (5).
+            Game.Run("click " + Window + "Lock");
+            Assert.Equal("13", TextAt(Ui + "LevelBlock(Clone)/Price"));
         }
     }
 }
