@@ -3,6 +3,7 @@ using System.IO;
 using Animation.Character;
 using Controllers.Ui;
 using Host;
+using MyBear.Audio;
 using UnityEngine;
 using Xunit;
 
@@ -106,6 +107,29 @@ namespace Tests.Media
             Assert.False(Flag("Listening"));
             Assert.True(Flag("Reset_listening"));
             Assert.False(Until(() => Flag("Talking"), 3f));
+        }
+
+        // The recorder lets the microphone go while the app is paused and takes it again on resume: it hears the player anew.
+        [Fact]
+        public void TheRecorderHearsTheMicrophoneAgainAfterAPause()
+        {
+            Speak();
+            var go = new GameObject("Recorder");
+            go.SetActive(false);
+            go.AddComponent<AudioSource>();
+            var recorder = go.AddComponent<AudioRecorder>();
+            typeof(AudioRecorder).GetField("_audioPlayer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .SetValue(recorder, new GameObject("Player").AddComponent<AudioSource>());
+            recorder.ToggleVoiceRecognition(true);
+            var heard = 0;
+            recorder.StartedListening += () => heard++;
+            go.SetActive(true);
+            Assert.True(Until(() => heard == 1));
+            StandInHost.Wait(5);
+
+            StandInHost.Pause();
+            StandInHost.Resume();
+            Assert.True(Until(() => heard == 2));
         }
     }
 }

@@ -92,6 +92,7 @@ namespace MyBear.Audio
             else
             {
                 Microphone.End(null);
+                _enabled = false;
             }
         }
 
@@ -181,6 +182,11 @@ namespace MyBear.Audio
                     Debug.Log("Microphone.GetPosition(null) = " +
                               pos + ". Counter: " + counter);
                 }
+
+                if (pos <= 0)
+                {
+                    yield return null;
+                }
             } while (pos <= 0);
 
             Debug.Log("Microphone.GetPosition(null) completed");
@@ -262,7 +268,12 @@ namespace MyBear.Audio
             {
                 int micPosSamples = Microphone.GetPosition(null);
                 float micPosSeconds = (float) micPosSamples/_frequency;
-                float recordDuration = micPosSeconds - _audioAnalyzer.MinSilenceTime;
+                float recordDuration = micPosSeconds - _startRecordTime - _backStepTime;
+                if (recordDuration < 0)
+                {
+                    recordDuration += ClipLengthSec;
+                }
+                recordDuration -= _audioAnalyzer.MinSilenceTime;
 
                 Debug.Log("Mic position (seconds): " + micPosSeconds);
                 Debug.Log("Clip frequency: " + _audio.clip.frequency);
