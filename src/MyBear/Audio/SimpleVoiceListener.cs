@@ -86,6 +86,7 @@ namespace MyBear.Audio
                 else
                 {
                     ResetVoiceListener();
+                    Microphone.End(null);
                 }
 
             }
@@ -312,7 +313,10 @@ namespace MyBear.Audio
                 {
                     _outputclip.UnloadAudioData();
                 }
-                StartMIcro();
+                if (EnableFromToggle)
+                {
+                    StartMIcro();
+                }
             }
         }
 
