@@ -118,6 +118,18 @@ namespace Tests.Economy
             Assert.Equal(3, Chests.AvailableTimeChest.Count);
         }
 
+        // Playing on, a free chest comes every interval of play (the config's hour made a minute, and the chests started again).
+        [Fact]
+        public void PlayingOnEarnsAFreeChestEveryInterval()
+        {
+            Start(s => s.CharacterParams.Experience.Level = 2);
+            var controller = Controller<TimeChestController>();
+            controller.ConfigProviderProxy.ConfigProvider.TimeChestConfig.AndroidTime = 1;
+            controller.Init();
+            Game.Run("wait 121");
+            Assert.Equal(2, Chests.AvailableTimeChest.Count);
+        }
+
         [Fact]
         public void AChestFallsInWithItsSoundAndShakesFromTimeToTime()
         {

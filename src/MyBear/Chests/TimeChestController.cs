@@ -62,7 +62,7 @@ namespace MyBear.Chests
 
         private void StartChestTimer()
         {
-            _chestTimer = Observable.Timer(TimeSpan.FromMinutes(_time))
+            _chestTimer = Observable.Repeat(Observable.Timer(TimeSpan.FromMinutes(_time)))
                 .Subscribe(l => { TimeChest.Add(new TimeChest()); });
         }
 
