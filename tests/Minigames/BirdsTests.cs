@@ -117,6 +117,20 @@ namespace Tests.Minigames
             Assert.Equal("8", Text(Window + "Money"));
         }
 
+        // The times of a new level reach a balloon whose gift was torn off: it stays where it stopped.
+        [Fact]
+        public void NewTimesLeaveABalloonWhoseGiftWasTornOffWhereItStopped()
+        {
+            OpenBirds();
+            FeedBirds(12.5f);
+            var balloon = PopBalloon();
+            Game.Run("wait 1.1");
+            var y = balloon.Position.y;
+            balloon.UpdateTimes(GameObject.Find("GameController").GetComponent<MyBear.GameController>().ConfigProvider.ConfigProvider.BirdsConfig);
+            Game.Run("frames 5");
+            Assert.Equal(y, balloon.Position.y);
+        }
+
         [Fact]
         public void AnEscapedBombCostsAHeartAndAGreenGiftGivesOneBack()
         {

@@ -131,6 +131,7 @@ namespace MyBear.Minigames
         public void OnFlightBegan(Balloon balloon)
         {
             _button.SetActive(true);
+            _startFlightY = CurrentY;
             CreateFlightTweener(_config.BalloonFlightTime);
         }
 
@@ -156,6 +157,11 @@ namespace MyBear.Minigames
 
         private void UpdateFlightTweener(global::Config.Minigames.Birds.BirdsConfig config, float topBorder)
         {
+            if (_flightTweener == null)
+            {
+                return;
+            }
+
             var flightTime = config.BalloonFlightTime * (topBorder - CurrentY) / (topBorder - _startFlightY);
             KillFlightTweener();
             CreateFlightTweener(flightTime);
@@ -165,7 +171,6 @@ namespace MyBear.Minigames
         {
             if (_flightTweener == null)
             {
-                _startFlightY = CurrentY;
                 _flightTweener = transform.DOMoveY(_topBorder, flightTime).SetEase(Ease.Linear).OnComplete(() =>
                 {
                     _button.SetActive(false);
