@@ -92,6 +92,26 @@ namespace Tests.Minigames
             Assert.Equal(new Vector3(100, 0, 0), Hero());
         }
 
+        // A finger (or the mouse of the desktop control) moved far at once and held there steers on: the start point follows
+        // it at the joystick's reach instead of landing on it.
+        [Fact]
+        public void APointerDraggedFarAndHeldKeepsSteering()
+        {
+            OpenLabyrinth();
+            StandInHost.SetTouch(0, new Vector2(300, 300), TouchPhase.Began);
+            Game.Run("frames 1");
+            StandInHost.SetTouch(0, new Vector2(500, 300), TouchPhase.Moved);
+            Game.Run("wait 0.5");
+            Assert.Equal(new Vector3(100, 0, 0), Hero());
+
+            var mouse = new MouseLabyrinthControl();
+            StandInHost.SetMouse(new Vector2(300, 300), true, false);
+            Game.Run("frames 1");
+            StandInHost.SetMouse(new Vector2(500, 300), false, false);
+            Game.Run("frames 2");
+            Assert.Equal(new Vector2(1, 0), mouse.JoystickVector);
+        }
+
         [Fact]
         public void WalkingTheHeroPastTheGateToTheExitScoresAndBringsTheNextMaze()
         {

@@ -38,7 +38,7 @@ namespace MyBear.Minigames
                 _currentDragPosition = Input.mousePosition;
                 Vector2 dragAmount = _currentDragPosition - _startDragPosition;
                 if (Vector2.SqrMagnitude (dragAmount) > 10000f) {
-                    _startDragPosition += dragAmount;
+                    _startDragPosition += dragAmount - dragAmount.normalized * 100f;
                 }
             }
             Debug.DrawLine (_startDragPosition, _currentDragPosition, Color.cyan);

@@ -41,7 +41,7 @@ namespace MyBear.Minigames
                 _currentDragPosition = Input.GetTouch (Input.touchCount - 1).position;
                 Vector2 dragAmount = _currentDragPosition - _startDragPosition;
                 if (Vector2.SqrMagnitude (dragAmount) > 10000f) {
-                    _startDragPosition += dragAmount;
+                    _startDragPosition += dragAmount - dragAmount.normalized * 100f;
                 }
             }
             var dragDirection = _currentDragPosition - _startDragPosition;
