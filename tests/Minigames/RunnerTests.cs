@@ -89,6 +89,21 @@ namespace Tests.Minigames
             Assert.Null(GameObject.Find("UiController/MinigamesView(Clone)"));
         }
 
+        // A shake asked for while the camera still shakes leaves the camera where it rested before the first one.
+        [Fact]
+        public void AShakeDuringAShakeLeavesTheCameraWhereItRested()
+        {
+            StartGame();
+            Open("Runner");
+            var camera = GameObject.Find("Rig/Camera").transform;
+            var rest = camera.localPosition;
+            Game.Run("call Rig/Camera ShakingObject.IsShakingCamera 0 1 0.1");
+            Game.Run("frames 1");
+            Game.Run("call Rig/Camera ShakingObject.IsShakingCamera 0 0.1 1");
+            Game.Run("wait 1");
+            Assert.Equal(rest, camera.localPosition);
+        }
+
         [Fact]
         public void TheBackButtonLeavesTheRunner()
         {

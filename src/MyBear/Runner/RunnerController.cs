@@ -238,7 +238,7 @@ namespace MyBear.Runner
             _camera.DOLocalMoveY(_defaultPosYCamera + posY, time).OnComplete(() =>
             {
                 _isUpCamera = !(posY == 0);
-                if(_playerAgent.transform.localPosition.y < 0.3f)
+                if(posY != 0 && _playerAgent.transform.localPosition.y < 0.3f)
                 {
                     StartCoroutine(DelayCamera(0, 0));
                 }

@@ -187,7 +187,7 @@ namespace MyBear.Runner
                         _jumpStartHeight = _startPosition.y;
                         _jumpTime = JumpCurve.keys[JumpCurve.keys.Length - 2].time + 0.15f;
                         var deltaHeight2 = JumpCurve.Evaluate(_jumpTime);
-                        while (deltaHeight < (deltaHeight2 + 0.2f))
+                        while (deltaHeight < (deltaHeight2 + 0.2f) && _jumpTime < JumpCurve.keys[JumpCurve.keys.Length - 1].time)
                         {
                             _jumpTime += Time.fixedDeltaTime;
                             deltaHeight2 = JumpCurve.Evaluate(_jumpTime);

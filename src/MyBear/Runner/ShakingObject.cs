@@ -59,7 +59,11 @@ namespace MyBear.Runner
 
         public void IsShakingCamera(float koeffScaleX = 0, float koeffScaleY = 0, float koeffScaleZ = 0)
         {
-            _defaultPos = transform.localPosition;
+            if (!_isShakingCamera)
+            {
+                _defaultPos = transform.localPosition;
+            }
+            _timeShakingCamera = 0;
             _isShakingCamera = true;
             _koeffScaleX = koeffScaleX;
             _koeffScaleY = koeffScaleY;
