@@ -143,6 +143,7 @@ namespace MyBear.TimeUtils
             {
                 CalculateMissTime();
                 UpdateBackgroundDepended();
+                UpdateDate();
             }
         }
 

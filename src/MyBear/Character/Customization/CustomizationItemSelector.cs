@@ -415,7 +415,7 @@ namespace MyBear.Character.Customization
             var body = _body;
             if (body == null)
             {
-                Debug.LogErrorFormat("Body object '{0}' doesn't have {1} component. Can't change skin on body.", _body.name, typeof(ClothesObject).FullName);
+                Debug.LogErrorFormat("Body object '{0}' doesn't have {1} component. Can't change skin on body.", _body, typeof(ClothesObject).FullName);
                 return;
             }
             if (_selectedMaterialBody == null)

@@ -83,6 +83,11 @@ namespace MyBear.Controllers.Bathroom
 
         }
 
+        private void OnDestroy()
+        {
+            EnvironmentStateController.ChangeEnviroment -= OnChangeEnvironment;
+        }
+
 
         private void OnChangeEnvironment(EnviromentEnum environmentEnum)
         {
