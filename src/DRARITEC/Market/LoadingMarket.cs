@@ -13,7 +13,7 @@ namespace DRARITEC.Market
     {
         [SerializeField] private bool _isLoatStart = false;
 
-        [SerializeField] private string _root = "http://cdn.promo-studio.example";
+        [SerializeField] private string _root = "https://cdn.promo-studio.example";
 
         [SerializeField] protected string _file = "files.json";
         private string fileHtml;
