@@ -330,7 +330,7 @@ namespace QuaroLor
             // throws.
             _videoTimer.Reset();
 
-            // These handlers stay attached to this banner until OnBannerClosed removes them, or a failed Show.
+            // These handlers stay attached to this banner until OnBannerClosed, or a failed Show, removes them.
             _banner.Closed += OnBannerClosed;
             _banner.InternetNotReachable += OnInternetNotReachable;
             _banner.PageOpened += OnPageOpened;
