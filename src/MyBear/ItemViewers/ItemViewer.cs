@@ -50,10 +50,13 @@ namespace MyBear.ItemViewers
         private void UiControllerOnOnBlockGradeWindowsZero()
         {
             UiController.OnBlockGradeWindowsZero -= UiControllerOnOnBlockGradeWindowsZero;
+            UiController.OnBlockLevelWindowsZero -= UiControllerOnOnBlockGradeWindowsZero;
             _obs?.Dispose();
             _obs = Observable.TimerFrame(1, FrameCountType.EndOfFrame).Subscribe(l =>
             {
-                if(!UiController.IsUiBlockingNewLevel && UpgradeItem != null)
+                if(UiController.IsUiBlockingNewLevel)
+                    UiController.OnBlockLevelWindowsZero += UiControllerOnOnBlockGradeWindowsZero;
+                else if(UpgradeItem != null)
                     ViewItem(UpgradeItem, true);
             });
         }

@@ -440,6 +440,8 @@ namespace MyBear.Minigames
             _moneyLevel = level.CompletionReward;
 
             float multiplier = _config.Levels[_levelIndex].GameSpeedMultiplier;
+            if (_multipliedConfig != null)
+                Destroy(_multipliedConfig);
             _multipliedConfig = ScriptableObject.CreateInstance<BirdsConfig>();
             _multipliedConfig.UpdateConfig(_config, multiplier);
 

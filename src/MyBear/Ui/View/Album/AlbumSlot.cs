@@ -32,6 +32,7 @@ namespace MyBear.UI.View.Album
         private bool _revealing;
 
         private IDisposable _waitingToHide;
+        private readonly Tweener[] _revealTweens = new Tweener[2];
 
         public bool Pasted { get { return _pasted; } }
         public Image StickerImage { get { return _stickerImage; } }
@@ -40,6 +41,8 @@ namespace MyBear.UI.View.Album
         {
             if(_waitingToHide != null)
                 _waitingToHide.Dispose();
+            foreach (var tween in _revealTweens)
+                tween.Kill();
         }
 
         void OnDisable()
@@ -157,9 +160,9 @@ namespace MyBear.UI.View.Album
 
             _background.SetActive(true);
             _textNumber.gameObject.SetActive(true);
-            DOTween.ToAlpha(() => bgImage.color, color => bgImage.color = color, 1f, time)
+            _revealTweens[0] = DOTween.ToAlpha(() => bgImage.color, color => bgImage.color = color, 1f, time)
                 .SetSpeedBased();
-            DOTween
+            _revealTweens[1] = DOTween
                    .ToAlpha(() => _textNumber.color, color => _textNumber.color = color, 1f, time)
                    .SetSpeedBased()
                    .OnComplete(() => 
