@@ -35,7 +35,7 @@ namespace DRARITEC.DormeNo
 		/// </summary>
 		public AnimationCurve ShakingCameraCurveX
 		{
-			get { return (bool)_shakingCameraCurveX ? _shakingCameraCurveX.Curve : null; }
+			get { return _shakingCameraCurveX ? _shakingCameraCurveX.Curve : null; }
 		}
 
 		/// <summary>
@@ -43,7 +43,7 @@ namespace DRARITEC.DormeNo
 		/// </summary>
 		public AnimationCurve ShakingCameraCurveY
 		{
-			get { return (bool)_shakingCameraCurveY ? _shakingCameraCurveY.Curve : null; }
+			get { return _shakingCameraCurveY ? _shakingCameraCurveY.Curve : null; }
 		}
 
 		/// <summary>
@@ -51,7 +51,7 @@ namespace DRARITEC.DormeNo
 		/// </summary>
 		public AnimationCurve ShakingCameraCurveZ
 		{
-			get { return (bool)_shakingCameraCurveZ ? _shakingCameraCurveZ.Curve : null; }
+			get { return _shakingCameraCurveZ ? _shakingCameraCurveZ.Curve : null; }
 		}
 		#endregion
 

@@ -19,7 +19,7 @@ namespace DRARITEC.Crafties.Animation
         private float _tweenDelay;
 
         private Image _image;
-        private Color _initialСolor;
+        private Color _initialColor;
 
         private Action _callback;
 
@@ -31,7 +31,7 @@ namespace DRARITEC.Crafties.Animation
             this._image = GetComponent<Image>();
             this.enabled = false;
 
-            this._initialСolor = this._image.color;
+            this._initialColor = this._image.color;
             this._fromAlpha = this._toAlpha;
             this._targetAlpha = this._toAlpha;
             this._deltaTime = Time.fixedDeltaTime / this._tweenTime;
@@ -46,7 +46,7 @@ namespace DRARITEC.Crafties.Animation
         {
             yield return new WaitForSeconds(this._tweenDelay);
 
-            this._fromAlpha = this._initialСolor.a;
+            this._fromAlpha = this._initialColor.a;
             this._toAlpha = this._targetAlpha;
             this.enabled = true;
             this._time = 0f;
@@ -62,7 +62,7 @@ namespace DRARITEC.Crafties.Animation
             yield return new WaitForSeconds(this._tweenDelay);
 
             this._fromAlpha = this._image.color.a;
-            this._toAlpha = this._initialСolor.a;
+            this._toAlpha = this._initialColor.a;
             this.enabled = true;
             this._time = 0f;
         }
@@ -77,7 +77,7 @@ namespace DRARITEC.Crafties.Animation
             this._time = Math.Min(this._time + this._deltaTime, 1f);
             this._fromAlpha = Mathf.Lerp(this._fromAlpha, this._toAlpha, this._time);
 
-            this._image.color = new Color(this._initialСolor.r, this._initialСolor.g, this._initialСolor.b, this._fromAlpha);
+            this._image.color = new Color(this._initialColor.r, this._initialColor.g, this._initialColor.b, this._fromAlpha);
 
             if (this._time >= 1f)
             {
