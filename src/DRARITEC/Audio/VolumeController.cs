@@ -44,20 +44,20 @@ namespace DRARITEC.Audio
             }
         }
 
-        public void ChangeSoundVolume(string sType, float smooth, Action callback)
+        public void ChangeSoundVolume(string groupName, float smooth, Action callback)
         {
             if (!isVolumeSoundChange)
             {
                 // Drops the group to 0 first so the fade-in always starts from silence. The
                 // callback is passed only with the fade-out.
-                MasterAudio.SetGroupVolume(sType, 0f);
+                MasterAudio.SetGroupVolume(groupName, 0f);
                 isVolumeSoundChange = true;
-                MasterAudio.FadeSoundGroupToVolume(sType, 1f, smooth);
+                MasterAudio.FadeSoundGroupToVolume(groupName, 1f, smooth);
             }
             else
             {
                 isVolumeSoundChange = false;
-                MasterAudio.FadeSoundGroupToVolume(sType, 0f, smooth, callback);
+                MasterAudio.FadeSoundGroupToVolume(groupName, 0f, smooth, callback);
             }
         }
 

@@ -143,7 +143,7 @@ public class BuildInfo
         var buildInfoTextAsset = Resources.Load<TextAsset> (BuildInfoPath);
 		if(buildInfoTextAsset != null) {
 			using (var reader = new StringReader(buildInfoTextAsset.text)) {
-				var text = new Dictionary<string, string>();
+				var values = new Dictionary<string, string>();
 
 				string buildInfoLine = string.Empty;
 				while((buildInfoLine = reader.ReadLine()) != null) {
@@ -152,11 +152,11 @@ public class BuildInfo
 						var key = buildInfoLine.Substring(0, divider).Trim();
 						var value = buildInfoLine.Substring(divider+1).Trim();
 
-						text[key] = value;
+						values[key] = value;
 					}
 				}
 
-				ReflectionUtils.InitObjectFromDictionary(typeof(BuildInfo), null, text,
+				ReflectionUtils.InitObjectFromDictionary(typeof(BuildInfo), null, values,
 					BindingFlags.Static | BindingFlags.NonPublic);
 			}
 		}

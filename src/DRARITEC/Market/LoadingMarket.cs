@@ -52,8 +52,8 @@ namespace DRARITEC.Market
 
             if (string.IsNullOrEmpty(www.error))
             {
-                var jObj = www.text;
-                var files = JsonConvert.DeserializeObject<Dictionary<string, int>>(jObj);
+                var json = www.text;
+                var files = JsonConvert.DeserializeObject<Dictionary<string, int>>(json);
                 StartCoroutine(DownLoadFiles(files,
                     saved =>
                     {

@@ -94,8 +94,8 @@ namespace DRARITEC.NotificationAndroid
         /// </summary>
         private static long ToEpochTime(DateTime self)
         {
-            var dt = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-            return Convert.ToInt64((self.ToUniversalTime() - dt).TotalMilliseconds);
+            var epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+            return Convert.ToInt64((self.ToUniversalTime() - epoch).TotalMilliseconds);
         }
     }
 }

@@ -6,7 +6,7 @@ namespace DRARITEC.TimeManagement
 	{
 		void Cancel(Action action);
 		void Invoke(Action action, float delay);
-		void Invoke(Action action, DateTime enDateTime);
+		void Invoke(Action action, DateTime endDateTime);
 		void Update();
 	}
 }

@@ -20,9 +20,9 @@ namespace DRARITEC.TimeManagement
             _runtimeTimersDic[action] = CurrentTimeProvider.CurrentTimeUtc.AddSeconds(delay);
         }
 
-        public void Invoke(Action action, DateTime enDateTime)
+        public void Invoke(Action action, DateTime endDateTime)
         {
-            _runtimeTimersDic[action] = enDateTime;
+            _runtimeTimersDic[action] = endDateTime;
         }
 
         public void Cancel(Action action)
@@ -41,15 +41,15 @@ namespace DRARITEC.TimeManagement
         private void ProcessRuntimeTimers()
         {
             DateTime currentTime = CurrentTimeProvider.CurrentTimeUtc;
-            var timeToRemove = new List<Action>();
-            foreach (KeyValuePair<Action, DateTime> action in _runtimeTimersDic)
+            var dueActions = new List<Action>();
+            foreach (KeyValuePair<Action, DateTime> timer in _runtimeTimersDic)
             {
-                if (action.Value < currentTime)
+                if (timer.Value < currentTime)
                 {
-                    timeToRemove.Add(action.Key);
+                    dueActions.Add(timer.Key);
                 }
             }
-            foreach (Action action in timeToRemove)
+            foreach (Action action in dueActions)
             {
                 if (_runtimeTimersDic.ContainsKey(action))
                 {

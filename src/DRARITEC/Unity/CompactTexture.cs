@@ -61,22 +61,22 @@ namespace DRARITEC.Unity
 		{
 			if (HasAlpha)
 			{
-				var tex1 = new Texture2D(_width, _height, TextureFormat.RGB24, false);
-				if (!tex1.LoadImage(_rgbData))
+				var rgbTexture = new Texture2D(_width, _height, TextureFormat.RGB24, false);
+				if (!rgbTexture.LoadImage(_rgbData))
 				{
 					Debug.LogError("Can't load texture data for '" + name + "'");
 				}
 
-				var pixels = tex1.GetPixels32();
-				DestroyImmediate(tex1);
+				var pixels = rgbTexture.GetPixels32();
+				DestroyImmediate(rgbTexture);
 
 				DecompressAlpha(pixels);
 
-				var tex2 = new Texture2D(_width, _height, TextureFormat.ARGB32, false);
-				tex2.SetPixels32(pixels);
-				tex2.Apply();
+				var texture = new Texture2D(_width, _height, TextureFormat.ARGB32, false);
+				texture.SetPixels32(pixels);
+				texture.Apply();
 
-				return tex2;
+				return texture;
 			}
 			else
 			{

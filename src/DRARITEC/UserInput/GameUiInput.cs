@@ -20,9 +20,9 @@ namespace DRARITEC.UserInput
         public event Action<Vector2> OnPressUp = p => { };
         public event Action<Vector2> OnSingleTap = p => { };
 
-        public void SetInputEnabled(bool toTrue)
+        public void SetInputEnabled(bool inputEnabled)
         {
-            _enabled = toTrue;
+            _enabled = inputEnabled;
         }
 
         public void OnPointerDown(PointerEventData eventData)

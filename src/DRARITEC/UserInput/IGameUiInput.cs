@@ -11,6 +11,6 @@ namespace DRARITEC.UserInput
 		event Action<Vector2> OnPressUp;
 		event Action<Vector2> OnSingleTap;
 
-		void SetInputEnabled(bool toTrue);
+		void SetInputEnabled(bool inputEnabled);
 	}
 }

@@ -58,14 +58,14 @@ namespace DRARITEC.MyBear.Movie
 
         public void ShowMovie(Action callback)
         {
-            _controller.MovieEnd += ControllerOnMovieRockedEnd;
+            _controller.MovieEnd += ControllerOnMovieRocketEnd;
             _movie.SetActive(true);
             // The callback is stored, not run; it fires only from the fade callback at the end of
             // the second stage.
             _action = callback;
         }
 
-        private void ControllerOnMovieRockedEnd()
+        private void ControllerOnMovieRocketEnd()
         {
 
 
