@@ -131,8 +131,7 @@ namespace DRARITEC.Generic.Config
             try
             {
 				var oaDate = Int32.Parse(_table [row] [column]);
-                DateTime date = new DateTime(1900, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddDays(oaDate - 2);
-                return date;
+                return new DateTime(1900, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddDays(oaDate - 2);
             }
             catch (IndexOutOfRangeException)
             {
