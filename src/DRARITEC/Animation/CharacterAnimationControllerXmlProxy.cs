@@ -64,32 +64,32 @@ namespace DRARITEC.Animation
                 }
                 else
                 {
-                    AudioEvent(soundAnimationEvent, animationStateInfos);
+                    AddAudioEventPerState(soundAnimationEvent, animationStateInfos);
                 }
             }
         }
 
-        private void AudioEvent(SoundAnimationEvent eventAE, List<AnimationStateInfo> animationStateInfos)
+        private void AddAudioEventPerState(SoundAnimationEvent soundEvent, List<AnimationStateInfo> animationStateInfos)
         {
             foreach (var animationStateInfo in animationStateInfos)
             {
-                if (animationStateInfo.FullName == eventAE.AnimationName || Contains(animationStateInfo.FullName.Split('.'), eventAE.AnimationName.Split('.')))
+                if (animationStateInfo.FullName == soundEvent.AnimationName || Contains(animationStateInfo.FullName.Split('.'), soundEvent.AnimationName.Split('.')))
                 {
                     if (animationStateInfo.Child != null)
                     {
-                        AudioEvent(eventAE, animationStateInfo.Child);
+                        AddAudioEventPerState(soundEvent, animationStateInfo.Child);
                     }
                     else
                     {
-                        var tmp = eventAE.AnimationName;
-                        eventAE.AnimationName = animationStateInfo.FullName;
-                        AudioEvents.Add(new AudioEventProxy(eventAE));
-                        eventAE.AnimationName = tmp;
+                        var tmp = soundEvent.AnimationName;
+                        soundEvent.AnimationName = animationStateInfo.FullName;
+                        AudioEvents.Add(new AudioEventProxy(soundEvent));
+                        soundEvent.AnimationName = tmp;
                     }
                 }
                 else if (animationStateInfo.Child != null)
                 {
-                    AudioEvent(eventAE, animationStateInfo.Child);
+                    AddAudioEventPerState(soundEvent, animationStateInfo.Child);
                 }
             }
         }
@@ -104,32 +104,32 @@ namespace DRARITEC.Animation
                 }
                 else
                 {
-                    CompositeFXEvent(compositeFxEvent, animationStateInfos);
+                    AddCompositeFxEventPerState(compositeFxEvent, animationStateInfos);
                 }
             }
         }
 
-        private void CompositeFXEvent(CompositeFXEvent eventFX, List<AnimationStateInfo> animationStateInfos)
+        private void AddCompositeFxEventPerState(CompositeFXEvent fxEvent, List<AnimationStateInfo> animationStateInfos)
         {
             foreach (var animationStateInfo in animationStateInfos)
             {
-                if (animationStateInfo.FullName == eventFX.AnimationName || Contains(animationStateInfo.FullName.Split('.'), eventFX.AnimationName.Split('.')))
+                if (animationStateInfo.FullName == fxEvent.AnimationName || Contains(animationStateInfo.FullName.Split('.'), fxEvent.AnimationName.Split('.')))
                 {
                     if (animationStateInfo.Child != null)
                     {
-                        CompositeFXEvent(eventFX, animationStateInfo.Child);
+                        AddCompositeFxEventPerState(fxEvent, animationStateInfo.Child);
                     }
                     else
                     {
-                        var tmp = eventFX.AnimationName;
-                        eventFX.AnimationName = animationStateInfo.FullName;
-                        CompositeFXEvents.Add(new CompositeFXProxy(eventFX));
-                        eventFX.AnimationName = tmp;
+                        var tmp = fxEvent.AnimationName;
+                        fxEvent.AnimationName = animationStateInfo.FullName;
+                        CompositeFXEvents.Add(new CompositeFXProxy(fxEvent));
+                        fxEvent.AnimationName = tmp;
                     }
                 }
                 else if (animationStateInfo.Child != null)
                 {
-                    CompositeFXEvent(eventFX, animationStateInfo.Child);
+                    AddCompositeFxEventPerState(fxEvent, animationStateInfo.Child);
                 }
             }
         }

@@ -135,11 +135,11 @@ namespace DRARITEC.Animation
                 return null;
             }
 
-            var installers = entry.PrefabFX.gameObject.GetComponents(typeof(IMountableFX));
+            var mountables = entry.PrefabFX.gameObject.GetComponents(typeof(IMountableFX));
 
-            if (installers != null && installers.Length > 0)
+            if (mountables != null && mountables.Length > 0)
             {
-                return installers[0] as IMountableFX;
+                return mountables[0] as IMountableFX;
             }
 
             return null;

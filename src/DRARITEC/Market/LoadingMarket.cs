@@ -123,18 +123,18 @@ namespace DRARITEC.Market
                 }
 
                 
-                byte[] htmlByte;
+                byte[] fileBytes;
                 if (key.Contains(".html"))
                 {
                     var html = www.text;
                     html = Application.systemLanguage == SystemLanguage.Russian 
                         ? html.Replace("class=\"en\"", "class=\"ru\"")
                         : html.Replace("class=\"ru\"", "class=\"en\"");
-                    htmlByte = System.Text.Encoding.UTF8.GetBytes(html);
+                    fileBytes = System.Text.Encoding.UTF8.GetBytes(html);
                 }
                 else
                 {
-                    htmlByte = www.bytes;
+                    fileBytes = www.bytes;
                }
                
 
@@ -157,7 +157,7 @@ namespace DRARITEC.Market
                 CreateDirectory(Path.GetDirectoryName(pathSave));
 
                 var file = File.Create(pathSave);
-                file.Write(htmlByte, 0, htmlByte.Length);
+                file.Write(fileBytes, 0, fileBytes.Length);
                 file.Close();
                 marketFiles[key] = files[key];
 
