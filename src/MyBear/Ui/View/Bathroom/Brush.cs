@@ -70,10 +70,10 @@ namespace MyBear.UI.View.Bathroom
 			base.RewardCallback = rewardCallback;
 			base.IdleTime = config.BrushRollTime;
 			base.ReturnTime = config.BrushReturnTime;
-			int num = Mathf.CeilToInt(base.GameStateProvider.PurityFace.Value / 2f);
-			base.GameStateProvider.PurityFace.ValueBrush = num;
-			_startPurity = (_leftToRestore = 50 - num);
-			_purityStep = Mathf.CeilToInt((float)_leftToRestore / (float)config.BrushMaxSteps);
+			int brushPurity = Mathf.CeilToInt(base.GameStateProvider.PurityFace.Value / 2f);
+			base.GameStateProvider.PurityFace.ValueBrush = brushPurity;
+			_startPurity = (_leftToRestore = MaxPurity - brushPurity);
+			_purityStep = Mathf.CeilToInt((float)_leftToRestore / config.BrushMaxSteps);
 			_dustParticles = _dustFx.GetComponent<ParticleSystem>();
 			SetDustParticlesActive(_dustParticles, isOn: false);
 			_faceObjectsPlace.EnableZone(isOn: false);
@@ -104,8 +104,8 @@ namespace MyBear.UI.View.Bathroom
 			if (!_cleaner.IsActive && base.IsActive)
 			{
 				base.OnDrag(eventData);
-				bool flag = _sweeper.IsUnderFace && _leftToRestore > 0;
-				SetDustParticlesActive(_dustParticles, flag);
+				bool showDust = _sweeper.IsUnderFace && _leftToRestore > 0;
+				SetDustParticlesActive(_dustParticles, showDust);
 				if (base.Character.Handler["Brush"] != _sweeper.IsUnderFace)
 				{
 					base.Character.Handler["Brush"] = _sweeper.IsUnderFace;
@@ -135,14 +135,14 @@ namespace MyBear.UI.View.Bathroom
 				if (_leftToRestore > 0)
 				{
 					int value = Mathf.Min(_leftToRestore, _purityStep);
-					base.GameStateProvider.PurityFace.SubjectBrush.OnNext((float)value);
+					base.GameStateProvider.PurityFace.SubjectBrush.OnNext(value);
 					base.GameStateProvider.Experience.Subject.OnNext(_experience);
 					_leftToRestore -= _purityStep;
 					if (_leftToRestore <= 0)
 					{
 						this.Complete.SafeInvoke();
 						base.RewardCallback.SafeInvoke(CoinsReward.Type.Brush, _startPurity * 2);
-						StatSender.SendEvent(GameEvents.Soft_Plus, new StatEvent("BathRoom_Washstand_Brush_max"));
+						StatSender.SendEvent(GameEvents.Soft_Plus, new StatEvent(BrushEvent));
 						if (base.GameStateProvider.PurityFace.Value >= 100f)
 						{
 							CleanFx.ShowCleanEffect(true);

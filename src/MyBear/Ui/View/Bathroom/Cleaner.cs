@@ -89,12 +89,12 @@ namespace MyBear.UI.View.Bathroom
 			base.IdleTime = config.CleanerRollTime;
 			base.ReturnTime = config.CleanerReturnTime;
 			int maxFaceObjects = _faceObjectsPlace.MaxFaceObjects;
-			int num = (int)(base.GameStateProvider.PurityFace.Value / 2f);
-			base.GameStateProvider.PurityFace.ValueCleaner = num;
-			_startPurity = (_leftToRestore = 50 - num);
-			int num2 = Mathf.CeilToInt((float)(_leftToRestore * maxFaceObjects) / 50f);
-			_faceObjectPurity = Mathf.CeilToInt((float)_leftToRestore / (float)num2);
-			_faceObjectsPlace.Init(config, num2, OnFaceObjectDestroy);
+			int cleanerPurity = (int)(base.GameStateProvider.PurityFace.Value / 2f);
+			base.GameStateProvider.PurityFace.ValueCleaner = cleanerPurity;
+			_startPurity = (_leftToRestore = MaxPurity - cleanerPurity);
+			int faceObjectCount = Mathf.CeilToInt((float)(_leftToRestore * maxFaceObjects) / MaxPurity);
+			_faceObjectPurity = Mathf.CeilToInt((float)_leftToRestore / faceObjectCount);
+			_faceObjectsPlace.Init(config, faceObjectCount, OnFaceObjectDestroy);
 			_faceObjectsPlace.EnableZone(isOn: false);
 			_swampParticles = _swampFx.GetComponent<ParticleSystem>();
 			SetSwampParticlesActive(_swampParticles, isOn: false);
@@ -116,7 +116,7 @@ namespace MyBear.UI.View.Bathroom
 			if (base.IsOneBeginDrag)
 			{
 				_sweeper.gameObject.SetActive(true);
-				_cleanerHandler["On"] = true;
+				_cleanerHandler[IsOn] = true;
 				_faceObjectsPlace.EnableZone(isOn: true);
 				this.Use.SafeInvoke(true);
 				PlaySound(Sound.SFX0035_CleanVac);
@@ -129,9 +129,9 @@ namespace MyBear.UI.View.Bathroom
 			{
 				base.OnDrag(eventData);
 				SetSwampParticlesActive(_swampParticles, _sweeper.IsUnderFace);
-				if (_cleanerHandler["On"] != _sweeper.IsUnderFace)
+				if (_cleanerHandler[IsOn] != _sweeper.IsUnderFace)
 				{
-					_cleanerHandler["On"] = _sweeper.IsUnderFace;
+					_cleanerHandler[IsOn] = _sweeper.IsUnderFace;
 				}
 				if (base.Character.Handler["Vac"] != _sweeper.IsUnderFace)
 				{
@@ -152,7 +152,7 @@ namespace MyBear.UI.View.Bathroom
 				_faceObjectsPlace.EnableZone(isOn: false);
 				_sweeper.gameObject.SetActive(false);
 				SetSwampParticlesActive(_swampParticles, isOn: false);
-				_cleanerHandler["On"] = false;
+				_cleanerHandler[IsOn] = false;
 				base.Character.Handler["Vac"] = false;
 				this.Use.SafeInvoke(false);
 				StopSound(Sound.SFX0035_CleanVac);
@@ -169,13 +169,13 @@ namespace MyBear.UI.View.Bathroom
 			if (_leftToRestore > 0)
 			{
 				int value = Mathf.Min(_leftToRestore, _faceObjectPurity);
-				base.GameStateProvider.PurityFace.SubjectCleaner.OnNext((float)value);
+				base.GameStateProvider.PurityFace.SubjectCleaner.OnNext(value);
 				base.GameStateProvider.Experience.Subject.OnNext(_experience);
 				_leftToRestore -= _faceObjectPurity;
 				if (_leftToRestore <= 0)
 				{
 					base.RewardCallback.SafeInvoke(CoinsReward.Type.Cleaner, _startPurity * 2);
-					StatSender.SendEvent(GameEvents.Soft_Plus, new StatEvent("BathRoom_Washstand_Vacuum_max"));
+					StatSender.SendEvent(GameEvents.Soft_Plus, new StatEvent(CleanerEvent));
 					this.Complete.SafeInvoke();
 					if (base.GameStateProvider.PurityFace.Value >= 100f)
 					{

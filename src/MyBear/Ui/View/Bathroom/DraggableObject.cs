@@ -216,22 +216,22 @@ namespace MyBear.UI.View.Bathroom
 			return DOTween.Sequence().OnComplete(OnReturnSequenceCompleted);
 		}
 
-		protected virtual Sequence GetInitSequence(Transform obj, Vector3 startPos)
+		protected virtual Sequence GetInitSequence(Transform target, Vector3 startPos)
 		{
 			Sequence sequence = DOTween.Sequence();
-			sequence.Append(GetInitTween(obj, startPos + IdleShift, IdleTime));
-			sequence.Append(GetInitTween(obj, startPos - IdleShift, IdleTime));
+			sequence.Append(GetInitTween(target, startPos + IdleShift, IdleTime));
+			sequence.Append(GetInitTween(target, startPos - IdleShift, IdleTime));
 			sequence.SetLoops(-1);
 			return sequence;
 		}
 
-		private Tweener GetInitTween(Transform obj, Vector3 endPos, float time)
+		private Tweener GetInitTween(Transform target, Vector3 endPos, float time)
 		{
 			if (_type == InitType.Rotatable)
 			{
-				return obj.DOLocalRotate(endPos, time).SetEase(Ease.Linear).SetLoops(2, LoopType.Yoyo);
+				return target.DOLocalRotate(endPos, time).SetEase(Ease.Linear).SetLoops(2, LoopType.Yoyo);
 			}
-			return obj.DOLocalMove(endPos, time).SetEase(Ease.Linear).SetLoops(2, LoopType.Yoyo);
+			return target.DOLocalMove(endPos, time).SetEase(Ease.Linear).SetLoops(2, LoopType.Yoyo);
 		}
 
 		private void OnReturnSequenceCompleted()
@@ -249,9 +249,9 @@ namespace MyBear.UI.View.Bathroom
 
 		private Vector3 GetWorldPosFromScreenPos(Vector2 screenPos, float distanceToCamera)
 		{
-			Vector3 vector = screenPos;
-			vector.z = distanceToCamera;
-			return Camera.main.ScreenToWorldPoint(vector);
+			Vector3 screenPoint = screenPos;
+			screenPoint.z = distanceToCamera;
+			return Camera.main.ScreenToWorldPoint(screenPoint);
 		}
 	}
 }

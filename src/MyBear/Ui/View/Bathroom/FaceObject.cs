@@ -58,21 +58,21 @@ namespace MyBear.UI.View.Bathroom
 
 		private void OnTriggerEnter(Collider coll)
 		{
-			Cleaner componentInParent = coll.GetComponentInParent<Cleaner>();
-			if (!(componentInParent == null))
+			Cleaner cleaner = coll.GetComponentInParent<Cleaner>();
+			if (cleaner != null)
 			{
-				_shaker = GetShakeTweener(componentInParent);
+				_shaker = GetShakeTweener(cleaner);
 				if (_handler != null)
 				{
-					_handler["Fear"] = true;
+					_handler[Fear] = true;
 				}
 				_shaker.OnUpdate(delegate
 				{
-					if (!componentInParent.IsActive)
+					if (!cleaner.IsActive)
 					{
 						if (_handler != null)
 						{
-							_handler["Fear"] = false;
+							_handler[Fear] = false;
 						}
 						_shaker.Kill();
 						_shaker = null;
@@ -83,12 +83,12 @@ namespace MyBear.UI.View.Bathroom
 
 		private void OnTriggerExit(Collider coll)
 		{
-			Cleaner componentInParent = coll.GetComponentInParent<Cleaner>();
-			if (!(componentInParent == null) && _shaker != null)
+			Cleaner cleaner = coll.GetComponentInParent<Cleaner>();
+			if (cleaner != null && _shaker != null)
 			{
 				if (_handler != null)
 				{
-					_handler["Fear"] = false;
+					_handler[Fear] = false;
 				}
 				_shaker.Kill();
 				_shaker = null;
@@ -97,11 +97,11 @@ namespace MyBear.UI.View.Bathroom
 
 		private void OnShakeCompleted(Cleaner cleaner)
 		{
-			if (!(cleaner == null))
+			if (cleaner != null)
 			{
 				if (_handler != null)
 				{
-					_handler["Flying"] = true;
+					_handler[Flying] = true;
 				}
 				_shaker.Kill();
 				_shaker = null;

@@ -29,9 +29,9 @@ namespace MyBear.UI.View.Bathroom
 
 		public void Init(BathroomConfig config, int spawnCount, Action<FaceObject> onFaceObjectDestroy)
 		{
-			foreach (Transform item in base.transform)
+			foreach (Transform place in base.transform)
 			{
-				_places.Add(item);
+				_places.Add(place);
 			}
 			for (int i = 0; i < spawnCount; i++)
 			{
@@ -66,11 +66,11 @@ namespace MyBear.UI.View.Bathroom
 
 		private void OnDisable()
 		{
-			foreach (FaceObject @object in _objects)
+			foreach (FaceObject faceObject in _objects)
 			{
-				if (@object != null)
+				if (faceObject != null)
 				{
-					UnityEngine.Object.Destroy(@object.gameObject);
+					UnityEngine.Object.Destroy(faceObject.gameObject);
 				}
 			}
 			_places.Clear();

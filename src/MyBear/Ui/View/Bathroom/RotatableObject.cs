@@ -64,7 +64,7 @@ namespace MyBear.UI.View.Bathroom
 			return returnSequence;
 		}
 
-		protected override Sequence GetInitSequence(Transform obj, Vector3 startPos)
+		protected override Sequence GetInitSequence(Transform target, Vector3 startPos)
 		{
 			return base.GetInitSequence(_meshTransform, ReturnRotation);
 		}

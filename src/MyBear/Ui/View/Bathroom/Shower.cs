@@ -169,7 +169,7 @@ namespace MyBear.UI.View.Bathroom
             return seq;
 		}
 
-		protected override Sequence GetInitSequence(Transform obj, Vector3 startPos)
+		protected override Sequence GetInitSequence(Transform target, Vector3 startPos)
 		{
 			return base.GetInitSequence(transform, ReturnPos);
 		}

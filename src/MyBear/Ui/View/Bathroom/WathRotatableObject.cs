@@ -77,7 +77,7 @@ namespace MyBear.UI.View.Bathroom
             }
         }
          		
-		protected override Sequence GetInitSequence(Transform obj, Vector3 startPos)
+		protected override Sequence GetInitSequence(Transform target, Vector3 startPos)
 		{
 			Sequence seq = DOTween.Sequence();
 			seq.Insert(0, MeshTransform.DOLocalRotate(LocalRot + IdleShift, IdleTime, RotateMode.FastBeyond360)
