@@ -55,9 +55,9 @@ namespace MyBear.Ui
         private readonly List<Window>  _hideOnChangeState      = new List<Window>();
         private readonly List<IWindow> _windowsBlockLevel      = new List<IWindow>();
         private readonly List<IWindow> _windowsBlockGrade      = new List<IWindow>();
-        private readonly List<IWindow> _windowsBlockVoiceListener          = new List<global::MyBear.Ui.Interfaces.IWindow>();
-        private readonly List<IWindow> _windowsBlockAnimationSounds          = new List<global::MyBear.Ui.Interfaces.IWindow>();
-        private readonly List<IWindow> _windowsChangeStateToEmpty          = new List<global::MyBear.Ui.Interfaces.IWindow>();
+        private readonly List<IWindow> _windowsBlockVoiceListener          = new List<IWindow>();
+        private readonly List<IWindow> _windowsBlockAnimationSounds          = new List<IWindow>();
+        private readonly List<IWindow> _windowsChangeStateToEmpty          = new List<IWindow>();
         private readonly List<Window>  _windowsHidingPrevious  = new List<Window>();
 
         public event Action OnBlockLevelWindowsZero = () => { };
@@ -488,9 +488,7 @@ namespace MyBear.Ui
         
         private T CreateWindow<T>(T original, Transform parent) where T : Object
         {
-            var o = Instantiate(original, parent);
-            
-            return o;
+            return Instantiate(original, parent);
         }
         
         private void AddChangeStateEmptyWindow(IWindow window)

@@ -62,16 +62,16 @@ namespace MyBear.UI.View
 
         private void ShowOffer()
         {
-            var purcahseSettings = PurchaseSettings;
+            var purchaseSettings = PurchaseSettings;
             
-            _viewer = new PurchaseViewerStandard(purcahseSettings.ViewSettings, purcahseSettings.Purchase, InappController.GetPriceById(purcahseSettings.Purchase.Id));
+            _viewer = new PurchaseViewerStandard(purchaseSettings.ViewSettings, purchaseSettings.Purchase, InappController.GetPriceById(purchaseSettings.Purchase.Id));
             _viewer.OnSucceeded = HideButtonsInapBeginner;
             _viewer.OnButtonAcceptClick = () =>
             {
                 EnvironmentStateController.ChangeState(EnviromentEnum.Playroom);
                 var itemSelector = FindObjectOfType<CustomizationItemSelector>();
 
-                var pack = purcahseSettings.Purchase.ItemIds.Select(id => ConfigProviderProxy.ConfigProvider.CustomizationItemsConfig.GetItem(id));
+                var pack = purchaseSettings.Purchase.ItemIds.Select(id => ConfigProviderProxy.ConfigProvider.CustomizationItemsConfig.GetItem(id));
                 
                 foreach (var item in pack)
                 {

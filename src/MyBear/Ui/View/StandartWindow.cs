@@ -35,8 +35,8 @@ namespace MyBear.UI.View
         {
             if (_showCurrency)
             {
-                var gameObject = Instantiate(PrefabProviderProxy.PrefabProvider.Currency, transform);
-                var view = gameObject.GetComponent<CurrencyView>();
+                var currencyObject = Instantiate(PrefabProviderProxy.PrefabProvider.Currency, transform);
+                var view = currencyObject.GetComponent<CurrencyView>();
                 GameStateProvider.GameState.Money.MoneyChangedSubject.Subscribe(currencies =>
                 {
                     switch (currencies)

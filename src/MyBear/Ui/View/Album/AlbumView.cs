@@ -377,7 +377,7 @@ namespace MyBear.UI.View.Album
             }
         }
         
-        private void OnItemScrolled(int i, AlbumPage albumPage)
+        private void OnItemScrolled(int direction, AlbumPage albumPage)
         {
             PlaySound(Sound.SFX0015_Album);
             
@@ -388,23 +388,23 @@ namespace MyBear.UI.View.Album
             }
             else
             {
-                SelectedPageIndex = (_pageSettings.Count + SelectedPageIndex + i) % _pageSettings.Count;
+                SelectedPageIndex = (_pageSettings.Count + SelectedPageIndex + direction) % _pageSettings.Count;
             }
             
-            int ind;
+            int settingsIndex;
 
             if (_jumpToNext)
             {
                 _jumpToNext = false;
-                ind = _targetPageIndex - i;
-                _nextPageIndex = ind;
+                settingsIndex = _targetPageIndex - direction;
+                _nextPageIndex = settingsIndex;
             }
             else
             {
-                ind = (_pageSettings.Count + SelectedPageIndex + i) % _pageSettings.Count;
+                settingsIndex = (_pageSettings.Count + SelectedPageIndex + direction) % _pageSettings.Count;
             }
             
-            var pageSettings = _pageSettings[ind];
+            var pageSettings = _pageSettings[settingsIndex];
 
             if (!pageSettings.IsRewardPage)
             {
@@ -743,9 +743,9 @@ namespace MyBear.UI.View.Album
                 return;
             }
             
-            var character = item as Item;
+            var customizationItem = item as Item;
 
-            if (character != null)
+            if (customizationItem != null)
             {
                 GameStateProvider.GameState.ItemsParams.ClothesParams.AddNewItem(id);
                 return;

@@ -134,9 +134,9 @@ namespace MyBear.UI.View.Album
             return Instantiate(_prefabPage, _root.transform);
         }
 
-        private void OnButtonArrowClick(int i)
+        private void OnButtonArrowClick(int direction)
         {
-            _selectedIndex = (_selectedIndex + i + _selectablePages.Count) % _selectablePages.Count;
+            _selectedIndex = (_selectedIndex + direction + _selectablePages.Count) % _selectablePages.Count;
             SelectPage();
         }
     }

@@ -97,9 +97,9 @@ namespace MyBear.UI.View.Album
             for (var i = 0; i < images.Count; i++)
             {
                 var image = images[i];
-                var alpha = DOTween.ToAlpha(() => image.color, color => image.color = color, 0, duration);
+                var fadeTween = DOTween.ToAlpha(() => image.color, color => image.color = color, 0, duration);
                 if (i == 0)
-                    alpha.OnComplete(base.Hide);
+                    fadeTween.OnComplete(base.Hide);
             }
         }
     }

@@ -318,8 +318,7 @@ namespace MyBear.UI.View.Customization
                 return;
             }
 
-            var selectedItem = _selectedItems[_selectedItemIndex];
-            _selectedItem = selectedItem;
+            _selectedItem = _selectedItems[_selectedItemIndex];
             _textItemName.text = _selectedItem.LocalizedName;
             SetNewFlag();
             SetItemBonus();
@@ -363,15 +362,15 @@ namespace MyBear.UI.View.Customization
 
         private void SetItemBonus()
         {
-            var _bonus = _selectedItem.BonusBought >= _selectedItem.BonusWorn ? _selectedItem.BonusBought : _selectedItem.BonusWorn;
-            if (_bonus == 0)
+            var bonus = _selectedItem.BonusBought >= _selectedItem.BonusWorn ? _selectedItem.BonusBought : _selectedItem.BonusWorn;
+            if (bonus == 0)
             {
                 _buttonBonus.gameObject.SetActive(false);
             }
             else
             {
                 _buttonBonus.gameObject.SetActive(true);
-                _textExperienceBonus.text = "+" + _bonus;
+                _textExperienceBonus.text = "+" + bonus;
             }
 
             if (IsSelectedItemAvailable)
@@ -503,21 +502,21 @@ namespace MyBear.UI.View.Customization
 
         private void OnButtonPurchaseClick()
         {
-            PurchaseSettingsCustomizationItem purcahseSettings = _config.PurchaseSettings;
+            PurchaseSettingsCustomizationItem purchaseSettings = _config.PurchaseSettings;
             PurchaseViewerStandard viewer = new PurchaseViewerStandard(
-                purcahseSettings.ViewSettings, purcahseSettings.Purchase, InappController.GetPriceById(purcahseSettings.Purchase.Id))
+                purchaseSettings.ViewSettings, purchaseSettings.Purchase, InappController.GetPriceById(purchaseSettings.Purchase.Id))
             {
                 OnSucceeded = SetBlock,
                 OnButtonAcceptClick = () =>
                 {
                     GetComponent<Window>().Hide();
                     this.EnvironmentStateController.ChangeState(EnviromentEnum.Playroom);
-                    CustomizationItemSelector characterItem = FindObjectOfType<CustomizationItemSelector>();
-                    IEnumerable<Item> items = purcahseSettings.Purchase.ItemIds.Select(id => _config.GetItem(id));
+                    CustomizationItemSelector itemSelector = FindObjectOfType<CustomizationItemSelector>();
+                    IEnumerable<Item> items = purchaseSettings.Purchase.ItemIds.Select(id => _config.GetItem(id));
                     foreach (Item item in items)
                     {
-                        characterItem.SelectItem(item);
-                        characterItem.SaveItems();
+                        itemSelector.SelectItem(item);
+                        itemSelector.SaveItems();
                     }
                 }
             };

@@ -38,16 +38,16 @@ namespace MyBear.UI.View.KitchenTable
 
             if (_itemsLinkedList != null)
             {
-                foreach (var t in _itemsLinkedList)
+                foreach (var plate in _itemsLinkedList)
                 {
-                    Destroy(t.gameObject);
+                    Destroy(plate.gameObject);
                 }
             }
 
             _twenList = new List<Tween>();
             _itemsLinkedList = new LinkedList<GameObject>();
 
-            var list = new List<TableItem>();
+            var tableItems = new List<TableItem>();
 
             _nextButton.onClick.AddListener(OnNextClick);
 
@@ -61,12 +61,12 @@ namespace MyBear.UI.View.KitchenTable
             {
                 _debugCount++;
                 var templateInst = Instantiate(_templateItem);
-                list.Add( templateInst.GetComponent<TableItem>());
+                tableItems.Add( templateInst.GetComponent<TableItem>());
                 templateInst.transform.SetParent(_content.transform, false);
                 _itemsLinkedList.AddLast(new LinkedListNode<GameObject>(templateInst));
             }
 
-            OnInit(list);
+            OnInit(tableItems);
         }
 
         public void SetButtons(bool enable)
@@ -135,12 +135,12 @@ namespace MyBear.UI.View.KitchenTable
 
         public List<TableItem> GetCurrentPlates()
         {
-            var list = new List<TableItem>();
+            var plates = new List<TableItem>();
             foreach (var go in _itemsLinkedList)
             {
-                list.Add(go.GetComponent<TableItem>());
+                plates.Add(go.GetComponent<TableItem>());
             }
-            return list;
+            return plates;
         }
 
         /// <param name="direction">-1 - right, 1 - left</param>
