@@ -134,11 +134,11 @@ namespace MyBear.Ui
 
             if (view)
             {
-                var h = view.GetComponent<IEscButtonHandler>();
+                var escHandler = view.GetComponent<IEscButtonHandler>();
 
-                if (h != null)
+                if (escHandler != null)
                 {
-                    h.OnEscButtonClick();
+                    escHandler.OnEscButtonClick();
                     return;
                 }
             }
@@ -200,14 +200,14 @@ namespace MyBear.Ui
                     }
                 }
                 
-                var c = window.GetComponent<Canvas>();
-                if (c == null) {
-                    c = window.AddComponent<Canvas>();
+                var windowCanvas = window.GetComponent<Canvas>();
+                if (windowCanvas == null) {
+                    windowCanvas = window.AddComponent<Canvas>();
                     window.AddComponent<GraphicRaycaster>();
                 }
 
-                c.overrideSorting = true;
-                c.sortingOrder = sortingOrder += 1;
+                windowCanvas.overrideSorting = true;
+                windowCanvas.sortingOrder = sortingOrder += 1;
             }
         }
 

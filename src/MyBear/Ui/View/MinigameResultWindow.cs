@@ -136,10 +136,10 @@ namespace MyBear.UI.View
 
         private void SetMultipliedMoney()
         {
-            var m = (_softMoney*_multiplier).ToString("N0");
+            var multipliedMoney = (_softMoney*_multiplier).ToString("N0");
 
-            _textX2Money.text = m;
-            _textX2MoneyBought.text = m;
+            _textX2Money.text = multipliedMoney;
+            _textX2MoneyBought.text = multipliedMoney;
         }
     }
 }

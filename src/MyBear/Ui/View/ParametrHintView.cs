@@ -29,8 +29,8 @@ namespace MyBear.UI.View
 		{
 			
 			Vector2 bubleAge = BubleAgePos[age - 1];
-			float h = AgeController.CurrentSlot.transform.position.y * _slotDeltaValue;
-			bubleAge.Set(bubleAge.x, bubleAge.y + h);
+			float slotShift = AgeController.CurrentSlot.transform.position.y * _slotDeltaValue;
+			bubleAge.Set(bubleAge.x, bubleAge.y + slotShift);
 			transform.localPosition = bubleAge;
 
 		}

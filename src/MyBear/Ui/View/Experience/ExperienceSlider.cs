@@ -18,7 +18,7 @@ namespace MyBear.UI.View.Experience {
         private NewLevelState _newLevelState;
         private bool _byTime;
         private float _velocity;
-        private System.IDisposable _obs;
+        private System.IDisposable _newLevelTimer;
         private readonly Queue<IObservable<Unit>> _increases = new Queue<IObservable<Unit>>();
         private float _duration = 1;
         private float _startVel = 1;
@@ -178,8 +178,8 @@ namespace MyBear.UI.View.Experience {
 
         private void TryIncreaseLevel()
         {
-            if (_obs != null) { _obs.Dispose(); }
-            _obs = Observable.TimerFrame(2, FrameCountType.EndOfFrame).DoOnCompleted(() => {
+            if (_newLevelTimer != null) { _newLevelTimer.Dispose(); }
+            _newLevelTimer = Observable.TimerFrame(2, FrameCountType.EndOfFrame).DoOnCompleted(() => {
                 if (!CanGetNewLevel)
                 {
                     _newLevelState = NewLevelState.NewLevel;
