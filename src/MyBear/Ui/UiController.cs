@@ -55,9 +55,9 @@ namespace MyBear.Ui
         private readonly List<Window>  _hideOnChangeState      = new List<Window>();
         private readonly List<IWindow> _windowsBlockLevel      = new List<IWindow>();
         private readonly List<IWindow> _windowsBlockGrade      = new List<IWindow>();
-        private readonly List<IWindow> _windowsBlockVoiceListener          = new List<global::MyBear.Ui.Interfaces.IWindow>();
-        private readonly List<IWindow> _windowsBlockAnimationSounds          = new List<global::MyBear.Ui.Interfaces.IWindow>();
-        private readonly List<IWindow> _windowsChangeStateToEmpty          = new List<global::MyBear.Ui.Interfaces.IWindow>();
+        private readonly List<IWindow> _windowsBlockVoiceListener          = new List<IWindow>();
+        private readonly List<IWindow> _windowsBlockAnimationSounds          = new List<IWindow>();
+        private readonly List<IWindow> _windowsChangeStateToEmpty          = new List<IWindow>();
         private readonly List<Window>  _windowsHidingPrevious  = new List<Window>();
 
         public event Action OnBlockLevelWindowsZero = () => { };
@@ -134,11 +134,11 @@ namespace MyBear.Ui
 
             if (view)
             {
-                var h = view.GetComponent<IEscButtonHandler>();
+                var escHandler = view.GetComponent<IEscButtonHandler>();
 
-                if (h != null)
+                if (escHandler != null)
                 {
-                    h.OnEscButtonClick();
+                    escHandler.OnEscButtonClick();
                     return;
                 }
             }
@@ -200,14 +200,14 @@ namespace MyBear.Ui
                     }
                 }
                 
-                var c = window.GetComponent<Canvas>();
-                if (c == null) {
-                    c = window.AddComponent<Canvas>();
+                var windowCanvas = window.GetComponent<Canvas>();
+                if (windowCanvas == null) {
+                    windowCanvas = window.AddComponent<Canvas>();
                     window.AddComponent<GraphicRaycaster>();
                 }
 
-                c.overrideSorting = true;
-                c.sortingOrder = sortingOrder += 1;
+                windowCanvas.overrideSorting = true;
+                windowCanvas.sortingOrder = sortingOrder += 1;
             }
         }
 
@@ -488,9 +488,7 @@ namespace MyBear.Ui
         
         private T CreateWindow<T>(T original, Transform parent) where T : Object
         {
-            var o = Instantiate(original, parent);
-            
-            return o;
+            return Instantiate(original, parent);
         }
         
         private void AddChangeStateEmptyWindow(IWindow window)
