@@ -129,19 +129,19 @@ namespace MyBear.Minigames
         GameObject ChangeSize(GameObject go, int row, int column, bool withChildren = true)
         {
             go.transform.localScale = Vector3.one;
-            RectTransform srb;
+            RectTransform rect;
             if(go.GetComponentInChildren<RectTransform>() == null) {
-                srb = go.GetComponent<RectTransform>();
+                rect = go.GetComponent<RectTransform>();
             } else {
-                srb = go.GetComponentInChildren<RectTransform>();
+                rect = go.GetComponentInChildren<RectTransform>();
             }
-            srb.anchoredPosition = new Vector3(_stepColumn * row, -1 * _stepRow * column, 0);
-            srb.sizeDelta = new Vector2(_stepColumn, _stepRow);
+            rect.anchoredPosition = new Vector3(_stepColumn * row, -1 * _stepRow * column, 0);
+            rect.sizeDelta = new Vector2(_stepColumn, _stepRow);
 
             if (withChildren)
             {
-                for (int i = 0; i < srb.childCount; i++) {
-                    var rt = srb.GetChild (i).GetComponent<RectTransform> ();
+                for (int i = 0; i < rect.childCount; i++) {
+                    var rt = rect.GetChild (i).GetComponent<RectTransform> ();
                     if (rt != null)
                     {
                         float angle = Mathf.Abs(rt.localRotation.eulerAngles.z);
@@ -159,17 +159,17 @@ namespace MyBear.Minigames
         private void ResetAlpha(GameObject go) 
         {
             var image = go.GetComponent <Image>();
-            var bfr = image.color;
-            bfr.a = 0f;
-            image.color = bfr;
+            var color = image.color;
+            color.a = 0f;
+            image.color = color;
             image.DOFade(1f, 1f);
 
             var childrenImages = go.GetComponentsInChildren<Image>();
             foreach (var childImage in childrenImages)
             {
-                bfr = childImage.color;
-                bfr.a = 0f;
-                childImage.color = bfr;
+                color = childImage.color;
+                color.a = 0f;
+                childImage.color = color;
                 childImage.DOFade (1f, 1f);
             }
         }

@@ -401,8 +401,8 @@ namespace MyBear.Runner
             }
             else
             {
-                var flag = (collider != _currentCollider && collider != _beforeCollider);
-                if (flag)
+                var isNewCollider = (collider != _currentCollider && collider != _beforeCollider);
+                if (isNewCollider)
                 {
                     if (_currentCollider)
                     {
@@ -444,9 +444,9 @@ namespace MyBear.Runner
                     return;
             }
                 
-            var trans = transform.GetComponentInChildren<CapsuleCollider>();
+            var capsule = transform.GetComponentInChildren<CapsuleCollider>();
             // Shift char
-            transform.DOMove(new Vector3(collider.bounds.min.x - trans.bounds.size.x, _startPosition.y, transform.position.z), 0.5f);
+            transform.DOMove(new Vector3(collider.bounds.min.x - capsule.bounds.size.x, _startPosition.y, transform.position.z), 0.5f);
 
             if (OnShakingCamera != null)
             {
