@@ -110,7 +110,7 @@ namespace MyBear.Minigames
                 BalloonType.Bomb,
             };
 
-            var needCheckMistakeLeft = _controller.MistakesLeft < 5;
+            var needCheckMistakeLeft = _controller.MistakesLeft < BirdsController.MaxMistakesCount;
             var noGreenBalloon = !_spawnedBalloons.Exists(x => x.BalloonType == BalloonType.Green);
             if (needCheckMistakeLeft && noGreenBalloon)
             {

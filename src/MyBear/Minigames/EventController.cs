@@ -180,7 +180,7 @@ namespace MyBear.Minigames
             var pointer = Instantiate(_controller.TutorialPointerPrefab, pos, Quaternion.identity, _controller.transform);
             var canvas = pointer.gameObject.AddComponent<Canvas>();
             canvas.overrideSorting = true;
-            canvas.sortingOrder = 7;
+            canvas.sortingOrder = BirdsController.TutorialPointerOrder;
 
             return pointer;
         }
