@@ -139,9 +139,9 @@ namespace MyBear.Audio
             GameStateProvider.Fatigue.InBedChange += FatigueOnInBedChange;
         }
 
-        private void FatigueOnInBedChange(bool b)
+        private void FatigueOnInBedChange(bool inBed)
         {
-            if (b)
+            if (inBed)
             {
                 ResetVoiceListener();
             }
@@ -328,8 +328,7 @@ namespace MyBear.Audio
             {
                 sum += _samples[i] * _samples[i];
             }
-            float rms = Mathf.Sqrt(sum / (SampleCount));
-            return rms;
+            return Mathf.Sqrt(sum / (SampleCount));
         }
 
 

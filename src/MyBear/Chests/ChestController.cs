@@ -328,9 +328,9 @@ namespace MyBear.Chests
                 BlockNewLevelShow = true,
                 BlockGrade = true
             });
-            var closeValue = _chestView.GetComponent<StandartWindow>();
-            closeValue.CanHide = false;
-            closeValue.Close += OnClose;
+            var window = _chestView.GetComponent<StandartWindow>();
+            window.CanHide = false;
+            window.Close += OnClose;
             FillChestsViews(_chestView);
         }
 
@@ -346,9 +346,9 @@ namespace MyBear.Chests
                 BlockNewLevelShow = true,
                 BlockGrade = true
             });
-            var closeValue = _chestView.GetComponent<StandartWindow>();
-            closeValue.CanHide = false;
-            closeValue.Close += OnClose;
+            var window = _chestView.GetComponent<StandartWindow>();
+            window.CanHide = false;
+            window.Close += OnClose;
             FillNonConsumabaleChesView(_chestView);
             _chestView.Button.gameObject.SetActive(!hideClose);
         }
@@ -505,11 +505,10 @@ namespace MyBear.Chests
             var eatablesList = alreadyOpenStores
                 .SelectMany(x => x.StoreProducts);
 
-            var eat = eatablesList.Where(x => !x.IsStoreButton 
+            return eatablesList.Where(x => !x.IsStoreButton 
                                               && x.Potion == PotionEnum.None
                                               && !x.TutorItem)
                 .RandomElement();
-            return eat;
         }
 
         List<FoodStoreSettings> Stores => ConfigProviderProxy.ConfigProvider.EatConfig.FoodStores;

@@ -73,16 +73,16 @@ namespace MyBear.Chests
                 return;
             }
 
-            var time1 = GameStateProvider.GameState.LastGameEnd;
+            var lastGameEnd = GameStateProvider.GameState.LastGameEnd;
             
-            if (time1 == new DateTime())
+            if (lastGameEnd == new DateTime())
             {
                 return;
             }
 
             var currentTime = CurrentTimeProvider.CurrentTimeUtc;
 
-            var timePassed = currentTime - time1;
+            var timePassed = currentTime - lastGameEnd;
 
             var chestAvailableAmount = (int)timePassed.TotalMinutes / time;
 

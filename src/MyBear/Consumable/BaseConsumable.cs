@@ -10,7 +10,7 @@ namespace MyBear.Consumable
         protected ISubject<IConsumable> Subject;
 
         public abstract ISubject<IConsumable> GetSubject();
-        protected abstract void OnNext(IConsumable obj);
+        protected abstract void OnNext(IConsumable consumable);
 
         protected BaseConsumable()
         {

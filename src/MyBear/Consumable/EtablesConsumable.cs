@@ -18,16 +18,16 @@ namespace MyBear.Consumable
             return Subject;
         }
 
-        protected override void OnNext(IConsumable obj)
+        protected override void OnNext(IConsumable consumable)
         {
-            switch (obj.ConsumeEnum)
+            switch (consumable.ConsumeEnum)
             {
                 case ConsumeEnum.Add:
-                    var addEatable = obj.Item as Eatable;
+                    var addEatable = consumable.Item as Eatable;
                     Eatables.Add(EatablesConfig.FirstOrDefault(x => x.Id == addEatable.Id));
                     break;
                 case ConsumeEnum.Remove:
-                    var consumeEatable = obj.Item as Eatable;
+                    var consumeEatable = consumable.Item as Eatable;
                     var eatable = Eatables.FirstOrDefault(x => x.Id == consumeEatable.Id);
                     Eatables.Remove(eatable);
                     break;

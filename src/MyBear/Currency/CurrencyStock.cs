@@ -27,8 +27,7 @@ namespace MyBear.Currency
 				rest = 1;
 			
 
-			var hardMoney = Mathf.Clamp(softMoney/softForHard+rest, 1, Int32.MaxValue);
-			return hardMoney;
+			return Mathf.Clamp(softMoney/softForHard+rest, 1, Int32.MaxValue);
 		}
 	}
 }

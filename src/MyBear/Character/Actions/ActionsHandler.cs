@@ -32,9 +32,9 @@ namespace MyBear.Character.Actions
 
         private void OnNext(ActionEnum actionEnum)
         {
-            var par = _parametrConfig.ActionParametrs.Where(p=>p.Action == actionEnum);
+            var actionParametrs = _parametrConfig.ActionParametrs.Where(p=>p.Action == actionEnum);
             
-            foreach (var actionParametr in par)
+            foreach (var actionParametr in actionParametrs)
             {
                 var parametr = _parametrs.FirstOrDefault(p => p.GetType() == System.Type.GetType(actionParametr.Type));
                 

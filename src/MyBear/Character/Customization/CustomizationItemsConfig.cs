@@ -20,8 +20,7 @@ namespace MyBear.Character.Customization
                 return item;
             }
 
-            item = GetMultipleItem(id);
-            return item;
+            return GetMultipleItem(id);
         }
 
         public SingleItem GetSingleItem(string id)

@@ -30,8 +30,8 @@ namespace MyBear.Controllers.EnvironmentCamera
 
         private void OnChangeEnvironment(EnviromentEnum environment)
         {
-            var tempSetting = CameraSettings.FirstOrDefault(cs => cs.Environment == environment);
-            if (tempSetting == null)
+            var setting = CameraSettings.FirstOrDefault(cs => cs.Environment == environment);
+            if (setting == null)
             {
                 if (_selectedSetting != null)
                 {
@@ -44,7 +44,7 @@ namespace MyBear.Controllers.EnvironmentCamera
             {
                 _selectedSetting.Camera.enabled = false;
             }
-            _selectedSetting = tempSetting;
+            _selectedSetting = setting;
             _selectedSetting.Camera.enabled = true;
         }
     }
