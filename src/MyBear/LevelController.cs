@@ -126,7 +126,7 @@ namespace MyBear
             get { return _config.Levels.First(x => x.LevelVal == GameStateProvider.Experience.Level); }
         }
 
-        private void OnExpNext(float f)
+        private void OnExpNext(float delta)
         {
             if (GameStateProvider.Experience.Value < _toNextLevel)
             {
@@ -189,10 +189,10 @@ namespace MyBear
             {
                 for (int lvlVal = GameStateProvider.Experience.Level + 1; lvlVal > 1; lvlVal--)
                 {
-                    var l = _config.Levels.Single(lvl => lvl.LevelVal == lvlVal).Experience;
-                    if (l > 0)
+                    var experience = _config.Levels.Single(lvl => lvl.LevelVal == lvlVal).Experience;
+                    if (experience > 0)
                     {
-                        _toNextLevel = l;
+                        _toNextLevel = experience;
                         return;
                     }
                 }

@@ -46,11 +46,11 @@ namespace MyBear.Character
             return _rewardLevels[0];
         }
 
-        protected override void OnNext(float f)
+        protected override void OnNext(float delta)
         {
             if (!IsLastLevel)
             {
-                Value += f > 0 ? f + Bonus / 100f * f : f;
+                Value += delta > 0 ? delta + Bonus / 100f * delta : delta;
             }
         }
         

@@ -35,9 +35,9 @@ namespace MyBear.Character
         
         private bool _sleeping;
 
-        protected override void OnNext(float f)
+        protected override void OnNext(float delta)
         {
-            base.OnNext(f);
+            base.OnNext(delta);
             if (Value == 100)
             {
                 OnMaxValue();

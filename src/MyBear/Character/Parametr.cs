@@ -22,9 +22,9 @@ namespace MyBear.Character
             _obs.Subscribe(OnNext);
         }
 
-        protected virtual void OnNext(float f)
+        protected virtual void OnNext(float delta)
         {
-            Value += f;
+            Value += delta;
             if (Value < 0)
                 Value = 0;
 

@@ -10,12 +10,12 @@ namespace MyBear.Character
         [Dependency, JsonIgnore]
         public EnvironmentStateController EnvironmentStateController { get; set; }
 
-        protected override void OnNext(float f)
+        protected override void OnNext(float delta)
         {
-            if (EnvironmentStateController.CurrentState == EnviromentEnum.Bath && f < 0)
+            if (EnvironmentStateController.CurrentState == EnviromentEnum.Bath && delta < 0)
                 return;
 
-            base.OnNext(f);
+            base.OnNext(delta);
         }
     }
 }

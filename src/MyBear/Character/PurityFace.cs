@@ -33,9 +33,9 @@ namespace MyBear.Character
             _obsCleaner.OnNext(delta);
         }
 
-        protected override void OnNext(float f)
+        protected override void OnNext(float delta)
         {
-            var half = f / 2;
+            var half = delta / 2;
             _obsBrush.OnNext(half);
             _obsCleaner.OnNext(half);
             
@@ -48,9 +48,9 @@ namespace MyBear.Character
             ValueChanged(Value);
         }
 
-        private void OnNextCleaner(float f)
+        private void OnNextCleaner(float delta)
         {
-            ValueCleaner += f;
+            ValueCleaner += delta;
 
             if (ValueCleaner < 0)
                 ValueCleaner = 0;
@@ -62,9 +62,9 @@ namespace MyBear.Character
             Value = ValueBrush + ValueCleaner;
         }
         
-        private void OnNextBrush(float f)
+        private void OnNextBrush(float delta)
         {
-            ValueBrush += f;
+            ValueBrush += delta;
 
             if (ValueBrush < 0)
                 ValueBrush = 0;
