@@ -98,13 +98,13 @@ namespace MyBear.DefferedOffer
             }
         }
 
-        private void InappControllerOnPurchaseProcessCompleted(PurchaseResult purchaseResult, string s)
+        private void InappControllerOnPurchaseProcessCompleted(PurchaseResult purchaseResult, string purchaseId)
         {
             if (purchaseResult == PurchaseResult.Succeeded)
             {
-                UpdateStateFromPurchase(s);
+                UpdateStateFromPurchase(purchaseId);
 
-                var offer = Config.FirstOrDefault(x => x.InitAfter.Id == s);
+                var offer = Config.FirstOrDefault(x => x.InitAfter.Id == purchaseId);
                 if (offer != null)
                 {
                     InitOffer(offer);

@@ -41,15 +41,15 @@ namespace MyBear.Extension
 			// DivideByZeroException.
 			int div = value / rangeValue;
 			value -= div * rangeValue;
-			int tempResult = value - subtrValue;
-			if (tempResult < 0) tempResult = rangeValue + tempResult;
-			if (tempResult >= rangeValue) tempResult -= rangeValue;
-			return tempResult;
+			int result = value - subtrValue;
+			if (result < 0) result = rangeValue + result;
+			if (result >= rangeValue) result -= rangeValue;
+			return result;
 		}
-		public static void DebugLog(this object obj, string message, object value)
+		public static void DebugLog(this object caller, string message, object value)
 		{
-			// obj must be non-null, since GetType is called on it.
-			Debug.Log("[" + obj.GetType().Name + "] :  " + message + " " + value);
+			// caller must be non-null, since GetType is called on it.
+			Debug.Log("[" + caller.GetType().Name + "] :  " + message + " " + value);
 		}
 		public static Categories Category(this UnityEngine.UI.Button button)
 		{
@@ -89,14 +89,12 @@ namespace MyBear.Extension
 					case Currencies.Video:
 						break;
 				}
-				var purchase = new Purchase(price.Price, price.Currency);
-				return purchase;
+				return new Purchase(price.Price, price.Currency);
 			}
 			if (item is CustomizationItem)
 			{
-				var purchase = new Purchase((item as CustomizationItem).CurrencyPrice.Price,
+				return new Purchase((item as CustomizationItem).CurrencyPrice.Price,
 			                                  (item as CustomizationItem).CurrencyPrice.Currency);
-				return purchase;
 			}
 			throw new NullReferenceException();
 		}

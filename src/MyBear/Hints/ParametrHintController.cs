@@ -216,8 +216,7 @@ namespace MyBear.Hints
         private List<Eatable> FindEatablesInStore()
         {
             var unlockedFood = ConfigProviderProxy.ConfigProvider.EatConfig.FoodStores.Where(x => x.UnlockLevel <= GameStateProvider.CurrentLevel);
-            var result = unlockedFood.SelectMany(x => x.StoreProducts).Where(x => x.Potion == PotionEnum.None).ToList();
-            return result;
+            return unlockedFood.SelectMany(x => x.StoreProducts).Where(x => x.Potion == PotionEnum.None).ToList();
         }
 
         private void HintWindowOnClose()

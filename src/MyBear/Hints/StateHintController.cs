@@ -69,13 +69,13 @@ namespace MyBear.Hints
 
             _timer = Observable.Timer(TimeSpan.FromSeconds(0.5)).Subscribe(l =>
             {
-                var findObjectsOfType = GameObject.FindObjectsOfType<InteractiveHint>();
+                var hints = GameObject.FindObjectsOfType<InteractiveHint>();
 
                 var observable = Observable.Empty<Unit>();
 
-                foreach (var objectsOfType in findObjectsOfType)
+                foreach (var hint in hints)
                 {
-                    observable = observable.Concat(objectsOfType.ShowHint(_config.HintPlayTime)).Delay(TimeSpan.FromSeconds(_config.DelayTime));
+                    observable = observable.Concat(hint.ShowHint(_config.HintPlayTime)).Delay(TimeSpan.FromSeconds(_config.DelayTime));
                 }
                 _observerSub = observable.DelaySubscription(TimeSpan.FromSeconds(_config.StartTime))
                     .Concat(

@@ -153,10 +153,10 @@ namespace MyBear.ItemViewers
                 return ConfigProviderProxy.ConfigProvider.CustomizationIconConfig.Icons[(int)iconIndex];
             }
 
-            var customizationItem = item as MultipleItem;
-            if (customizationItem != null)
+            var multipleItem = item as MultipleItem;
+            if (multipleItem != null)
             {
-                return ConfigProviderProxy.ConfigProvider.CustomizationIconConfig.Icons[8];
+                return ConfigProviderProxy.ConfigProvider.CustomizationIconConfig.Icons[(int)Categories.Costume];
             }
 
             var singleItem = item as SingleItem;

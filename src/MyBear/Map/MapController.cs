@@ -183,8 +183,7 @@ namespace MyBear.Map
         {
             var levels = ConfigProviderProxy.ConfigProvider.LevelsConfig.GetBorderLevelValues();
             var count = levels.Count(l => l <= level);
-            var cloudRoot = _mapView.CloudRoots[count];
-            return cloudRoot;
+            return _mapView.CloudRoots[count];
         }
 
         private void SetContentSize()

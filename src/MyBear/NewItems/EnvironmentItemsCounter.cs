@@ -32,12 +32,12 @@ namespace MyBear.NewItems
         {
             get
             {
-                var up = GameStateProvider.GameState.UpgradeParams;
+                var upgradeParams = GameStateProvider.GameState.UpgradeParams;
 
-                if (!up.HasNewItems()) return 0;
+                if (!upgradeParams.HasNewItems()) return 0;
 
                 return ConfigProviderProxy.ConfigProvider.UpgradableItemsConfig.EnviromentItems
-                                          .Count(i => i.EnviromentType == _environment && up.NewItemContains(i.Id));
+                                          .Count(i => i.EnviromentType == _environment && upgradeParams.NewItemContains(i.Id));
             }
         }
 

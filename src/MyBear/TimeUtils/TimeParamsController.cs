@@ -41,13 +41,13 @@ namespace MyBear.TimeUtils
             _timeParametrs = ConfigProviderProxy.ConfigProvider.ParametrConfig.TimeParametrs;
             foreach (var timeParametr in _timeParametrs)
             {
-                Parametr parametrs = _parametrs.FirstOrDefault(p => p.GetType() == Type.GetType(timeParametr.Type));
-                if (parametrs == null)
+                Parametr parametr = _parametrs.FirstOrDefault(p => p.GetType() == Type.GetType(timeParametr.Type));
+                if (parametr == null)
                 {
                     Debug.LogError("Неправильно заполнен конфиг");
                     continue;
                 }
-                Init(parametrs, timeParametr);
+                Init(parametr, timeParametr);
             }
             CalculateMissTime();
             UpdateBackgroundDepended();
@@ -86,9 +86,9 @@ namespace MyBear.TimeUtils
                     if(timeParametr.DeltaSleepingBackground == 0)
                         continue;
 
-                    Parametr parametrs = _parametrs.First(p => p.GetType() == Type.GetType(timeParametr.Type));
+                    Parametr parametr = _parametrs.First(p => p.GetType() == Type.GetType(timeParametr.Type));
                     float deltaSleep = Mathf.Floor(missBackTime / timeParametr.Time) * timeParametr.DeltaSleepingBackground;
-                    parametrs.Subject.OnNext(deltaSleep);
+                    parametr.Subject.OnNext(deltaSleep);
                 }
             }
             
@@ -105,9 +105,9 @@ namespace MyBear.TimeUtils
                 if (timeParametr.DeltaBackground == 0)
                     continue;
 
-                Parametr parametrs = _parametrs.First(p => p.GetType() == Type.GetType(timeParametr.Type));
+                Parametr parametr = _parametrs.First(p => p.GetType() == Type.GetType(timeParametr.Type));
                 float delta = Mathf.Floor(deltaSec / timeParametr.Time) * timeParametr.DeltaBackground;
-                parametrs.Subject.OnNext(delta);
+                parametr.Subject.OnNext(delta);
             }
         }
 

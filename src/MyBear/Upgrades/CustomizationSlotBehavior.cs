@@ -8,9 +8,9 @@ namespace MyBear.Upgrades
         {
             var go = Slot.ItemInSlot;
             Object.Destroy(go.gameObject);
-            var newPanel = ObjectSpawner.SpawnItem(item.Id, Slot.transform);
-            Slot.ItemInSlot = newPanel;
-            return newPanel;
+            var newItem = ObjectSpawner.SpawnItem(item.Id, Slot.transform);
+            Slot.ItemInSlot = newItem;
+            return newItem;
         }
 
         public override GameObject FillSlot(global::Config.MyBearConfig.UpgardableItems.EnvironmentItem startItem)

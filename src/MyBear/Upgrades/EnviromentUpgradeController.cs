@@ -648,11 +648,11 @@ namespace MyBear.Upgrades
             bool inProgress = !(_upgradeParams.TimeUpgrades.FirstOrDefault(x => x.Id == item.Id) == null);
             if (inProgress)
             {
-                var itemOptions = item as UpgradeItem;
-                if (itemOptions != null)
+                var upgradeItem = item as UpgradeItem;
+                if (upgradeItem != null)
                 {
                     _view.TimeGradeButton.GetComponentInChildren<Text>().text =
-                        itemOptions.TimeFastPricre.Price.ToString();
+                        upgradeItem.TimeFastPricre.Price.ToString();
                 }
             }
 
