@@ -474,10 +474,10 @@ namespace MyBear.Chests
                 }
                 var viewClosure = chestView;
                 var go = ObjectSpawner.SpawnChest(_privModel, chestView.Position);
-                var mc = go.GetComponent<NavigationObject>();
-                mc.ResetTargetWindow(null);
+                var navigationObject = go.GetComponent<NavigationObject>();
+                navigationObject.ResetTargetWindow(null);
 
-                mc.AddListener(() =>
+                navigationObject.AddListener(() =>
                 {
                     FillAfterClick(go, viewClosure, freeChestView, prizeItem, _curentRandomCHest);
                     HidebyTimer(view);
@@ -548,10 +548,10 @@ namespace MyBear.Chests
             {
                 var viewClosure = chestView;
                 var go = ObjectSpawner.SpawnChest(_privModel, chestView.Position);
-                var mc = go.GetComponent<NavigationObject>();
-                mc.ResetTargetWindow(null);
+                var navigationObject = go.GetComponent<NavigationObject>();
+                navigationObject.ResetTargetWindow(null);
 
-                mc.AddListener(() =>
+                navigationObject.AddListener(() =>
                 {
                     FillAfterClick(go, viewClosure, freeChestView, prizeItem);
                     HidebyTimer(view);
@@ -562,9 +562,9 @@ namespace MyBear.Chests
 
         void FillAfterClick(GameObject chest, ChestViewItem prizeView, List<ChestViewItem> chestViews,ChestItem prizeItem, RandomChest chesType = null)
         {
-            var indexOf = chestViews.IndexOf(prizeView);
+            var prizeIndex = chestViews.IndexOf(prizeView);
 
-            var key = _animatorKeys[indexOf];
+            var key = _animatorKeys[prizeIndex];
 
             _chestView.ChestOpenAnimator.SetTrigger(key);
 
@@ -630,13 +630,12 @@ namespace MyBear.Chests
             var currency = _currentLevelChest.Currencies.FirstOrDefault(x => x == prizeItem);
             var sticker = _currentLevelChest.Stickers.FirstOrDefault(x => x == prizeItem);
             var stickerPack = _currentLevelChest.StickerPacks.FirstOrDefault(x => x == prizeItem);
-            var chest = prizeItem;
 
             FillItem(eat,prizeView);
             FillItem(currency, prizeView);
             FillItem(sticker, prizeView);
             FillItem(stickerPack, prizeView);
-            FillItem(chest, prizeView);
+            FillItem(prizeItem, prizeView);
         }
 
         void FillRemainView<T>(List<T> items, List<ChestViewItem> freeChestViews, ChestItem prize) where T : ChestItem
