@@ -150,7 +150,7 @@ namespace MyBear
             _lvlChangedSubject.OnNext(GameStateProvider.Experience.Level);
             GameStateProvider.Experience.RewardAdd(GameStateProvider.Experience.Level);
             Extension.Extension.DebugLog(this, "Addd", GameStateProvider.Experience.Level);
-            var lastLvlVal = _toNextLevel;
+            var lastLevelExperience = _toNextLevel;
             SetIsLastLevel();
             SetExpToNextLevel();
             if (_isLastLevel)
@@ -159,7 +159,7 @@ namespace MyBear
             }
             else
             {
-                GameStateProvider.Experience.Subject.OnNext(-lastLvlVal);
+                GameStateProvider.Experience.Subject.OnNext(-lastLevelExperience);
             }
             GameStateProvider.Experience.IsLastLevel = _isLastLevel;
         }

@@ -31,9 +31,9 @@ namespace MyBear.Character
         [JsonIgnore]
         public int RewardCount => _rewardLevels.Count;
         
-        public void RemoveRewardAtPos(int i)
+        public void RemoveRewardAtPos(int index)
         {
-            _rewardLevels.RemoveAt(i);
+            _rewardLevels.RemoveAt(index);
         }
 
         public void RewardAdd(int lvl)

@@ -75,15 +75,15 @@ namespace MyBear.DefferedOffer
 
         private void TryShowOffer()
         {
-            int show;
-            if (TimeToShowOffer(CurrentOffer, out show))
+            int secondsShow;
+            if (TimeToShowOffer(CurrentOffer, out secondsShow))
             {
-                ShowOffer(show != 0);
+                ShowOffer(secondsShow != 0);
             }
             else
             {
                 DisposeTimer();
-                _timer = Observable.Timer(TimeSpan.FromSeconds(show)).Subscribe(l =>
+                _timer = Observable.Timer(TimeSpan.FromSeconds(secondsShow)).Subscribe(l =>
                 {
                     ShowOffer();
                 });

@@ -29,8 +29,8 @@ namespace MyBear.Spawner
 
 		public GameObject SpawnCustomizationItem(string id, Transform root)
 		{
-			var customItemGo = _customisationObjects.FirstOrDefault(obj =>
-				obj.GetComponent<SerializableObject>().Id == id);
+			var customItemGo = _customisationObjects.FirstOrDefault(prefab =>
+				prefab.GetComponent<SerializableObject>().Id == id);
 			if (customItemGo == null) return null;
 
 			var go = Instantiate(customItemGo);

@@ -70,8 +70,8 @@ namespace MyBear.TimeUtils
         private void UpdateDate()
             {
             DateTime timeNow = CurrentTimeProvider.CurrentTimeUtc;
-            var newString = timeNow.ToString(CultureInfo.InvariantCulture);
-            PlayerPrefs.SetString(TimeKey, newString);
+            var timeString = timeNow.ToString(CultureInfo.InvariantCulture);
+            PlayerPrefs.SetString(TimeKey, timeString);
             }
 
         private void UpdateBackgroundDepended()
