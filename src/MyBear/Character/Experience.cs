@@ -31,9 +31,9 @@ namespace MyBear.Character
         [JsonIgnore]
         public int RewardCount => _rewardLevels.Count;
         
-        public void RemoveRewardAtPos(int i)
+        public void RemoveRewardAtPos(int index)
         {
-            _rewardLevels.RemoveAt(i);
+            _rewardLevels.RemoveAt(index);
         }
 
         public void RewardAdd(int lvl)
@@ -46,11 +46,11 @@ namespace MyBear.Character
             return _rewardLevels[0];
         }
 
-        protected override void OnNext(float f)
+        protected override void OnNext(float delta)
         {
             if (!IsLastLevel)
             {
-                Value += f > 0 ? f + Bonus / 100f * f : f;
+                Value += delta > 0 ? delta + Bonus / 100f * delta : delta;
             }
         }
         
