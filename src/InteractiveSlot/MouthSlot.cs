@@ -30,8 +30,8 @@ namespace InteractiveSlot
                 _controller.Handler["NotHungry"] = true;
                 return false;
             }
-            if ((eatable.Potion == PotionEnum.GrowthPotion && GameStateProvider.Age == 6)
-                || (eatable.Potion == PotionEnum.YouthPotion && GameStateProvider.Age == 1))
+            if ((eatable.Potion == PotionEnum.GrowthPotion && GameStateProvider.Age == AgeController.AgeMax)
+                || (eatable.Potion == PotionEnum.YouthPotion && GameStateProvider.Age == AgeController.AgeMin))
             {
                 _controller.Handler["NotHungry"] = true;
                 return false;

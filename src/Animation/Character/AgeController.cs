@@ -35,7 +35,7 @@ namespace Animation.Character
 
 		private MyBear.Config.LevelsConfig _config;
 		private const string AgeAnimator = "Age";
-		private const string StartAgeAmumator = "Start_age";
+		private const string StartAgeAnimator = "Start_age";
 		private const string FinishAgeAnimator = "Finish_age";
 		private const string GrowAnimator = "Start_grow";
 
@@ -54,7 +54,7 @@ namespace Animation.Character
 				Debug.LogError("[AgeController]: не найден левел");
 				return;
 			}
-			if (!level.IncreaseAge || GameStateProvider.Age == 6)
+			if (!level.IncreaseAge || GameStateProvider.Age == AgeMax)
 			{
 				GameStateProvider.Experience.IncreasedAge = false;
 				return;
@@ -147,7 +147,7 @@ namespace Animation.Character
 			var lastState = EnvironmentStateController.CurrentState;
             StateController.ChangeState(EnviromentEnum.Grow);
 			SetGrowUpSceneAge(startAge == 0 ? Age - 1 : startAge, Age);
-			GrowApTimer().Subscribe(unit =>
+			GrowUpTimer().Subscribe(unit =>
 			{
 				UiController.ShowAll();
 				action.SafeInvoke();
@@ -158,11 +158,11 @@ namespace Animation.Character
 		private void SetGrowUpSceneAge(int startAge, int finishAge)
 		{
 			SetHandlerSafe(GrowAnimator,true);
-			SetHandlerSafe(StartAgeAmumator, startAge);
+			SetHandlerSafe(StartAgeAnimator, startAge);
 			SetHandlerSafe(FinishAgeAnimator, finishAge);
 		}
 
-		private IObservable<UniRx.Unit> GrowApTimer()
+		private IObservable<UniRx.Unit> GrowUpTimer()
 		{
 			return UniRx.Observable.Delay(UniRx.Observable.ReturnUnit(), TimeSpan.FromSeconds(10));
 		}

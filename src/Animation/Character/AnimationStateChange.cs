@@ -29,13 +29,13 @@ namespace Animation.Character
 		}
 		
 
-		private void ChangeEnviroment(EnviromentEnum obj)
+		private void ChangeEnviroment(EnviromentEnum enviroment)
 		{
 			_baseController = FindObjectOfType<CharacterAnimationController>();
-			OnChangeEnviroment(obj);
+			OnChangeEnviroment(enviroment);
 		}
 
-		protected virtual void OnChangeEnviroment(EnviromentEnum obj)
+		protected virtual void OnChangeEnviroment(EnviromentEnum enviroment)
 		{
 			Debug.Log("[AnimationStateChange]: Eniroment Change");
 		}

@@ -122,9 +122,9 @@ namespace Animation.Character
                 box.enabled = true;
                 return;
             }
-            var gameObject = raycastResults.FirstOrDefault().gameObject;
+            var hitObject = raycastResults.FirstOrDefault().gameObject;
 
-            var baseCtrl = gameObject.GetComponent<BodyAnimationController>();
+            var baseCtrl = hitObject.GetComponent<BodyAnimationController>();
             NavigationObject navigationObject = null;
             var navigationResult = raycastResults.FirstOrDefault(x => x.gameObject.GetComponent<NavigationObject>() != null);
             if (navigationResult.isValid)

@@ -40,10 +40,10 @@ namespace Animation.Character
         {
             GameStateProvider.Happiness.Subject.Subscribe(f => CheckBaseParametrs()).AddTo(this);
             GameStateProvider.Fatigue.Subject.Subscribe(f => CheckBaseParametrs()).AddTo(this);
-            int quality = ConfigProviderProxy.ConfigProvider.ParametrHintConfig.PurityHint.CritValue;
-            int power = ConfigProviderProxy.ConfigProvider.ParametrHintConfig.HungerHint.CritValue;
-            _parametrAnimations.Enqueue(new ParametrAnimation(GameStateProvider.Hunger, "Hungry", power, this));
-            _parametrAnimations.Enqueue(new ParametrAnimation(GameStateProvider.Purity, "Dirty", quality, this));
+            int purityCritValue = ConfigProviderProxy.ConfigProvider.ParametrHintConfig.PurityHint.CritValue;
+            int hungerCritValue = ConfigProviderProxy.ConfigProvider.ParametrHintConfig.HungerHint.CritValue;
+            _parametrAnimations.Enqueue(new ParametrAnimation(GameStateProvider.Hunger, "Hungry", hungerCritValue, this));
+            _parametrAnimations.Enqueue(new ParametrAnimation(GameStateProvider.Purity, "Dirty", purityCritValue, this));
             EnvironmentStateController.ChangeEnviroment += EnvironmentStateControllerOnChangeEnviroment;
             CheckBaseParametrs();
             
