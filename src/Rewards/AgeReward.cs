@@ -9,7 +9,7 @@ namespace Rewards
 		[Dependency]
 		public AgeController AgeController { get; set; }
 
-		public override void ApplyRewar(float reward)
+		public override void ApplyReward(float reward)
 		{
 			AgeController.UsePotion(reward);
 		}

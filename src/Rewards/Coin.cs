@@ -10,8 +10,8 @@ namespace Rewards
 
 		public void Init( CoinsConfig config )
 		{
-			var meshRendere = GetComponentInChildren<MeshRenderer>();
-			var material = meshRendere.material;
+			var meshRenderer = GetComponentInChildren<MeshRenderer>();
+			var material = meshRenderer.material;
 			if( material.HasProperty( ColorKey ) )
 			{
 				var color = material.color;
@@ -19,12 +19,12 @@ namespace Rewards
 				material.SetColor( ColorKey, color );
 			}
 
-			var endPosition = new Vector3( 0, 360 );
+			var endRotation = new Vector3( 0, 360 );
 			var targetPos = transform.position;
 			targetPos.y += config.FlightDistance;
 			var rotation =
 				transform
-					.DORotate( endPosition, config.RotationTime, RotateMode.FastBeyond360 )
+					.DORotate( endRotation, config.RotationTime, RotateMode.FastBeyond360 )
 					.SetLoops( -1 );
 			
 			DOTween.Sequence()

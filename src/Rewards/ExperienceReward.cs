@@ -4,7 +4,7 @@ namespace Rewards
 {
 	public class ExperienceReward : ParametreReward
 	{
-		public override void ApplyRewar(float reward)
+		public override void ApplyReward(float reward)
 		{
 			GameStateProvider.Experience.Subject.OnNext(reward);
 		}

@@ -4,7 +4,7 @@ namespace Rewards
 {
 	public class FatigueReward : ParametreReward
 	{
-		public override void ApplyRewar(float reward)
+		public override void ApplyReward(float reward)
 		{
 			GameStateProvider.Fatigue.Subject.OnNext(reward);
 		}

@@ -4,7 +4,7 @@ namespace Rewards
 {
 	public class HappinesReward : ParametreReward
 	{
-		public override void ApplyRewar(float reward)
+		public override void ApplyReward(float reward)
 		{
 			GameStateProvider.Happiness.Subject.OnNext(reward);
 		}

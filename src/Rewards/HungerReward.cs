@@ -5,7 +5,7 @@ namespace Rewards
 {
 	public class HungerReward : ParametreReward
 	{
-		public override void ApplyRewar(float reward)
+		public override void ApplyReward(float reward)
 		{
 			GameStateProvider.Hunger.Subject.OnNext(reward);
 		}

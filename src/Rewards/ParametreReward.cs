@@ -10,6 +10,6 @@ namespace Rewards
 		[Dependency]
 		public GameStateProvider GameStateProvider { get; set; }
 
-		public abstract void ApplyRewar(float reward);
+		public abstract void ApplyReward(float reward);
 	}
 }

@@ -4,7 +4,7 @@ namespace Rewards
 {
 	public class PurityFaceReward : ParametreReward
 	{
-		public override void ApplyRewar(float reward)
+		public override void ApplyReward(float reward)
 		{
 			GameStateProvider.PurityFace.Subject.OnNext(reward);
 		}

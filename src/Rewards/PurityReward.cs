@@ -4,7 +4,7 @@ namespace Rewards
 {
 	public class PurityReward : ParametreReward
 	{
-		public override void ApplyRewar(float reward)
+		public override void ApplyReward(float reward)
 		{
 			GameStateProvider.Purity.Subject.OnNext(reward);
 		}

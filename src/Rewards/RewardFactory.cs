@@ -29,7 +29,7 @@ namespace Rewards
 			foreach (var paramReward in reward.ParametreRewards)
 			{
 				var type = Type.GetType(paramReward.Type);
-				_rewards[type].ApplyRewar(paramReward.Value);
+				_rewards[type].ApplyReward(paramReward.Value);
 			}
 		}
 	}

@@ -52,6 +52,6 @@ namespace Tests.Progress
         }
 
         // XP the player earns, as every reward hands it over (food, chests, minigames).
-        protected static void EarnXp(float xp) { new Rewards.ExperienceReward().ApplyRewar(xp); }
+        protected static void EarnXp(float xp) { new Rewards.ExperienceReward().ApplyReward(xp); }
     }
 }
