@@ -42,7 +42,7 @@ namespace MyBear.Minigames
         private int _maxX;
         private int _maxY;
 
-        private Animator _amin;
+        private Animator _animator;
         private bool _isStopped = false;
 
         private bool _isDragging;
@@ -64,7 +64,7 @@ namespace MyBear.Minigames
         {
             base.Awake();
             Labyrinth.Completed += LabyrinthOnCompleted;
-            _amin = GetComponent<Animator>();
+            _animator = GetComponent<Animator>();
         }
 
         private void LabyrinthOnCompleted()
@@ -100,7 +100,7 @@ namespace MyBear.Minigames
             Labyrinth.LabLevelData[_arrayPosX, _arrayPosY].isHeroCurrentCell = false;
             Init(_startArrayPosX, _startArrayPosY);
 
-            _amin.SetBool("fight", false);
+            _animator.SetBool("fight", false);
             _isStopped = false;
         }
 
@@ -166,7 +166,7 @@ namespace MyBear.Minigames
 
         private IEnumerator LevelDone()
         {
-            _amin.SetBool("desapear", true);
+            _animator.SetBool("desapear", true);
             _exitLevel.Play();
             _isStopped = true;
             yield return new WaitForSeconds(1f);
@@ -254,7 +254,7 @@ namespace MyBear.Minigames
                 {
                     TryOpenDoor(x, y);
                     TryCheckLife(x, y);
-                    _amin.SetBool("headrotation", false);
+                    _animator.SetBool("headrotation", false);
                     for (int i = 0; i < _bubble.transform.childCount; i++)
                     {
                         _bubble.transform.GetChild(i).gameObject.SetActive(false);
@@ -285,11 +285,11 @@ namespace MyBear.Minigames
                 
                 Labyrinth.LabLevelData[x, y].IsLife = false;
 
-                var obj = Labyrinth.LabLevelData[x, y].CurrentObj.GetComponent<Life>();
+                var life = Labyrinth.LabLevelData[x, y].CurrentObj.GetComponent<Life>();
 
-                if (obj)
+                if (life)
                 {
-                    obj.StartDestroy();
+                    life.StartDestroy();
                 }
                 
                 LabyrinthController.AddCoinMoney(1);
@@ -304,7 +304,7 @@ namespace MyBear.Minigames
             }
 
             Labyrinth.ChangeHp(-1);
-            _amin.SetBool("fight", true);
+            _animator.SetBool("fight", true);
             _healthBreak.Play();
             
             LabyrinthController.DecreaseMistakes();
@@ -323,7 +323,7 @@ namespace MyBear.Minigames
         private void LockDoorAnimation(CellInfo cell)
         {
             int numberDoor = cell.GateId;
-            _amin.SetBool("headrotation", true);
+            _animator.SetBool("headrotation", true);
             var doorGo = cell.CurrentObj;
             var gateScript = doorGo.GetComponent<Gate>();
             if (gateScript != null)

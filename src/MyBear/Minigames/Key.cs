@@ -12,13 +12,13 @@ namespace MyBear.Minigames
         public Animator KeyAnimator;
 
         private GameObject _gateObj;
-        private bool _destoryEffetc;
+        private bool _destroyEffect;
 
         [UnityDI.Dependency]  public Labyrinth Labyrinth { get; set; }
     
         public void Start()
         {
-            Labyrinth.OnRespawnHero += RespawnEffest;
+            Labyrinth.OnRespawnHero += RespawnEffect;
         }
 
         public void StartKeyEffect(GameObject gate)
@@ -26,18 +26,18 @@ namespace MyBear.Minigames
             _gateObj = gate;
             _gateObj.transform.SetAsLastSibling();
             gameObject.transform.SetAsLastSibling();
-            _destoryEffetc = true;
+            _destroyEffect = true;
             KeyAnimator.SetBool("open", true);
-            transform.DOMove(_gateObj.transform.position, 1f).OnComplete(DestoryEffect);
+            transform.DOMove(_gateObj.transform.position, 1f).OnComplete(DestroyEffect);
             TeleportAnimator.GetBehaviour<MechanimAnimationEvent>().AnimationEventFrameReached += EndDestroy;
         }
 
-        private void RespawnEffest()
+        private void RespawnEffect()
         {
             TeleportAnimator.SetBool("activate", true);
         }
 
-        private void DestoryEffect()
+        private void DestroyEffect()
         {
             TeleportAnimator.SetBool("activate", true);
         }
@@ -48,13 +48,13 @@ namespace MyBear.Minigames
             Destroy(_gateObj);
             Destroy(gameObject);
 
-            _destoryEffetc = false;
+            _destroyEffect = false;
 
         }
 
         public void OnDestroy()
         {
-            Labyrinth.OnRespawnHero -= RespawnEffest;
+            Labyrinth.OnRespawnHero -= RespawnEffect;
         }
 
     }

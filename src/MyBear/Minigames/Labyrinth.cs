@@ -227,10 +227,10 @@ namespace MyBear.Minigames
                 _currentlvlList.Clear();
                 foreach (var item in _labLevelList)
                 {
-                    var tmp = item.First().Split(';');
-                    var compLvl = int.Parse(tmp[0]);
+                    var header = item.First().Split(';');
+                    var itemLvl = int.Parse(header[0]);
                    
-                    if (compLvl == lvl)
+                    if (itemLvl == lvl)
                     {
                         _currentlvlList.Add(item.GetRange(1, item.Count - 1));
                     }
@@ -249,10 +249,10 @@ namespace MyBear.Minigames
                 _currentlvlList.Clear();
                 foreach (var item in _labLevelList)
                 {
-                    var tmp = item.First().Split(';');
-                    var compLvl = int.Parse(tmp[0]);
+                    var header = item.First().Split(';');
+                    var itemLvl = int.Parse(header[0]);
                    
-                    if (compLvl == lvl)
+                    if (itemLvl == lvl)
                     {
                         _currentlvlList.Add(item.GetRange(1, item.Count - 1));
                     }
@@ -277,9 +277,9 @@ namespace MyBear.Minigames
                 _currentlvlList.Remove(_currentLevel);
             }
 
-            string[] tmp2 = _currentLevel.First().Split(';');
+            string[] firstRow = _currentLevel.First().Split(';');
             
-            LabLevelData = new CellInfo[_currentLevel.Count, tmp2.Length - 1];
+            LabLevelData = new CellInfo[_currentLevel.Count, firstRow.Length - 1];
             ParseList();
             NewLevel.SafeInvoke();
         }
@@ -317,10 +317,10 @@ namespace MyBear.Minigames
 
         public void LevelDone()
         {
-            if (_lvl == 9)
+            if (_lvl == MaxLvl)
             {
                 _endLvlCounter++;
-                if (_endLvlCounter == 2)
+                if (_endLvlCounter == MaxShowLastLvl)
                 {
                     _isAllLevelsCompleted = true;
                     _endLvlCounter = 0;
@@ -357,25 +357,25 @@ namespace MyBear.Minigames
             int i = 0;
             foreach (var item in _currentLevel)
             {
-                string[] tmpArr = item.Split(';');
+                string[] cells = item.Split(';');
 
-                CalculateSteps(_currentLevel.Count, tmpArr.Length - 1);
-                for (int j = 0; j < tmpArr.Length - 1; j++)
+                CalculateSteps(_currentLevel.Count, cells.Length - 1);
+                for (int j = 0; j < cells.Length - 1; j++)
                 {
-                    string[] tmpJarr = tmpArr[j].Split(',');
-                    foreach (var word in tmpJarr)
+                    string[] words = cells[j].Split(',');
+                    foreach (var word in words)
                     {
-                        string tmpWord = word.Trim();
+                        string cellName = word.Trim();
                         
                         var info = new CellInfo();
-                        info.InitByName(tmpWord);
+                        info.InitByName(cellName);
 
                         LabLevelData[i, j] = info;
 
-                        if (_details.Any(x => x.name == tmpWord))
+                        if (_details.Any(x => x.name == cellName))
                         {
-                            GameObject current = _details.FirstOrDefault(x => x.name == Rotate(tmpWord));
-                            _labyrinthDraw.SpawnEnviroment(info, current, i, j);
+                            GameObject detail = _details.FirstOrDefault(x => x.name == Rotate(cellName));
+                            _labyrinthDraw.SpawnEnviroment(info, detail, i, j);
                         }
                     }
                 }
