@@ -15,24 +15,22 @@ public class FOVController : MonoBehaviour
     private void Start()
     {
         _cam = GetComponent<Camera>();
-        var h = GetDefaultHFOV(_defaultVFOV, _defaultAspectRatio);
-        float v = GetVFOV(_cam, h);
-        _cam.fieldOfView = Mathf.Min(_maxVFOV, v);
+        var hfov = GetDefaultHFOV(_defaultVFOV, _defaultAspectRatio);
+        float vfov = GetVFOV(_cam, hfov);
+        _cam.fieldOfView = Mathf.Min(_maxVFOV, vfov);
     }
 
     private float GetDefaultHFOV(float vfov, float aspectRatio)
     {
         var vfovRad = vfov * Mathf.Deg2Rad;
         var hfovRad = 2 * Mathf.Atan(Mathf.Tan(vfovRad / 2f) * aspectRatio);
-        var hfovDeg = hfovRad * Mathf.Rad2Deg;
-        return hfovDeg;
+        return hfovRad * Mathf.Rad2Deg;
     }
 
     private float GetVFOV(Camera cam, float hfov)
     {
         var hfovRad = hfov * Mathf.Deg2Rad;
         var vfovRad = 2 * Mathf.Atan(Mathf.Tan(hfovRad / 2f) / cam.aspect);
-        var vfovDeg = vfovRad * Mathf.Rad2Deg;
-        return vfovDeg;
+        return vfovRad * Mathf.Rad2Deg;
     }
 }

@@ -23,8 +23,7 @@ public class FileManager
 
 	public static string GetPersistentDataPath()
 	{
-		string path = Application.persistentDataPath;
-		return path;
+		return Application.persistentDataPath;
 	}
 
 	public static string GetCurrentPath()
@@ -41,8 +40,7 @@ public class FileManager
 	{
 		// Plain concatenation with no separator: a current path of "saves" and a name of "a.json"
 		// give "savesa.json", so the stored path must end with a separator.
-		string path = GetCurrentPath() + fileName;
-		return path;
+		return GetCurrentPath() + fileName;
 	}
 
 	/// <summary>
@@ -75,8 +73,7 @@ public class FileManager
 
 	public static bool GetDirectoryExists(string directoryName)
 	{
-		bool directoryExists = Directory.Exists(directoryName);
-		return directoryExists;
+		return Directory.Exists(directoryName);
 	}
 
 	/// <summary>
@@ -94,8 +91,7 @@ public class FileManager
 		// An empty name throws "Invalid file name" here before the file system is touched.
 		ValidateFileName(fileName);
 
-		bool fileExists = File.Exists(fileName);
-		return fileExists;
+		return File.Exists(fileName);
 	}
 
 	/// <summary>
@@ -105,9 +101,7 @@ public class FileManager
 	public static string GetFileContents(string fileName)
 	{
 		ValidateFileExists(fileName);
-		string fileContents = File.ReadAllText(fileName);
-
-		return fileContents;
+		return File.ReadAllText(fileName);
 	}
 
 	/// <summary>
@@ -153,8 +147,7 @@ public class FileManager
 	/// </summary>
 	protected static bool GetFileNameIsValid(string fileName)
 	{
-		bool valid = fileName.Length > 0;
-		return valid;
+		return fileName.Length > 0;
 	}
 
 	/// <summary>

@@ -40,8 +40,7 @@ namespace MyBear.Audio
             float sum = 0;
             for (int i = 0; i < SampleCount; ++i)
                 sum += _samples[i] * _samples[i];
-            float rms = Mathf.Sqrt(sum / SampleCount);
-            return rms;
+            return Mathf.Sqrt(sum / SampleCount);
         }
 
         public void Update()
