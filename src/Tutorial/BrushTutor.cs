@@ -39,9 +39,9 @@ namespace Tutorial
                 var view = tutorView.Item1;
                 var sWindow = tutorView.Item2;
                 
-                var standartWindow = view.ButtonNext.GetComponent<Image>();
+                var nextButtonImage = view.ButtonNext.GetComponent<Image>();
           
-                standartWindow.enabled = false;
+                nextButtonImage.enabled = false;
                 view.ButtonSkip.gameObject.SetActive(false);
                 
                 var tutorObject = ShowTutorObject();
@@ -56,9 +56,9 @@ namespace Tutorial
 
                     brush.StartSequence();
 
-                    var tutorSimple = (ITutorialObject) brush;
+                    var brushTutor = (ITutorialObject) brush;
 
-                    var startPos = tutorSimple.StartTutorPos;
+                    var startPos = brushTutor.StartTutorPos;
                     var screenPos = Camera.main.ViewportToScreenPoint(new Vector3(1, 1, Camera.main.nearClipPlane));
 
                     tutorObject.transform.position = screenPos;
@@ -66,7 +66,7 @@ namespace Tutorial
                     
                     _tweenToCleaner = PlayCleanerTween(tutorObject, startPos);
 
-                    tutorSimple.Use += (b =>
+                    brushTutor.Use += (b =>
                     {
                         if (b)
                         {
@@ -83,7 +83,7 @@ namespace Tutorial
                         }
                     });
                     
-                    tutorSimple.Complete += (() =>
+                    brushTutor.Complete += (() =>
                     {
                         brush.KillInitSequenceTutor();
                         brush.enabled = false;

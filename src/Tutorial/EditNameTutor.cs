@@ -37,8 +37,8 @@ namespace Tutorial
 		{
 			return Observable.Create<Unit>(observer =>
 			{
-				StandartWindow stw = EditNameController.ShowNameEditPanel();
-				stw.Close += () => { observer.OnCompleted();};
+				StandartWindow window = EditNameController.ShowNameEditPanel();
+				window.Close += () => { observer.OnCompleted();};
 				return Disposable.Empty;
 				
 			});

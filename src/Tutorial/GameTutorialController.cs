@@ -47,7 +47,7 @@ namespace Tutorial
 				return;
 			}
 			EnvironmentStateController.ChangeEnviroment += EnvironmentStateControllerOnChangeEnviroment;
-			StartWaitTutor startHangeImage = new StartWaitTutor();
+			StartWaitTutor startWaitTutor = new StartWaitTutor();
 			CharSwipeTutor charSwipeTutor = new CharSwipeTutor(_butonsList[0], _buble, _tutorObj, 3);
 			GoToKitchenTutor goToKitchenOne = new GoToKitchenTutor(_butonsList[0], _buble, _tutorObj, 4);
 			FeedTutor feedTutor = new FeedTutor(_butonsList[0], _buble, _tutorObj, 5);
@@ -67,7 +67,7 @@ namespace Tutorial
 			TuttorialFinishStep finishStep = new TuttorialFinishStep();
 			
 			_tutor = Observable.Concat(
-				startHangeImage.PlayTutorialStep(),
+				startWaitTutor.PlayTutorialStep(),
 				 editNameTutor.PlayTutorialStep(),
 				charSwipeTutor.PlayTutorialStep(),
 				goToKitchenOne.PlayTutorialStep(),

@@ -30,10 +30,10 @@ namespace Tutorial
 				observer =>
 				{
 					 var levelData = ConfigProviderProxy.LevelConfig.Levels.First(x => x.LevelVal == 2);
-					 int postiveExpChange = levelData.Experience;
+					 int levelExp = levelData.Experience;
 					 float currentExp = GameStateProvider.Experience.Value;
-					 float newVal = postiveExpChange - currentExp;
-					 GameStateProvider.Experience.Subject.OnNext(newVal);
+					 float expChange = levelExp - currentExp;
+					 GameStateProvider.Experience.Subject.OnNext(expChange);
 					
 					 return Disposable.Empty;
 				});
