@@ -55,23 +55,23 @@ namespace BlockHandler
                     x => x.LevelVal <= info.MaxLevel && x.LevelVal >= ExperienceLevel).ToList().Sum(x => x.LevelHardCurrencyValue);
             if (info.Purchaseable.Currency == Currencies.Soft)
             {
-                var exc = CurrencyStock.GetHardBySoft(info.Purchaseable.Price);
-                purchase = new Purchase(price + exc, Currencies.Hard);
+                var hardPrice = CurrencyStock.GetHardBySoft(info.Purchaseable.Price);
+                purchase = new Purchase(price + hardPrice, Currencies.Hard);
             }
             else
             {
                 purchase = new Purchase(price + info.Purchaseable.Price, Currencies.Hard);
             }
-            var lbw = UiController.ShowWindow(PrefabProviderProxy.PrefabProvider.LevelBlock, new ShowParams { ChangeStateToEmpty = false, HidePreviousWindows = false });
-            var root = lbw.GetComponent<StandartWindow>();
-            var lbv = lbw.GetComponent<LevelBlockView>();
-            lbv.BuyButton.onClick.AddListener(() =>
+            var blockWindow = UiController.ShowWindow(PrefabProviderProxy.PrefabProvider.LevelBlock, new ShowParams { ChangeStateToEmpty = false, HidePreviousWindows = false });
+            var root = blockWindow.GetComponent<StandartWindow>();
+            var blockView = blockWindow.GetComponent<LevelBlockView>();
+            blockView.BuyButton.onClick.AddListener(() =>
             {
                 buyAction(purchase);
                 root.Hide();
             });
-            lbv.RequireLevelText.Localize(info.MaxLevel.ToString("N0"));
-            lbv.BuyText.Localize(purchase.Price.ToString("N0"));
+            blockView.RequireLevelText.Localize(info.MaxLevel.ToString("N0"));
+            blockView.BuyText.Localize(purchase.Price.ToString("N0"));
         }
     }
 }

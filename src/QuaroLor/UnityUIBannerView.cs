@@ -109,9 +109,9 @@ namespace QuaroLor
             if (!canvasList.Any()) return null;
 
             //looking for a ScreenSpace-Overlay canvas
-            var res = canvasList.FirstOrDefault(c => c.renderMode == RenderMode.ScreenSpaceOverlay);
+            var overlayCanvas = canvasList.FirstOrDefault(c => c.renderMode == RenderMode.ScreenSpaceOverlay);
 
-            return res ?? canvasList.FirstOrDefault();
+            return overlayCanvas ?? canvasList.FirstOrDefault();
         }
 
         // ## Event handle methods

@@ -103,12 +103,12 @@ namespace Config.Minigames.Birds
             HolePauses = new List<HolePause>();
             foreach (var holePause in config.HolePauses)
             {
-                var newHoleParsuse = new HolePause
+                var newHolePause = new HolePause
                 {
                     Min = holePause.Min / multiplier,
                     Max = holePause.Max / multiplier,
                 };
-                HolePauses.Add(newHoleParsuse);
+                HolePauses.Add(newHolePause);
             }
 
             // Assigns the same list reference, so level data is not scaled and changes to either

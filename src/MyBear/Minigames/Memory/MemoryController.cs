@@ -16,7 +16,7 @@ namespace MyBear.Minigames.Memory
 {
 	public class MemoryController : MinigameBase
 	{
-		private const string FXsStatParam = "MiniGame_Memo";
+		private const string StatName = "MiniGame_Memo";
 
 		// Game params
 		[SerializeField] private MemoryCard _originalCard;
@@ -100,7 +100,7 @@ namespace MyBear.Minigames.Memory
 
 		protected override string NameForStat
 		{
-			get { return FXsStatParam; }
+			get { return StatName; }
 		}
 
 		// Game params
