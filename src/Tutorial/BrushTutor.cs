@@ -56,7 +56,7 @@ namespace Tutorial
 
                     brush.StartSequence();
 
-                    var brushTutor = (ITutorialObject) brush;
+                    ITutorialObject brushTutor = brush;
 
                     var startPos = brushTutor.StartTutorPos;
                     var screenPos = Camera.main.ViewportToScreenPoint(new Vector3(1, 1, Camera.main.nearClipPlane));

@@ -73,7 +73,7 @@ namespace Animation.Character
             }
             if (touch == null && _dragging)
             {
-                this._dragging = false;
+                _dragging = false;
                 FingerFollowController.OnEndDrag(_lastTouchPos);
             }
             if (_dragging)
