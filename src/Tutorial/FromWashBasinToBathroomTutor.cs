@@ -38,8 +38,8 @@ namespace Tutorial
 						.Subscribe(unit =>
 						{
 							ShowObjectOnButton(tutorObject, _source.Subscriber.transform.position);
-							AplyTutorObjectPos();
-							_source.SetObjSubsscriber(tutorObject);
+							ApplyTutorObjectPos();
+							_source.SetObjSubscriber(tutorObject);
 						});
 					Action<EnviromentEnum> onChange = e => observer.OnCompleted();
 					EnvironmentStateController.ChangeEnviroment += onChange;

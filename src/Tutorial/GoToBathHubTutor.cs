@@ -52,7 +52,7 @@ namespace Tutorial
 							washBasinUpgradable.GetComponent<SleepNavigationObject>().BlockClick = true;
 							Vector3 pos = GetTutorObjPos(bathUpgradable.TutorPosFinish.transform.position);
 							ShowObjectOnButton(tutorObject, pos, false);
-							AplyTutorObjectPos();
+							ApplyTutorObjectPos();
 						});
 					Action<EnviromentEnum> onChange = e => { observer.OnCompleted(); 	};
 					EnvironmentStateController.ChangeEnviroment += onChange;

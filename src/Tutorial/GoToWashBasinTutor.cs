@@ -47,7 +47,7 @@ namespace Tutorial
                         washBasin.GetComponent<SleepNavigationObject>().BlockClick = false;
                         slots.First(x => x.Category == Categories.Bathtub_Bathroom).GetComponent<SleepNavigationObject>().BlockClick = true;
                         ShowObjectOnButton(tutorObject, washBasin.TutorPosFinish.transform.position, true);
-                        AplyTutorObjectPos();
+                        ApplyTutorObjectPos();
                     });
 
                 Action<EnviromentEnum> onChange = e => observer.OnCompleted();

@@ -147,7 +147,7 @@ namespace Tutorial
         }
 
         // Puts the finger straight on the target of ShowObjectOnButton, so it only presses there.
-        protected void AplyTutorObjectPos()
+        protected void ApplyTutorObjectPos()
         {
             _tutorObjectGo.transform.position = _tutorObjPos;
         }
@@ -229,7 +229,7 @@ namespace Tutorial
             }
 
             // The object goes with the button: it is drawn over it and removed with it.
-            public void SetObjSubsscriber(GameObject obj)
+            public void SetObjSubscriber(GameObject obj)
             {
                 obj.transform.SetParent(Subscriber.transform, true);
             }
