@@ -144,25 +144,25 @@ namespace UnityEngine
             foreach (var c in source.components)
             {
                 if (c.destroyed) continue;
-                Component cc;
+                Component componentCopy;
                 if (c is Transform)
                 {
-                    cc = c.GetType() == typeof(Transform) ? copy.transform : Engine.AddComponentInternal(copy, c.GetType());
+                    componentCopy = c.GetType() == typeof(Transform) ? copy.transform : Engine.AddComponentInternal(copy, c.GetType());
                 }
                 else
                 {
-                    cc = (Component)Activator.CreateInstance(c.GetType(), true);
-                    cc.owner = copy;
-                    copy.components.Add(cc);
-                    Engine.RegisterClone(cc);
+                    componentCopy = (Component)Activator.CreateInstance(c.GetType(), true);
+                    componentCopy.owner = copy;
+                    copy.components.Add(componentCopy);
+                    Engine.RegisterClone(componentCopy);
                 }
-                map[c] = cc;
+                map[c] = componentCopy;
             }
             foreach (var child in source.transform.children)
             {
-                var cc = CloneHierarchy(child.gameObject, map);
-                cc.transform.parentTransform = copy.transform;
-                copy.transform.children.Add(cc.transform);
+                var childCopy = CloneHierarchy(child.gameObject, map);
+                childCopy.transform.parentTransform = copy.transform;
+                copy.transform.children.Add(childCopy.transform);
             }
             return copy;
         }
