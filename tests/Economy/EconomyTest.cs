@@ -41,9 +41,8 @@ namespace Tests.Economy
 
         protected static void Wallet(GameState state, int soft, int hard)
         {
-            int rest;
-            state.Money.SubstractMoney(Currencies.Soft, state.Money.GetMoneyVal(Currencies.Soft), out rest);
-            state.Money.SubstractMoney(Currencies.Hard, state.Money.GetMoneyVal(Currencies.Hard), out rest);
+            state.Money.SubstractMoney(Currencies.Soft, state.Money.GetMoneyVal(Currencies.Soft), out _);
+            state.Money.SubstractMoney(Currencies.Hard, state.Money.GetMoneyVal(Currencies.Hard), out _);
             if (soft > 0) state.Money.AddMoney(Currencies.Soft, soft);
             if (hard > 0) state.Money.AddMoney(Currencies.Hard, hard);
         }
