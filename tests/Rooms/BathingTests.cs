@@ -26,7 +26,7 @@ namespace Tests.Rooms
             Game.Run("click Playroom/BathroomDoor");
         }
 
-        private static int Money { get { return State.Money.GetMoneyVal(Currencies.Soft); } }
+        private static int Money { get { return Provider.Money.GetMoneyVal(Currencies.Soft); } }
 
         private static SoapsudsPlace Suds { get { return Object.FindObjectOfType<SoapsudsPlace>(); } }
 
@@ -74,8 +74,8 @@ namespace Tests.Rooms
 
             Soap();
             Assert.True(Suds.Count >= 3);
-            Assert.Equal(100, State.Purity.Value);
-            Assert.Equal(2, State.Experience.Value);
+            Assert.Equal(100, Provider.Purity.Value);
+            Assert.Equal(2, Provider.Experience.Value);
             Assert.True(Bear.Handler["Is_soaped"]);
             Assert.Equal(50 + 6, Money);
             Assert.Contains(StandInHost.AnalyticsEvents, e => e.Name == "Soft_Plus" && e.Parameters.ContainsKey("Soft_Plus_BathRoom_Bath_Soap_max"));
@@ -141,7 +141,7 @@ namespace Tests.Rooms
 
             Vacuum();
             Assert.Empty(Object.FindObjectsOfType<FaceObject>());
-            Assert.Equal(50, State.PurityFace.Value);
+            Assert.Equal(50, Provider.PurityFace.Value);
             Assert.Equal(4, StandInHost.PlayedSounds.Count(s => s == "SFX0047_Vac"));
             Assert.Equal(50 + 10, Money);
             Assert.Empty(StandInHost.Errors);
@@ -161,7 +161,7 @@ namespace Tests.Rooms
             Game.Run("click Bathroom/Washbasin");
 
             Brush();
-            Assert.Equal(75, State.PurityFace.Value);
+            Assert.Equal(75, Provider.PurityFace.Value);
             Assert.Equal(50 + 5, Money);
             Assert.Contains("SFX0036_CleanBrush", StandInHost.PlayedSounds);
             Assert.Null(GameObject.Find("Wath/CleanEffect/cleanFx"));
@@ -176,7 +176,7 @@ namespace Tests.Rooms
             Vacuum();
 
             Brush();
-            Assert.Equal(100, State.PurityFace.Value);
+            Assert.Equal(100, Provider.PurityFace.Value);
             Assert.NotNull(GameObject.Find("Wath/CleanEffect/cleanFx"));
             Game.Run("click UiController/SubstateBack(Clone)/Back");
             Game.Run("click Bathroom/Washbasin");
@@ -207,11 +207,11 @@ namespace Tests.Rooms
             Game.Run("click Bathroom/Bathtub");
             Soap();
             Game.Run("click UiController/SubstateBack(Clone)/Back");
-            State.Purity.Value = 40;
+            Provider.Purity.Value = 40;
 
             Game.Run("click Bathroom/Bathtub");
             Soap();
-            Assert.Equal(100, State.Purity.Value);
+            Assert.Equal(100, Provider.Purity.Value);
             Assert.Equal(50 + 6, Money);
         }
 
@@ -282,7 +282,7 @@ namespace Tests.Rooms
             DragTo(Object.FindObjectOfType<Cleaner>().gameObject, Face);
             Game.Run("wait 0.5");
             Assert.Equal(4, Object.FindObjectsOfType<FaceObject>().Length);
-            Assert.Equal(0, State.PurityFace.Value);
+            Assert.Equal(0, Provider.PurityFace.Value);
         }
 
         [Fact]
@@ -292,10 +292,10 @@ namespace Tests.Rooms
             Game.Run("click Bathroom/Washbasin");
             var brush = Object.FindObjectOfType<Brush>().gameObject;
             DragTo(brush, Face);
-            var face = State.PurityFace.Value;
+            var face = Provider.PurityFace.Value;
 
             DragTo(brush, Face);
-            Assert.Equal(face, State.PurityFace.Value);
+            Assert.Equal(face, Provider.PurityFace.Value);
         }
     }
 }

@@ -27,7 +27,7 @@ namespace Tests.Rooms
 
         private static string[] Groups { get { return Plates.Select(p => p.GroupId).ToArray(); } }
 
-        private static List<Eatable> Food { get { return State.GameState.ItemsParams.FoodParams.AvailableEat; } }
+        private static List<Eatable> Food { get { return Provider.GameState.ItemsParams.FoodParams.AvailableEat; } }
 
         private void Feed(int plate)
         {
@@ -80,11 +80,11 @@ namespace Tests.Rooms
             Assert.Null(GameObject.Find(Square + "fruits/New"));
 
             Game.Run("click " + Square + "bakery");
-            Assert.False(State.GameState.ItemsParams.FoodParams.NewStoresContains("bakery"));
+            Assert.False(Provider.GameState.ItemsParams.FoodParams.NewStoresContains("bakery"));
             Assert.Equal("Bakery", Get<UnityEngine.UI.Text>("UiController/FoodMarketWindow(Clone)/Title").text);
             Game.Run("click UiController/FoodMarketWindow(Clone)/Products/Product(Clone)");
             Assert.Equal("pizza", Assert.Single(Food).Id);
-            Assert.Equal(0, State.GameState.Money.GetMoneyVal(MyBear.Store.Currencies.Hard));
+            Assert.Equal(0, Provider.GameState.Money.GetMoneyVal(MyBear.Store.Currencies.Hard));
             Assert.Contains(StandInHost.AnalyticsEvents, e => e.Name == "Hard_Spend" && e.Parameters.ContainsKey("Hard_Spend_pizza"));
             Game.Run("click UiController/FoodMarketWindow(Clone)/buttonClose");
             Assert.NotNull(GameObject.Find(Square + "bakery"));
@@ -114,7 +114,7 @@ namespace Tests.Rooms
             StartInKitchen(40, "apple", "apple");
 
             Feed(0);
-            Assert.Equal(60, State.Hunger.Value);
+            Assert.Equal(60, Provider.Hunger.Value);
             Assert.True(Bear.Handler["Eating"]);
             Assert.Equal(Animator.StringToHash("Body_anim.eating"), Bear.Animator.GetCurrentAnimatorStateInfo(0).fullPathHash);
             Assert.Equal("apple", Assert.Single(Food).Id);
@@ -148,10 +148,10 @@ namespace Tests.Rooms
             Assert.Equal(2, Food.Count);
             Assert.True(Bear.Handler["NotHungry"]);
 
-            State.Fatigue.Value = 50;
+            Provider.Fatigue.Value = 50;
             Feed(0);
             Assert.Equal("youth_potion", Assert.Single(Food).Id);
-            Assert.Equal(100, State.Fatigue.Value);
+            Assert.Equal(100, Provider.Fatigue.Value);
         }
 
         [Fact]

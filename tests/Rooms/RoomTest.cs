@@ -25,7 +25,7 @@ namespace Tests.Rooms
 
         protected static T Get<T>(string path) where T : Component { return GameHost.Find(path).GetComponent<T>(); }
 
-        protected static GameStateProvider State { get { return Get<MyBear.GameController>("GameController").GameStateProvider; } }
+        protected static GameStateProvider Provider { get { return Get<MyBear.GameController>("GameController").GameStateProvider; } }
 
         protected static MyBear.EnvironmentStateController Rooms { get { return Get<MyBear.EnvironmentStateController>("EnvironmentStateController"); } }
 

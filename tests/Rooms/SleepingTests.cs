@@ -32,7 +32,7 @@ namespace Tests.Rooms
             StartInBedroom();
 
             Game.Run("click " + Lamp);
-            Assert.True(State.Fatigue.InBed && State.Fatigue.Sleeping);
+            Assert.True(Provider.Fatigue.InBed && Provider.Fatigue.Sleeping);
             Assert.True(Bear.Handler["Sleep"]);
             Assert.Null(GameObject.Find(Lamp + "/Fx_Light_On"));
             Assert.Equal(Animator.StringToHash("Base Layer.Tapped"), GameHost.Find(Lamp).GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).fullPathHash);
@@ -40,7 +40,7 @@ namespace Tests.Rooms
 
             Game.Run("wait 1");
             Game.Run("click " + Lamp);
-            Assert.False(State.Fatigue.InBed || State.Fatigue.Sleeping);
+            Assert.False(Provider.Fatigue.InBed || Provider.Fatigue.Sleeping);
             Assert.False(Bear.Handler["Sleep"]);
             Assert.NotNull(GameObject.Find(Lamp + "/Fx_Light_On"));
             Assert.Equal(2, System.Linq.Enumerable.Count(StandInHost.PlayedSounds, s => s == "SFX0042_Lamp"));
@@ -69,7 +69,7 @@ namespace Tests.Rooms
 
             Game = new Host.GameHost(StandInHost.PersistentDataPath).PastSplash();
             Game.Run("frames 30");
-            Assert.True(State.Fatigue.InBed && State.Fatigue.Sleeping);
+            Assert.True(Provider.Fatigue.InBed && Provider.Fatigue.Sleeping);
             AssertTint(Night);
             Game.Run("click Playroom/BedroomDoor");
             Assert.Null(GameObject.Find(Lamp + "/Fx_Light_On"));
@@ -84,8 +84,8 @@ namespace Tests.Rooms
             Game.Run("click " + Lamp);
 
             Game.Run("wait 61");
-            Assert.Equal(100, State.Fatigue.Value);
-            Assert.False(State.Fatigue.InBed || State.Fatigue.Sleeping);
+            Assert.Equal(100, Provider.Fatigue.Value);
+            Assert.False(Provider.Fatigue.InBed || Provider.Fatigue.Sleeping);
             Assert.NotNull(GameObject.Find(Lamp + "/Fx_Light_On"));
             Assert.Equal(EnviromentEnum.Bedroom, Rooms.CurrentState);
         }
@@ -105,7 +105,7 @@ namespace Tests.Rooms
         {
             Start(s => s.CharacterParams.Fatigue.InBed = true);
 
-            Assert.False(State.Fatigue.InBed);
+            Assert.False(Provider.Fatigue.InBed);
             AssertTint(Color.white);
             Game.Run("click Playroom/BedroomDoor");
             Assert.NotNull(GameObject.Find(Lamp + "/Fx_Light_On"));

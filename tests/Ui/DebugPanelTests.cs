@@ -12,11 +12,11 @@ namespace Tests.Ui
         public void TheDebugButtonOpensThePanelAndItsMoneyButtonGivesSoftMoney()
         {
             var game = UiGame.Returning(s => { });
-            var soft = UiGame.State.Money.GetMoneyVal(Currencies.Soft);
+            var soft = UiGame.Provider.Money.GetMoneyVal(Currencies.Soft);
             game.Run("click UiController/DebugButton");
             game.Run("click UiController/DebugPanel(Clone)/Money/Soft100");
 
-            Assert.Equal(soft + 100, UiGame.State.Money.GetMoneyVal(Currencies.Soft));
+            Assert.Equal(soft + 100, UiGame.Provider.Money.GetMoneyVal(Currencies.Soft));
             Assert.Equal((soft + 100).ToString(), UiGame.Find<Text>("UiController/DebugPanel(Clone)/Currency(Clone)/Soft").text);
             Assert.Empty(StandInHost.Errors);
         }

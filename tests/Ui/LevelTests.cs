@@ -33,7 +33,7 @@ namespace Tests.Ui
             Assert.Null(GameObject.Find("UiController/Map(Clone)"));
             var rewards = GameObject.Find("UiController/GetLevelWindow(Clone)").GetComponentsInChildren<LevelRewardItemViewCustom>();
             Assert.Contains(rewards, r => r.Text.text == "1 sticker pack");
-            Assert.Equal(100, UiGame.State.Money.GetMoneyVal(MyBear.Store.Currencies.Soft));
+            Assert.Equal(100, UiGame.Provider.Money.GetMoneyVal(MyBear.Store.Currencies.Soft));
             Assert.Empty(StandInHost.Errors);
         }
     
@@ -65,7 +65,7 @@ namespace Tests.Ui
             var soap = Object.FindObjectOfType<MyBear.UI.View.Bathroom.Soap>().gameObject;
             StandInHost.Drag(soap, (Vector2)Camera.main.WorldToScreenPoint(new Vector3(-1, -1, 1.5f)) - StandInHost.ScreenPoint(soap));
             game.Run("wait 3");
-            Assert.Equal(2, UiGame.State.Experience.Level);
+            Assert.Equal(2, UiGame.Provider.Experience.Level);
             Assert.Null(GameObject.Find("UiController/Map(Clone)"));
 
             game.Run("click UiController/SubstateBack(Clone)/Back");

@@ -44,7 +44,7 @@ namespace Tests.Ui
             game.Run("type UiController/EditName(Clone) Maximilianus");
             Assert.Null(GameObject.Find("UiController/EditName(Clone)"));
             Assert.Equal("Maximilian", UiGame.Find<Text>(Map + "Info/Name").text);
-            Assert.Equal("Maximilian", UiGame.State.Name);
+            Assert.Equal("Maximilian", UiGame.Provider.Name);
             Assert.Empty(StandInHost.Errors);
         }
     
@@ -54,7 +54,7 @@ namespace Tests.Ui
             var game = UiGame.Start();
             game.Run("type UiController/EditName(Clone)");
             Assert.Null(GameObject.Find("UiController/EditName(Clone)"));
-            Assert.Equal("Kesha", UiGame.State.Name);
+            Assert.Equal("Kesha", UiGame.Provider.Name);
         }
     
         [Fact]

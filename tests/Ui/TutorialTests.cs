@@ -63,19 +63,19 @@ namespace Tests.Ui
             game.Run("click " + UiGame.Hud + "Hideable/Fatigue");
             game.Run("frames 1");
             Assert.Equal("Tap the lamp to put your bear to sleep!", Bubble);
-            Assert.False(UiGame.State.Fatigue.InBed);
+            Assert.False(UiGame.Provider.Fatigue.InBed);
             game.Run("click Bedroom/Lamp/Lamp_1(Clone)");
-            Assert.True(UiGame.State.Fatigue.Sleeping);
+            Assert.True(UiGame.Provider.Fatigue.Sleeping);
 
             Assert.Null(Bubble);
-            Assert.True(UiGame.State.GameState.TuttorialComplete);
-            Assert.Equal("Teddy", UiGame.State.Name);
+            Assert.True(UiGame.Provider.GameState.TuttorialComplete);
+            Assert.Equal("Teddy", UiGame.Provider.Name);
             Assert.Contains(StandInHost.AnalyticsEvents, e => e.Name == "Tutorial_End");
             Assert.DoesNotContain(StandInHost.AnalyticsEvents, e => e.Name == "Tutorial_Skip");
             game.Run("wait 12");
             Assert.NotNull(GameObject.Find("UiController/GetLevelWindow(Clone)"));
-            Assert.Equal(2, UiGame.State.Experience.Level);
-            Assert.True(UiGame.State.Fatigue.Sleeping);
+            Assert.Equal(2, UiGame.Provider.Experience.Level);
+            Assert.True(UiGame.Provider.Fatigue.Sleeping);
             Assert.NotEqual(Color.white, Shader.GetGlobalColor("_ColorToApply"));
             Assert.Empty(StandInHost.Errors);
         }
@@ -91,14 +91,14 @@ namespace Tests.Ui
                 game.Run("wait 1");
             }
             game.Run("click " + UiGame.Hud + "Hideable/Hunger");
-            Assert.Single(UiGame.State.GameState.ItemsParams.FoodParams.AvailableEat);
+            Assert.Single(UiGame.Provider.GameState.ItemsParams.FoodParams.AvailableEat);
 
             game.Run("click UiController/TutorialSkip(Clone)/Skip");
             Assert.Null(Bubble);
             Assert.Null(GameObject.Find("UiController/TutorialSkip(Clone)"));
-            Assert.Empty(UiGame.State.GameState.ItemsParams.FoodParams.AvailableEat);
-            Assert.True(UiGame.State.GameState.TuttorialComplete);
-            Assert.Equal(0, UiGame.State.Experience.Value);
+            Assert.Empty(UiGame.Provider.GameState.ItemsParams.FoodParams.AvailableEat);
+            Assert.True(UiGame.Provider.GameState.TuttorialComplete);
+            Assert.Equal(0, UiGame.Provider.Experience.Value);
             foreach (var button in new[] { "Hunger", "Fatigue", "Purity" })
                 Assert.NotNull(GameObject.Find(UiGame.Hud + "Hideable/" + button));
             Assert.NotNull(GameObject.Find(UiGame.Hud + "Bonus"));

@@ -41,7 +41,7 @@ namespace Tests.Ui
             return game;
         }
 
-        public static GameStateProvider State
+        public static GameStateProvider Provider
         {
             get { return Find<MyBear.GameController>("GameController").GameStateProvider; }
         }
