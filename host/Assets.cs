@@ -35,7 +35,7 @@ namespace Host
         private readonly JsonSerializer _serializer;
         private List<GameObject> _tree = new List<GameObject>();
         private GameObject _rootObject;
-        private readonly HashSet<Tuple<object, string>> _setEmpty = new HashSet<Tuple<object, string>>();
+        private readonly HashSet<Tuple<object, string>> _emptiedByData = new HashSet<Tuple<object, string>>();
 
         public Assets(string root)
         {
@@ -85,8 +85,8 @@ namespace Host
                 _tree = new List<GameObject> { b.Value.Item1 };
                 b.Value.Item2();
             }
-            foreach (var p in _prefabs.Values) StandInHost.FillPlaceholders(p, SetEmpty);
-            foreach (var c in _configs.Values) StandInHost.FillPlaceholders(c, SetEmpty);
+            foreach (var p in _prefabs.Values) StandInHost.FillPlaceholders(p, EmptiedByData);
+            foreach (var c in _configs.Values) StandInHost.FillPlaceholders(c, EmptiedByData);
         }
 
         // Builds a scene's objects, then fills their fields, while the engine holds back their lifecycle.
@@ -96,7 +96,7 @@ namespace Host
                 .Select(o => Create(new GameObject((string)o["name"]), (JObject)o, false, null)).ToList();
             _tree = built.Select(b => b.Item1).ToList();
             foreach (var b in built) b.Item2();
-            foreach (var root in _tree) StandInHost.FillPlaceholders(root, SetEmpty);
+            foreach (var root in _tree) StandInHost.FillPlaceholders(root, EmptiedByData);
         }
 
         // Makes the object's hierarchy and components; returns it with the step that fills the fields later.
@@ -136,9 +136,9 @@ namespace Host
             return Tuple.Create(go, fill);
         }
 
-        private bool SetEmpty(object target, string field)
+        private bool EmptiedByData(object target, string field)
         {
-            return _setEmpty.Contains(Tuple.Create(target, field));
+            return _emptiedByData.Contains(Tuple.Create(target, field));
         }
 
         private void Populate(object target, JObject fields)
@@ -149,7 +149,7 @@ namespace Host
                 var info = FindField(target.GetType(), field.Name);
                 if (info == null) throw new InvalidDataException(target.GetType().Name + " has no field " + field.Name);
                 info.SetValue(target, field.Value.ToObject(info.FieldType, _serializer));
-                if (field.Value.Type == JTokenType.Null) _setEmpty.Add(Tuple.Create(target, field.Name));
+                if (field.Value.Type == JTokenType.Null) _emptiedByData.Add(Tuple.Create(target, field.Name));
             }
         }
 
