@@ -16,7 +16,7 @@ namespace UnityEngine
             var rt = go.transform as RectTransform;
             if (rt != null) return rt.TransformPoint(rt.rect.center);
             var camera = Camera.main;
-            return camera != null ? (Vector2)camera.WorldToScreenPoint(go.transform.position) : (Vector2)go.transform.position;
+            return camera != null ? camera.WorldToScreenPoint(go.transform.position) : go.transform.position;
         }
 
         // The top-most raycast target at a screen position, or null.
