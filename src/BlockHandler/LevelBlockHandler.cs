@@ -39,7 +39,7 @@ namespace BlockHandler
             }
         }
 
-        public bool LevelAvalible(ILevelInfo info)
+        public bool LevelAvailable(ILevelInfo info)
         {
             return info.MaxLevel <= ExperienceLevel;
         }

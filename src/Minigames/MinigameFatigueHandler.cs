@@ -25,7 +25,7 @@ namespace Minigames
         [Dependency]
         public PrefabProviderProxy PrefabProviderProxy { get; set; }
 
-        public void CheckFatgue(Action onAllowed)
+        public void CheckFatigue(Action onAllowed)
         {
             if (GameStateProvider.Fatigue.Value <= ConfigProviderProxy.ParametrHintConfig.FatigueHint.CritValue)
             {

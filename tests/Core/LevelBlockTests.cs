@@ -17,8 +17,8 @@ namespace Tests.Core
             var game = Game.Start();
             var handler = Game.Find<EnviromentUpgradeController>("EnviromentUpgradeController").LevelBlockHandler;
             var item = new LevelInfo(3, new Purchase(7, Currencies.Hard));
-            Assert.True(handler.LevelAvalible(new LevelInfo(1, item.Purchaseable)));
-            Assert.False(handler.LevelAvalible(item));
+            Assert.True(handler.LevelAvailable(new LevelInfo(1, item.Purchaseable)));
+            Assert.False(handler.LevelAvailable(item));
 
             IPurchaseable bought = null;
             handler.SetLevelBlockView(item, p => bought = p);

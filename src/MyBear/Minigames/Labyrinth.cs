@@ -145,7 +145,7 @@ namespace MyBear.Minigames
         }
         
         public void Restart(){
-            _labyrinthDraw.ClerEnemy();
+            _labyrinthDraw.ClearEnemy();
             DestroyAll();
             _labLevelList = new List<List<string>>();
             _roadKeys = new List<List<string>>()
@@ -333,7 +333,7 @@ namespace MyBear.Minigames
         private void ResetLevel()
         {
             _fader.DOFade(0, 0.5f);
-            _labyrinthDraw.ClerEnemy();
+            _labyrinthDraw.ClearEnemy();
             DestroyAll();
             _sameLevelCounter++;
             var tempLevel = _lvl;

@@ -37,7 +37,7 @@ namespace MyBear.Minigames
             _stepColumn = column;
         }
 
-        public void ClerEnemy()
+        public void ClearEnemy()
         {
             _enemyPosition.Clear();
         }
@@ -48,7 +48,7 @@ namespace MyBear.Minigames
             {
                 if (spawn != null) 
                 {
-                    cellInfo.CurrentObj = SpaunObject(spawn, row, column);
+                    cellInfo.CurrentObj = SpawnObject(spawn, row, column);
                 }
             }
             else if(cellInfo.isHeroStartCell)
@@ -120,7 +120,7 @@ namespace MyBear.Minigames
             }
         }
 
-        GameObject SpaunObject(GameObject spawn, int row, int column)
+        GameObject SpawnObject(GameObject spawn, int row, int column)
         {
             var go = Instantiate(spawn, _labyrinthRect.transform);
             return ChangeSize(go, row, column);

@@ -335,7 +335,7 @@ namespace MyBear.Upgrades
 
             _view.LockButtonView.Button.onClick.RemoveAllListeners();
             var levelInfo = CurrentItem.ToLevelInfo();
-            if (!LevelBlockHandler.LevelAvalible(levelInfo))
+            if (!LevelBlockHandler.LevelAvailable(levelInfo))
             {
                 _view.SetBlockLevelButtons(levelInfo.MaxLevel);
                 _view.LockButtonView.Button.onClick.AddListener(
@@ -499,7 +499,7 @@ namespace MyBear.Upgrades
 
         public void BuyUpgrade()
         {
-            if (!LevelBlockHandler.LevelAvalible(CurrentItem.ToLevelInfo()))
+            if (!LevelBlockHandler.LevelAvailable(CurrentItem.ToLevelInfo()))
             {
                 LevelBlockHandler.SetLevelBlockView(CurrentItem.ToLevelInfo(), StartBuyFromLevelBlock);
                 return;

@@ -64,7 +64,7 @@ namespace MyBear.Ui.View.Minigames
             {
                 view.Button.onClick.AddListener(() =>
                 {
-                    MinigameFatigueHandler.CheckFatgue((() => { MinigameLauncher.LaunchMinigameInternal(minigameInternal.MinigameType); }));
+                    MinigameFatigueHandler.CheckFatigue((() => { MinigameLauncher.LaunchMinigameInternal(minigameInternal.MinigameType); }));
                 });
             }
             else
