@@ -472,14 +472,13 @@ namespace MyBear.Chests
                 {
                     SetChestObject();
                 }
-                var viewClosure = chestView;
                 var go = ObjectSpawner.SpawnChest(_privModel, chestView.Position);
                 var navigationObject = go.GetComponent<NavigationObject>();
                 navigationObject.ResetTargetWindow(null);
 
                 navigationObject.AddListener(() =>
                 {
-                    FillAfterClick(go, viewClosure, freeChestView, prizeItem, _curentRandomCHest);
+                    FillAfterClick(go, chestView, freeChestView, prizeItem, _curentRandomCHest);
                     HidebyTimer(view);
                     view.Button.gameObject.SetActive(true);
                 });
@@ -546,14 +545,13 @@ namespace MyBear.Chests
 
             foreach (var chestView in view.ChestViewItems)
             {
-                var viewClosure = chestView;
                 var go = ObjectSpawner.SpawnChest(_privModel, chestView.Position);
                 var navigationObject = go.GetComponent<NavigationObject>();
                 navigationObject.ResetTargetWindow(null);
 
                 navigationObject.AddListener(() =>
                 {
-                    FillAfterClick(go, viewClosure, freeChestView, prizeItem);
+                    FillAfterClick(go, chestView, freeChestView, prizeItem);
                     HidebyTimer(view);
                     view.Button.gameObject.SetActive(true);
                 });

@@ -78,25 +78,24 @@ namespace MyBear.Map
 
             foreach (var buttonView in mapView.Buttons)
             {
-                var item = buttonView;
-                item.Button.interactable = true;
-                item.SetMarkerActive(item.Level == level);
-                var receive = level >= item.Level;
-                item.SetTextLevelColor(receive
+                buttonView.Button.interactable = true;
+                buttonView.SetMarkerActive(buttonView.Level == level);
+                var receive = level >= buttonView.Level;
+                buttonView.SetTextLevelColor(receive
                     ? ConfigProviderProxy.ConfigProvider.LevelsConfig.ColorTextReceived
                     : ConfigProviderProxy.ConfigProvider.LevelsConfig.ColorTextNonReceived);
-                item.SetBgReceived(receive);
+                buttonView.SetBgReceived(receive);
                 buttonView.Button.onClick.AddListener(() =>
                 {
-                    if (item.Level == 1)
+                    if (buttonView.Level == 1)
                     {
                         return;
                     }
 
-                    var showRewardWindow = GettingLevelController.ShowRewardWindow(item.Level);
+                    var showRewardWindow = GettingLevelController.ShowRewardWindow(buttonView.Level);
                     showRewardWindow.OnWatchReward += () => { _window.Hide(); };
                 });
-                InitChests(item);
+                InitChests(buttonView);
             }
 
             mapView.OptionsButton.OnClick += () =>

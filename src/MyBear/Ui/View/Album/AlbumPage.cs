@@ -66,9 +66,8 @@ namespace MyBear.UI.View.Album
             }
 
             InstantiateImages(settings.Page);
-            foreach (var albumImage in Images)
+            foreach (var image in Images)
             {
-                var image = albumImage;
                 if (!string.IsNullOrEmpty(image.CollectibleImage.RewardItem))
                 {
                     var freeSlot = image.AlbumSlots.OfType<AlbumSlot>().LastOrDefault(s => !s.Pasted);
@@ -78,9 +77,8 @@ namespace MyBear.UI.View.Album
                     }
                 }
 
-                foreach (var albumSlot in image.AlbumSlots.OfType<AlbumSlot>())
+                foreach (var slot in image.AlbumSlots.OfType<AlbumSlot>())
                 {
-                    var slot = albumSlot;
                     slot.GetComponent<Button>().onClick.AddListener(() => OnSlotClick(image, slot));
                 }
             }
